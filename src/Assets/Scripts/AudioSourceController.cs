@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AudioSourceController : MonoBehaviour {
+
+	public AudioSource audioSource;
+
+	public AudioClip audioClip;
+}

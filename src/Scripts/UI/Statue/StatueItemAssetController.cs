@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class StatueItemAssetController : MonoBehaviour {
+
+	public Image itemImage;
+	public GameObject backgroundCircle;
+	public GameObject badge;
+
+}

@@ -1,0 +1,144 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
+using Stores;
+using DG.Tweening;
+
+public class RankUpMeterController : MonoBehaviour
+{
+	public delegate void RankUpMeterAnimationCompletion(RankUpMeterController controller);
+	public RankUpMeterAnimationCompletion OnAnimationCompletion;
+	public RankUpMeterAnimationCompletion OnStartExplosionAnimation;
+
+	public RectTransform progressBar;
+	public GameObject bulbOverlay;
+	public GameObject background;
+	public GameObject fullBar;
+	public Image animationImage;
+	public List<Sprite> bulbPopAnimationImages;
+
+	private Vector3 barStartPosition;
+	private bool isAnimating = false;
+	public bool showsExplosionAnimation;
+	private Tween pulseTween;
+	private Vector3 originalMeterScale;
+	private float percentFull = 0;
+
+	// Use this for initialization
+	void Awake() 
+	{
+		fullBar.SetActive(false);
+		animationImage.gameObject.SetActive(false);
+		barStartPosition = progressBar.anchoredPosition;
+	}
+
+	void Start () 
+	{
+
+	}
+
+	float XOffsetForPercentFull(float percentFull)
+	{
+		RectTransform rectTransform = progressBar;
+		float progressBarWidth = rectTransform.rect.width;
+
+		// Center of the progress bar rect is at anchored position
+		// Bar start position is aligned left
+		// Offset bar to to the left by difference between fullBarWidth
+		// and the current fill amount.
+		float xOffset = barStartPosition.x - (100 - percentFull) / 100 * progressBarWidth;
+
+		return xOffset;
+	}
+
+	public void SetPercentFull(float percentFull)
+	{
+		this.percentFull = percentFull;
+
+		float xOffset = XOffsetForPercentFull(percentFull);
+
+		Vector3 newPos = new Vector3(xOffset, barStartPosition.y, barStartPosition.z);
+
+		progressBar.anchoredPosition = newPos;
+	}
+
+	public void AnimateBar(float startPercentFull, float endPercentFull, float animationDuration, float delay, RankUpMeterAnimationCompletion completion)
+	{
+		if (isAnimating)
+		{
+			return;
+		}
+		OnAnimationCompletion += completion;
+		isAnimating = true;
+
+		float xOffset = XOffsetForPercentFull(endPercentFull);
+
+		SetPercentFull(startPercentFull);
+
+		if (percentFull < 100)
+		{
+			StartPulse(endPercentFull);
+		}
+
+		iTween.MoveTo(progressBar.gameObject, iTween.Hash("x", xOffset, "islocal", true, "time", animationDuration, "delay", delay,
+			"oncomplete", "CompletedFillAnimation", "oncompletetarget", gameObject));
+	}
+
+	void StartPulse(float percentFull)
+	{
+
+
+		// As meter gets more full, pulsing gets faster
+		float tweenDuration = Mathf.Lerp(1f, 0.5f, percentFull / 100);
+		float scale = Mathf.Lerp(1f, 1.1f, percentFull / 100);
+		originalMeterScale = transform.localScale;
+
+		transform.localScale = new Vector3(1/scale, 1/scale, 1/scale);
+
+		pulseTween = transform.DOScale(new Vector3(1, 1, 1), tweenDuration).SetEase(Ease.OutElastic).SetLoops(-1);		
+	}
+
+	void CompletedFillAnimation()
+	{
+		if (showsExplosionAnimation)
+		{
+			StartCoroutine(PlayExplosionAnimation());
+		}
+		else
+		{
+			CompletedAnimation();
+		}
+	}
+
+	IEnumerator PlayExplosionAnimation()
+	{
+		if (OnStartExplosionAnimation != null)
+		{
+			OnStartExplosionAnimation(this);
+		}
+		bulbOverlay.SetActive(false);
+		animationImage.gameObject.SetActive(true);
+		fullBar.SetActive(true);
+		progressBar.gameObject.SetActive(false);
+		background.SetActive(false);
+
+		for (var i = 0; i < bulbPopAnimationImages.Count; i++)
+		{
+			var image = bulbPopAnimationImages[i];
+			animationImage.sprite = image;
+			yield return new WaitForSeconds(1f / 60);
+		}
+
+		CompletedAnimation();
+	}
+
+	void CompletedAnimation()
+	{
+		isAnimating = false;
+		if (OnAnimationCompletion != null)
+		{
+			OnAnimationCompletion(this);
+		}
+	}
+}
