@@ -31,13 +31,13 @@ public class GUIShowHideController : MonoBehaviour {
 		rectTransform.localPosition = originalPosition;
 	}
 
-	public void HideAnimated(GUIShowHideDirection direction, float time, float delay, string oncomplete, GameObject oncompleteTarget) {
+	public void HideAnimated(GUIShowHideDirection direction, float time, float delay, string oncomplete = null, GameObject oncompleteTarget = null) {
 		Vector3 hidePosition = HidePosition(direction);
 		MoveTo(hidePosition, time, delay, oncomplete, oncompleteTarget, null);
 	}
 	
 
-	public void ShowAnimated(float time, float delay, string oncomplete, GameObject oncompleteTarget) {
+	public void ShowAnimated(float time, float delay, string oncomplete = null, GameObject oncompleteTarget = null) {
 		MoveTo(originalPosition, time, delay, oncomplete, oncompleteTarget, null);
 	}
 

@@ -19,6 +19,12 @@ public static class AnimationExtensionMethods {
         return go;
     }
 
+    public static Tweener ShowFromLeft(this RectTransform transform, float distance) {
+        float endX = transform.anchoredPosition.x;
+        transform.anchoredPosition = new Vector2(endX - distance, transform.anchoredPosition.y);
+        return transform.DOAnchorPosX(endX, 0.5f);
+    }
+
     public static Tweener ShowFromRight(this RectTransform transform, float time, float delay, float percentPadding = 0) {
 
         float startX = transform.rect.width;
@@ -57,7 +63,7 @@ public static class AnimationExtensionMethods {
         }
     }
 
-    public static void FadeAnimated(this GameObject gameObject, float startAlpha, float endAlpha, float duration, float delay, GUIFadeAnimationController.GUIFadeAnimationDelegate completion) {
+    public static void FadeAnimated(this GameObject gameObject, float startAlpha, float endAlpha, float duration, float delay = 0, GUIFadeAnimationController.GUIFadeAnimationDelegate completion = null) {
         
         AddFadeComponentIfNecessary(gameObject);
         gameObject.GetComponent<GUIFadeAnimationController>().SetAlpha(startAlpha, endAlpha, duration, delay, completion);

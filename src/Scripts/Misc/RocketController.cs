@@ -48,7 +48,7 @@ public class RocketController : MonoBehaviour
 
 				switch (rocketType) {
 
-				case RocketType.rocket:
+				case RocketType.bazookaRocket:
 						this.helixAmplitude = 0.5f;
 						this.helixFrequency = 3.0f;
 						this.maxScale = 5.0f;
@@ -122,7 +122,7 @@ public class RocketController : MonoBehaviour
 				this.GetComponent<Collider> ().enabled = false;
 
 				switch (this.rocketType) {
-				case RocketType.rocket:
+				case RocketType.bazookaRocket:
 						this.smokeTrail.loop = false;
 						this.smokeTrail.enableEmission = false;
 						this.light.enabled = false;

@@ -329,7 +329,7 @@ public class SceneController : UIViewController {
 		if (showingStatueTutorial == true) {
 			DismissStatueTutorial ();
 		}
-		StatueUpgradesUIController controller = Instantiate (statueUpgradesCanvasFab).GetComponent<StatueUpgradesUIController> ();
+		StatueItemPickerViewController controller = Instantiate (statueUpgradesCanvasFab).GetComponent<StatueItemPickerViewController> ();
 		if (showingStatueTutorial == true) {
 		}
 		PushViewController (controller);
@@ -508,7 +508,7 @@ public class SceneController : UIViewController {
 		}
 
 		if (selectedEditLoadout) {
-			StatueUpgradesUIController statueUpgradesController = Instantiate (statueUpgradesCanvasFab).GetComponent<StatueUpgradesUIController> ();
+			StatueItemPickerViewController statueUpgradesController = Instantiate (statueUpgradesCanvasFab).GetComponent<StatueItemPickerViewController> ();
 			PushViewController (mainMenuUIController, false, null, null);
 			PushViewController (statueUpgradesController, true, null, null);
 			statueUpgradesController.gameObject.transform.SetAsLastSibling ();

@@ -14,7 +14,9 @@ public class BazookaUIController : UIViewController {
 		popup,
 		rented,
 		bought,
-		freeTaste
+		freeTaste,
+		discount = popup,
+		discountTutorial = freeTaste
 	}
 
 	// assigned in editor

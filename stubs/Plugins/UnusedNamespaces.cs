@@ -1,0 +1,25 @@
+// Stand-ins for namespaces the game imports but uses nothing from (TouchScript, Match3Puzzle, Stores, UnityEditor, UnityEngine.AI), so their using lines compile.
+namespace TouchScript
+{
+	internal static class Placeholder { }
+}
+
+namespace Match3Puzzle
+{
+	internal static class Placeholder { }
+}
+
+namespace Stores
+{
+	internal static class Placeholder { }
+}
+
+namespace UnityEditor
+{
+	internal static class Placeholder { }
+}
+
+namespace UnityEngine.AI
+{
+	internal static class Placeholder { }
+}

@@ -1,0 +1,118 @@
+// Stand-ins for Unity's UI (UnityEngine.UI, CanvasGroup, Canvas) and UnityEngine.Events: texts, images and buttons
+// that hold their values; the start reads them to print the screen and clicks buttons by name.
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+	public class CanvasGroup : Behaviour
+	{
+		public float alpha = 1f;
+		public bool interactable = true;
+		public bool blocksRaycasts = true;
+	}
+
+	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+	public class Canvas : Behaviour { public RenderMode renderMode; public int sortingOrder; }
+
+	public class ScriptableObject : Object { }
+}
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction ();
+	public delegate void UnityAction<T0> (T0 arg0);
+
+	public abstract class UnityEventBase { }
+
+	public class UnityEvent : UnityEventBase
+	{
+		readonly List<UnityAction> listeners = new List<UnityAction> ();
+		public void AddListener (UnityAction call) { listeners.Add (call); }
+		public void RemoveListener (UnityAction call) { listeners.Remove (call); }
+		public void RemoveAllListeners () { listeners.Clear (); }
+		public void Invoke () { foreach (UnityAction call in listeners.ToArray ()) call (); }
+	}
+
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>> ();
+		public void AddListener (UnityAction<T0> call) { listeners.Add (call); }
+		public void RemoveAllListeners () { listeners.Clear (); }
+		public void Invoke (T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray ()) call (arg0); }
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public class UIBehaviour : MonoBehaviour { }
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : Behaviour
+	{
+		public Color color = Color.white;
+		public Material material;
+		public RectTransform rectTransform { get { return transform as RectTransform ?? gameObject.AddComponent<RectTransform> (); } }
+
+		/// <summary>Sets the alpha at once; nothing is drawn over time here.</summary>
+		public void CrossFadeAlpha (float alpha, float duration, bool ignoreTimeScale) { color = new Color (color.r, color.g, color.b, alpha); }
+	}
+
+	public class MaskableGraphic : Graphic { }
+
+	public class Text : MaskableGraphic
+	{
+		public string text = "";
+		public int fontSize = 14;
+	}
+
+
+	public class Image : MaskableGraphic
+	{
+		public Sprite sprite;
+		public float fillAmount = 1f;
+		public Image.Type type;
+		public enum Type { Simple, Sliced, Tiled, Filled }
+	}
+
+	public class RawImage : MaskableGraphic { public Texture texture; }
+
+	public class Selectable : Behaviour { public bool interactable = true; }
+
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : UnityEvent { }
+		public ButtonClickedEvent onClick = new ButtonClickedEvent ();
+	}
+
+	public class InputField : Selectable
+	{
+		public string text = "";
+	}
+
+	public class ScrollRect : Behaviour
+	{
+		public RectTransform content;
+		public Vector2 velocity;
+		public Vector2 normalizedPosition;
+		public float horizontalNormalizedPosition;
+		public void StopMovement () { velocity = Vector2.zero; }
+	}
+
+	public class Mask : Behaviour { }
+
+	public static class LayoutUtility
+	{
+		/// <summary>A text's preferred height: its lines at its font size.</summary>
+		public static float GetPreferredHeight (RectTransform rect)
+		{
+			Text text = rect.GetComponent<Text> ();
+			if (text == null) return rect.rect.height;
+			return text.text.Split ('\n').Length * text.fontSize * 1.2f;
+		}
+	}
+	public class GraphicRaycaster : Behaviour { }
+}
