@@ -43,6 +43,13 @@ namespace UnityEngine
 			return go;
 		}
 
+		/// <summary>Puts templates into the scene as they are, as a scene file's objects: all are there before any Awake.</summary>
+		public static void Place (params GameObject[] objects)
+		{
+			foreach (GameObject go in objects) { go.prefab = false; AddRoot (go); }
+			foreach (GameObject go in objects) if (go.IsLive) LiveChanged (go, true);
+		}
+
 		public static IEnumerable<GameObject> Roots () { return roots.ToArray (); }
 
 		public static IEnumerable<GameObject> AllSceneObjects ()

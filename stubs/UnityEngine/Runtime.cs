@@ -40,7 +40,11 @@ namespace UnityEngine
 		public static void Log (object message) { sink (message == null ? "Null" : message.ToString ()); }
 		public static void LogWarning (object message) { sink ("Warning: " + message); }
 		public static void LogError (object message) { sink ("Error: " + message); }
-		public static void LogException (Exception exception) { sink ("Exception: " + exception); }
+		public static void LogException (Exception exception)
+		{
+			string[] lines = exception.ToString ().Split ('\n');
+			sink ("Exception: " + string.Join ("\n", lines, 0, Math.Min (lines.Length, 3)));
+		}
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }

@@ -1,0 +1,268 @@
+// The scenes of the Unity project (Constants.Scenes: home, game, census), built in code, and the prefabs that the
+// game's code instantiates, with plain inspector values.
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
+
+static class Scenes
+{
+	public static void Register ()
+	{
+		Engine.RegisterScene ((int)Constants.Scenes.home, Home);
+		Engine.RegisterScene ((int)Constants.Scenes.game, Game);
+		Engine.RegisterScene ((int)Constants.Scenes.census, Census);
+		RegisterPrefabs ();
+	}
+
+	static Button Button (GameObject parent, string name, Action onClick)
+	{
+		Button button = Builder.Child (parent, name, typeof (Button)).GetComponent<Button> ();
+		Builder.Child (button.gameObject, "Text", typeof (Text)).GetComponent<Text> ().text = name;
+		button.onClick.AddListener (() => onClick ());
+		return button;
+	}
+
+	static GameObject Canvas (string name, params Type[] components)
+	{
+		GameObject canvas = Builder.Template (name, typeof (RectTransform), typeof (Canvas), typeof (CanvasGroup));
+		((RectTransform)canvas.transform).sizeDelta = new Vector2 (Screen.width, Screen.height);
+		foreach (Type type in components) Builder.Add (canvas, type);
+		return canvas;
+	}
+
+	/// <summary>Scene 0: the name entry and the old menu.</summary>
+	static void Home ()
+	{
+		GameObject nameEntry = Canvas ("NameEntry", typeof (LoadIfName));
+		LoadIfName loadIfName = nameEntry.GetComponent<LoadIfName> ();
+		Builder.Child (nameEntry, "Prompt", typeof (Text)).GetComponent<Text> ().text = "Enter your name";
+		loadIfName.nameField = Builder.Child (nameEntry, "nameField", typeof (InputField)).GetComponent<InputField> ();
+		Button (nameEntry, "Done", loadIfName.DoneButtonTouched);
+
+		GameObject oldMenu = Canvas ("MainScreen", typeof (MainScreenUserInteractionController), typeof (MenuController));
+		MainScreenUserInteractionController interaction = oldMenu.GetComponent<MainScreenUserInteractionController> ();
+		Button (oldMenu, "PlayButton", interaction.PlayButtonTouched);
+		Button (oldMenu, "CensusButton", interaction.CensusButtonTouched);
+		Builder.Fill (oldMenu);
+		Engine.Place (nameEntry, oldMenu);
+	}
+
+	/// <summary>Scene 2: the census screen, with a button back home.</summary>
+	static void Census ()
+	{
+		GameObject census = Builder.Prefab ("censusCanvasFab");
+		GameObject back = Canvas ("CensusBack", typeof (LoadOnClick));
+		Button (back, "Back", () => back.GetComponent<LoadOnClick> ().LoadScene ((int)Constants.Scenes.home));
+		UnityEngine.Object.Instantiate (census);
+		Engine.Place (back);
+	}
+
+	/// <summary>Scene 1: the game, with its world, guard, statue, cameras and managers.</summary>
+	static void Game ()
+	{
+		GameObject world = Builder.Template ("World", typeof (WorldGenerator));
+		world.tag = "World";
+		WorldGenerator worldGenerator = world.GetComponent<WorldGenerator> ();
+		worldGenerator.numLanes = 3;
+		worldGenerator.laneWidth = 4f;
+		worldGenerator.laneLength = 200f;
+		worldGenerator.hillStartAngle = 10f;
+		worldGenerator.hillBegin = Builder.Child (world, "HillBegin").transform;
+		worldGenerator.hillBegin.localPosition = new Vector3 (0f, 0f, -90f);
+		worldGenerator.hillEnd = Builder.Child (world, "HillEnd").transform;
+		worldGenerator.hillEnd.localPosition = new Vector3 (0f, 0f, -30f);
+
+		GameObject guard = Builder.Template ("CrossGuard", typeof (PlayerController), typeof (ControlsManager));
+		guard.tag = "CrossGuard";
+		guard.GetComponent<BoxCollider> ().size = new Vector3 (2f, 4f, 2f);
+		guard.GetComponent<PlayerController> ().moveSpeed = 20f;
+		GameObject playerModel = Builder.Child (guard, "PlayerModel", typeof (Animator));
+		Builder.Parts (playerModel, new[] { "Body", "Body_Sleeveless", "Belt_Buckle", "CAPE", "CHEERLEADERHAIRCUT", "CHEFS_HAT", "CROWN",
+			"DAVEY_CROCKET_HAT", "ELVIS_HAIR", "GREEKHAT", "Hair_Regular", "KNIGHT_HELMET", "LUMBERJACK_BEANIE", "SKIRT", "TOPHAT",
+			"Bazooka", "Bazooka/RocketSpawn", "Stop_Sign", "ANGEL_WINS", "HALO" }, typeof (MeshRenderer));
+
+		GameObject barrier = Builder.Template ("TrafficBarrier", typeof (TrafficBarrierController));
+		barrier.tag = "TrafficBarrier";
+		TrafficBarrierController barrierController = barrier.GetComponent<TrafficBarrierController> ();
+		barrierController.rechargeTime = 5f;
+		barrierController.duration = 3f;
+		barrierController.stoppingDistance = 8f;
+		barrier.transform.position = new Vector3 (0f, 0f, -6f);
+
+		GameObject marquee = Builder.Template ("MarqueeText", typeof (MarqueeTextController));
+		marquee.tag = "MarqueeText";
+		GameObject titleLogo = Builder.Template ("TitleLogo", typeof (MeshRenderer));
+		titleLogo.tag = "TitleLogo";
+		titleLogo.transform.position = new Vector3 (0f, 20f, 30f);
+
+		GameObject statue = Statue ("Statue");
+		statue.transform.position = new Vector3 (0f, 0f, 20f);
+
+		GameObject mainCamera = Builder.Template ("Main Camera", typeof (Camera), typeof (CameraController), typeof (CameraShake), typeof (Vortex), typeof (ColorCorrectionCurves));
+		mainCamera.tag = "MainCamera";
+		CameraController cameraController = mainCamera.GetComponent<CameraController> ();
+		GameObject views = Builder.Template ("CameraViews");
+		cameraController.statueView = Builder.Child (views, "StatueView").transform;
+		cameraController.statueView.position = new Vector3 (0f, 8f, 5f);
+		cameraController.gameplayView = Builder.Child (views, "GameplayView").transform;
+		cameraController.gameplayView.position = new Vector3 (0f, 20f, 25f);
+		cameraController.gameplayView.rotation = Quaternion.Euler (35f, 180f, 0f);
+		GameObject statueCamera = Builder.Template ("Statue Camera", typeof (Camera));
+		statueCamera.tag = "StatueCamera";
+
+		GameObject sceneController = Canvas ("SceneController", typeof (SceneController));
+		GameObject managers = Builder.Template ("Managers", typeof (ViewControllerManager), typeof (PrefabFetcher), typeof (SoundEffectsController),
+			typeof (MusicManager), typeof (WeatherManager), typeof (SpecialAbilityManager), typeof (StaticLightManager), typeof (FrameRateManager),
+			typeof (VehicleSpawnController), typeof (PedoSpawnController), typeof (BloodSplatterManager), typeof (APIManager), typeof (AdManager),
+			typeof (Purchaser), typeof (QualitySettingsManager), typeof (AnalyticsManager));
+		managers.GetComponent<BloodSplatterManager> ().maxSplatters = 20;
+		managers.GetComponent<BloodSplatterManager> ().maxTracks = 20;
+		GameObject scenery = Builder.Template ("Scenery", typeof (DemonManager), typeof (EnvironmentAppearanceController), typeof (CatHerdController), typeof (BirdHerdController));
+
+		GameObject[] all = { world, guard, barrier, marquee, titleLogo, statue, mainCamera, views, statueCamera, sceneController, managers, scenery };
+		foreach (GameObject go in all) Builder.Fill (go);
+		Engine.Place (all);
+	}
+
+	/// <summary>The guard's statue with its mesh parts.</summary>
+	static GameObject Statue (string name)
+	{
+		GameObject statue = Builder.Template (name, typeof (GuardStatuePoseController));
+		GameObject mesh = Builder.Child (statue, "Mesh", typeof (Animation));
+		Builder.Parts (mesh, new[] { "BELT", "BELT_BUCKLE", "BROW_L", "BROW_R", "CHEST_HAIR", "EYE_L", "EYE_R", "HAIR", "MUSTACHE", "PANTS", "SHIRT", "SHOES", "SKIN", "VEST",
+			"PROP_-_HANDWEAR_-_HOTDOG_BUN", "PROP_-_HANDWEAR_-_MARACA", "PROP_-_HANDWEAR_-_PERSONAL_MASSAGER", "PROP_-_HANDWEAR_-_TORCH_-_HANDLE",
+			"PROP_-_HEADWEAR_-_CAT_-_EARS", "PROP_-_HEADWEAR_-_CAT_-_WHISKERS", "PROP_-_HEADWEAR_-_LIBERTY_CROWN", "PROP_-_HEADWEAR_-_REDDIT_HAT",
+			"PROP_-_HEADWEAR_-_REDDIT_NECKBEARD", "PROP_-_HEADWEAR_-_SOMBRERO", "PROP_-_HEADWEAR_-_TWITTER_BIRD_EYES", "PROP_-_HEADWEAR_-_TWITTER_BIRD_NOSE",
+			"PROP_-_HEADWEAR_-_VIKING_HELMET_-_HELMET", "PROP_-_HANDWEAR_-_BEER_BOTTLE", "PROP_-_HANDWEAR_-_DEFAULT_STOP_SIGN",
+			"PROP_-_HANDWEAR_-_LAZER_SWORD_-_BODY/PROP_-_HANDWEAR_-_LAZER_SWORD_-_ACCENTS", "PROP_-_HANDWEAR_-_LAZER_SWORD_-_BODY/PROP_-_HANDWEAR_-_LAZER_SWORD_-_GOLD_ACCENT",
+			"PROP_-_HANDWEAR_-_LAZER_SWORD_-_BODY/PROP_-_HANDWEAR_-_LAZER_SWORD__BLADE_GLOW_", "PROP_-_HANDWEAR_-_MJOLNIR_HAMMER_-_BODY",
+			"PROP_-_HANDWEAR_-_SKULL_AND_SPINE_-_BODY", "PROP_-_HANDWEAR_-_SWORD_-_BLADE", "PROP_-_HEADWEAR_-_CROWN", "PROP_-_HEADWEAR_-_JASON_MASK_-_MASK",
+			"PROP_-_HEADWEAR_-_LUSCIOUS_PONYTAIL", "PROP_-_HEADWEAR_-_MAD_TOP_HAT_-_BODY", "PROP_-_HEADWEAR_-_ZANY_ARROW_HAT_-_BODY", "PROP_-_POSE_-_BAZOOKA",
+			"PROP_-_POSE_-_GUITAR_-_BODY/PROP_-_POSE_-_GUITAR_-_CAPSTANS", "PROP_-_POSE_-_GUITAR_-_BODY/PROP_-_POSE_-_GUITAR_-_FACE_PLATE",
+			"PROP_-_POSE_-_GUITAR_-_BODY/PROP_-_POSE_-_GUITAR_-_NECK", "PROP_-_POSE_-_GUITAR_-_BODY/PROP_-_POSE_-_GUITAR_-_PICKUPS", "PROP_-_POSE_-_HORSE",
+			"PROP_-_POSE_-_SKATEBOARD_-_BODY/PROP_-_POSE_-_SKATEBOARD_-_WHEELS", "PROP_-_POSE_-_THRONE", "PROP_-_POSE_-_GODSLUG_BODY",
+			"PROP_-_POSE_-_WAYNESAW_-_BODY/PROP_-_POSE_-_WAYNESAW_-_BLADES", "PROP_-_POSE_-_WAYNESAW_-_BODY/PROP_-_POSE_-_WAYNESAW_-_EYES",
+			"PROP_-_POSE_-_WAYNESAW_-_BODY/PROP_-_POSE_-_WAYNESAW_-_LIMBS", "PROP_-_POSE_-_WAYNESAW_-_BODY/PROP_-_POSE_-_WAYNESAW_-_MOUTH" }, typeof (MeshRenderer));
+		return statue;
+	}
+
+	static GameObject Body (string name, string tag, params Type[] components)
+	{
+		GameObject go = Builder.Template (name, components);
+		go.tag = tag;
+		if (go.GetComponent<Collider> () == null) go.AddComponent<BoxCollider> ();
+		GameObject mesh = Builder.Child (go, "Mesh", typeof (Animator), typeof (MeshRenderer));
+		Builder.Child (mesh, "BODY", typeof (SkinnedMeshRenderer));
+		return go;
+	}
+
+	static void RegisterPrefabs ()
+	{
+		var p = Builder.prefabs;
+		p["statueItemPickerCanvasFab"] = p["statueUpgradesCanvasFab"] = Builder.Canvas<StatueItemPickerViewController> ();
+		p["prizePackCanvasFab"] = Builder.Canvas<PrizePackUIController> ();
+		p["gamePlayUICanvasFab"] = Builder.Canvas<GameplayUIController> ();
+		p["pauseScreenUICanvasFab"] = Builder.Canvas<PauseViewController> ();
+		p["gameOverUICanvasFab"] = p["gameOverCanvasPrefab"] = Builder.Canvas<GameOverUIController> ();
+		p["gameSessionsSummaryCanvasFab"] = Builder.Canvas<GameSessionSummaryViewController> ();
+		p["bazookaStoreCanvasFab"] = p["bazookaControllerFab"] = Builder.Canvas<BazookaUIController> ();
+		p["statueTutorialCanvasFab"] = Builder.Canvas<StatueTutorialViewController> ();
+		p["bazookaTutorialCanvasFab"] = Builder.Canvas<BazookaTutorialUIController> ();
+		p["inGameTutorialCanvasFab"] = Builder.Canvas<InGameTutorialViewController> ();
+		p["censusCanvasFab"] = Builder.Canvas<CensusViewController> ();
+		p["secretMenuCanvasFab"] = Builder.Canvas<SecretMenuViewController> ();
+		p["powerUpCanvasFab"] = Builder.Canvas<PowerUpUIController> ();
+		p["settingsCanvasFab"] = Builder.Canvas<SettingsViewController> ();
+		p["creditsCanvasFab"] = Builder.Canvas<CreditsUIController> ();
+		p["conesReminderCanvasFab"] = Builder.Canvas<TrafficConesReminderViewController> ();
+		p["dailyRewardsCanvasFab"] = Builder.Canvas<DailyRewardViewController> ();
+		p["reviveCanvasFab"] = Builder.Canvas<ReviveCanvasViewController> ();
+		p["mainMenuCanvasFab"] = Builder.Canvas<MainMenuUIController> ();
+		p["tutorialCanvas"] = Builder.Canvas<TutorialUIController> ();
+		p["backgroundCarnagePrefab"] = () => Builder.Template ("BackgroundCarnage", typeof (BackgroundCarnageController));
+		p["gameControllerFab"] = () => {
+			GameObject go = Builder.Template ("GameController", typeof (GameController));
+			GameController game = go.GetComponent<GameController> ();
+			game.levelTime = 20;
+			game.leveling = true;
+			foreach (string level in new[] { "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" }) {
+				int index = Array.IndexOf (new[] { "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" }, level);
+				Set (game, "speedLevel" + level, 14f + 2f * index);
+				Set (game, "carspawnLevel" + level, 2.2f - 0.15f * index);
+				Set (game, "pedoSpeedLevel" + level, 3f + 0.3f * index);
+				Set (game, "pedoSpawnLevel" + level, 3f - 0.2f * index);
+			}
+			game.stopDistance = 8f;
+			game.pedestrianSpawnDelay = 3f;
+			game.pedestrianSpeed = 3f;
+			return go;
+		};
+		p["trafficControllerFab"] = p["trafficControllerPrefab"] = () => {
+			GameObject go = Builder.Template ("TrafficController", typeof (TrafficController));
+			go.tag = "TrafficController";
+			TrafficController traffic = go.GetComponent<TrafficController> ();
+			traffic.carSpeed = 14f;
+			traffic.carAcceleration = 10f;
+			traffic.carSpawnDelay = 2f;
+			return go;
+		};
+		p["tuturialControllerFab"] = () => Builder.Template ("TutorialController", typeof (TutorialController));
+		p["levelUpTextFab"] = () => Builder.Template ("LevelUpText", typeof (RectTransform), typeof (LevelUpTextController));
+		p["bonusTextFab"] = () => Builder.Template ("BonusText", typeof (RectTransform), typeof (BonusTextController));
+		p["citizenContainerFab"] = () => Builder.Template ("Citizen", typeof (RectTransform), typeof (CitizenViewController));
+		p["itemImageFab"] = () => Builder.Template ("ItemImage", typeof (RectTransform), typeof (StatueItemAssetController));
+		p["bazookaRocketFab"] = () => {
+			GameObject go = Body ("BazookaRocket", "Untagged", typeof (RocketController));
+			go.GetComponent<BoxCollider> ().size = new Vector3 (1f, 1f, 3f);
+			return go;
+		};
+		p["projectileFab"] = () => Body ("Projectile", "Untagged", typeof (MiniUFOProjectileController));
+		p["nukeFab"] = () => Body ("Nuke", "Untagged", typeof (NukeController));
+		p["biplane"] = () => Body ("Biplane", "Biplane", typeof (PlaneController));
+		p["nukePlane"] = () => Body ("NukePlane", "Untagged", typeof (NukePlaneController));
+		p["UFO"] = () => Body ("UFO", "Untagged", typeof (UFOController));
+		p["catFab"] = () => Body ("Cat", "Untagged", typeof (CatController));
+		p["soloStatueFab"] = () => Statue ("SoloStatue");
+		p["trafficConeBombColliderFab"] = () => {
+			GameObject go = Builder.Template ("TrafficConeBombCollider", typeof (BoxCollider));
+			go.tag = "TrafficConeBombCollider";
+			go.GetComponent<BoxCollider> ().size = new Vector3 (14f, 4f, 10f);
+			return go;
+		};
+		p["bombFab"] = () => {
+			GameObject go = Builder.Template ("Bomb", typeof (BombCountdownAnimationController));
+			Builder.Child (go, "Bomb", typeof (MeshRenderer));
+			return go;
+		};
+		foreach (string field in new[] { "drunkPowerUpFab", "hellPowerUpFab", "trafficBombsPowerUpFab", "giantPowerUpFab", "airstrikePowerUpFab", "ufoPowerUpFab", "coinsPickUpFab" }) {
+			string name = field;
+			p[name] = () => Body (name, "PowerUp");
+		}
+		foreach (string field in new[] { "pedoSoloCam", "coinsCam", "prizePackCam" }) {
+			string name = field;
+			p[name] = () => Builder.Template (name, typeof (Camera), typeof (RenderTextureController));
+		}
+		FieldInfo[] fetcherFields = typeof (PrefabFetcher).GetFields ();
+		bool vehicles = false;
+		foreach (FieldInfo field in fetcherFields) {
+			if (field.FieldType != typeof (GameObject)) continue;
+			if (field.Name == "Ambulance") vehicles = true;
+			if (field.Name == "carBitExplosionFab") break;
+			string name = field.Name;
+			if (vehicles) p[name] = () => Vehicle (name);
+			else p[name] = () => Body (name, "Pedestrian", typeof (PedestrianController));
+		}
+	}
+
+	static GameObject Vehicle (string name)
+	{
+		GameObject go = Body (name, "Car", typeof (CarController));
+		go.GetComponent<BoxCollider> ().size = new Vector3 (2.5f, 2f, 5f);
+		if (name == "policeCar") Builder.Child (go, "Siren", typeof (SirenSpin), typeof (Light));
+		return go;
+	}
+
+	static void Set (object target, string field, object value) { target.GetType ().GetField (field).SetValue (target, value); }
+}
