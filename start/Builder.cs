@@ -152,7 +152,8 @@ static class Builder
 		if (type == typeof (GameObject)) {
 			if (prefabs.ContainsKey (name) || name.EndsWith ("Fab") || name.EndsWith ("Prefab") || name.EndsWith ("prefab")) return Prefab (name);
 			GameObject child = Child (owner, name);
-			if (!(child.transform is RectTransform)) child.AddComponent<MeshRenderer> ();
+			if (child.transform is RectTransform) child.AddComponent<Image> ();
+			child.AddComponent<MeshRenderer> ();
 			return child;
 		}
 		if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition () == typeof (List<>))) {

@@ -16,11 +16,12 @@ static class Scenes
 		RegisterPrefabs ();
 	}
 
-	static Button Button (GameObject parent, string name, Action onClick)
+	/// <summary>A button whose click the inspector set to call a script's method.</summary>
+	static Button Button (GameObject parent, string name, Component target, string method, object argument = null)
 	{
 		Button button = Builder.Child (parent, name, typeof (Button)).GetComponent<Button> ();
 		Builder.Child (button.gameObject, "Text", typeof (Text)).GetComponent<Text> ().text = name;
-		button.onClick.AddListener (() => onClick ());
+		button.onClick.AddPersistentListener (target, method, argument);
 		return button;
 	}
 
@@ -39,12 +40,12 @@ static class Scenes
 		LoadIfName loadIfName = nameEntry.GetComponent<LoadIfName> ();
 		Builder.Child (nameEntry, "Prompt", typeof (Text)).GetComponent<Text> ().text = "Enter your name";
 		loadIfName.nameField = Builder.Child (nameEntry, "nameField", typeof (InputField)).GetComponent<InputField> ();
-		Button (nameEntry, "Done", loadIfName.DoneButtonTouched);
+		Button (nameEntry, "Done", loadIfName, "DoneButtonTouched");
 
 		GameObject oldMenu = Canvas ("MainScreen", typeof (MainScreenUserInteractionController), typeof (MenuController));
 		MainScreenUserInteractionController interaction = oldMenu.GetComponent<MainScreenUserInteractionController> ();
-		Button (oldMenu, "PlayButton", interaction.PlayButtonTouched);
-		Button (oldMenu, "CensusButton", interaction.CensusButtonTouched);
+		Button (oldMenu, "PlayButton", interaction, "PlayButtonTouched");
+		Button (oldMenu, "CensusButton", interaction, "CensusButtonTouched");
 		Builder.Fill (oldMenu);
 		Engine.Place (nameEntry, oldMenu);
 	}
@@ -54,7 +55,7 @@ static class Scenes
 	{
 		GameObject census = Builder.Prefab ("censusCanvasFab");
 		GameObject back = Canvas ("CensusBack", typeof (LoadOnClick));
-		Button (back, "Back", () => back.GetComponent<LoadOnClick> ().LoadScene ((int)Constants.Scenes.home));
+		Button (back, "Back", back.GetComponent<LoadOnClick> (), "LoadScene", (int)Constants.Scenes.home);
 		UnityEngine.Object.Instantiate (census);
 		Engine.Place (back);
 	}
@@ -180,7 +181,13 @@ static class Scenes
 		p["dailyRewardsCanvasFab"] = Builder.Canvas<DailyRewardViewController> ();
 		p["reviveCanvasFab"] = Builder.Canvas<ReviveCanvasViewController> ();
 		p["mainMenuCanvasFab"] = Builder.Canvas<MainMenuUIController> ();
-		p["tutorialCanvas"] = Builder.Canvas<TutorialUIController> ();
+		p["tutorialCanvas"] = () => {
+			GameObject go = Builder.Canvas<TutorialUIController> () ();
+			Builder.Fill (go);
+			TutorialUIController tutorial = go.GetComponent<TutorialUIController> ();
+			tutorial.startButton.onClick.AddPersistentListener (tutorial, "StartButtonTouched");
+			return go;
+		};
 		p["backgroundCarnagePrefab"] = () => Builder.Template ("BackgroundCarnage", typeof (BackgroundCarnageController));
 		p["gameControllerFab"] = () => {
 			GameObject go = Builder.Template ("GameController", typeof (GameController));
@@ -249,7 +256,7 @@ static class Scenes
 		foreach (FieldInfo field in fetcherFields) {
 			if (field.FieldType != typeof (GameObject)) continue;
 			if (field.Name == "Ambulance") vehicles = true;
-			if (field.Name == "carBitExplosionFab") break;
+			if (field.Name == "biplane") break;
 			string name = field.Name;
 			if (vehicles) p[name] = () => Vehicle (name);
 			else p[name] = () => Body (name, "Pedestrian", typeof (PedestrianController));

@@ -72,7 +72,9 @@ namespace UnityEngine
 
 		internal static void Created (GameObject clone)
 		{
-			clone.detached = false;
+			List<Component> hierarchy = new List<Component> ();
+			CollectComponents (clone.transform, hierarchy);
+			foreach (Component c in hierarchy) c.gameObject.detached = false;
 			if (clone.transform.parent == null) AddRoot (clone);
 			if (clone.IsLive) LiveChanged (clone, true);
 		}

@@ -163,7 +163,12 @@ namespace UnityEngine
 		static object CopyValue (object value, Dictionary<Object, Object> map)
 		{
 			if (value is Object o) return map.TryGetValue (o, out Object mapped) ? mapped : o;
-			if (value is Events.UnityEventBase) return Activator.CreateInstance (value.GetType ());
+			if (value is Events.UnityEventBase unityEvent) {
+				Events.UnityEventBase copy = (Events.UnityEventBase)Activator.CreateInstance (value.GetType ());
+				foreach (var call in unityEvent.persistent)
+					copy.persistent.Add (((Object)CopyValue (call.target, map), call.method, call.argument));
+				return copy;
+			}
 			if (value is Array array) {
 				Array copy = Array.CreateInstance (array.GetType ().GetElementType (), array.Length);
 				for (int i = 0; i < array.Length; i++) copy.SetValue (CopyValue (array.GetValue (i), map), i);

@@ -24,7 +24,19 @@ namespace UnityEngine.Events
 	public delegate void UnityAction ();
 	public delegate void UnityAction<T0> (T0 arg0);
 
-	public abstract class UnityEventBase { }
+	public abstract class UnityEventBase
+	{
+		internal readonly List<(Object target, string method, object argument)> persistent = new List<(Object, string, object)> ();
+
+		/// <summary>A call set in the inspector, with its argument: Instantiate keeps it, pointed at the clone's component.</summary>
+		public void AddPersistentListener (Component target, string methodName, object argument = null) { persistent.Add ((target, methodName, argument)); }
+
+		protected void InvokePersistent ()
+		{
+			foreach (var call in persistent.ToArray ())
+				if (call.target is Component target && target) Engine.Send (target, call.method, call.argument);
+		}
+	}
 
 	public class UnityEvent : UnityEventBase
 	{
@@ -32,7 +44,11 @@ namespace UnityEngine.Events
 		public void AddListener (UnityAction call) { listeners.Add (call); }
 		public void RemoveListener (UnityAction call) { listeners.Remove (call); }
 		public void RemoveAllListeners () { listeners.Clear (); }
-		public void Invoke () { foreach (UnityAction call in listeners.ToArray ()) call (); }
+		public void Invoke ()
+		{
+			InvokePersistent ();
+			foreach (UnityAction call in listeners.ToArray ()) call ();
+		}
 	}
 
 	public class UnityEvent<T0> : UnityEventBase

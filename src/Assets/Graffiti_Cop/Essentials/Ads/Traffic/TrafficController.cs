@@ -233,6 +233,7 @@ public class TrafficController : MonoBehaviour
 
     public List<GameObject> carsInLane(int Lane)
     {
+        RemoveNullCars ();
         List<GameObject> inLane = new List<GameObject> ();
         for (int i = 0; i < cars.Count; i++)
         {
