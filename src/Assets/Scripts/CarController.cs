@@ -18,6 +18,7 @@ public class CarController : MonoBehaviour {
 	// Space kept to the car ahead, and the distance over which a car slows down before it stops
 	private const float gapToCarAhead = 1.5f;
 	private const float brakingDistance = 6f;
+	private const float stopDistance = 0.1f;
 	private const float abductionDuration = 1f;
 	private const float abductionRiseSpeed = 20f;
 
@@ -108,7 +109,7 @@ public class CarController : MonoBehaviour {
 		if (room < brakingDistance) {
 			speed = Mathf.Min (speed, maxSpeed * room / brakingDistance);
 		}
-		if (room <= 0.1f) {
+		if (room <= stopDistance) {
 			speed = 0f;
 		}
 		float step = Mathf.Min (speed * Time.deltaTime, Mathf.Max (room, 0f));
