@@ -54,6 +54,9 @@ static class Builder
 	public static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>> ();
 	static readonly Dictionary<string, GameObject> builtPrefabs = new Dictionary<string, GameObject> ();
 
+	/// <summary>What the inspector added to the object of a field (by the field's name): decorations and their values.</summary>
+	public static readonly Dictionary<string, Action<GameObject>> dressing = new Dictionary<string, Action<GameObject>> ();
+
 	/// <summary>The screens that have a back button.</summary>
 	static readonly HashSet<Type> withBackButton = new HashSet<Type> {
 		typeof (StatueItemPickerViewController), typeof (BazookaUIController), typeof (CensusViewController), typeof (SettingsViewController),
@@ -154,6 +157,7 @@ static class Builder
 			GameObject child = Child (owner, name);
 			if (child.transform is RectTransform) child.AddComponent<Image> ();
 			child.AddComponent<MeshRenderer> ();
+			if (dressing.TryGetValue (name, out Action<GameObject> dressGameObject)) dressGameObject (child);
 			return child;
 		}
 		if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition () == typeof (List<>))) {
@@ -172,6 +176,7 @@ static class Builder
 			GameObject child = Child (owner, name);
 			Component made = type == typeof (Transform) ? child.transform : Add (child, type);
 			if (made is Button) Child (child, "Text", typeof (Text)).GetComponent<Text> ().text = name;
+			if (dressing.TryGetValue (name, out Action<GameObject> dress)) dress (child);
 			Fill (child, depth + 1);
 			return made;
 		}

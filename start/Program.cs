@@ -121,7 +121,7 @@ public static class Program
 		return null;
 	}
 
-	/// <summary>The texts and buttons that show, in the order of the scene.</summary>
+	/// <summary>The texts and buttons that show, in the order of the scene (signs in the world too).</summary>
 	public static string Screen ()
 	{
 		StringBuilder screen = new StringBuilder ();
@@ -136,6 +136,8 @@ public static class Program
 				screen.AppendLine (go.name + ": " + text.text.Replace ("\n", " / "));
 			InputField input = go.GetComponent<InputField> ();
 			if (input != null && Visible (input)) screen.AppendLine (go.name + ": <" + input.text + ">");
+			TextMesh sign = go.GetComponent<TextMesh> ();
+			if (sign != null && Visible (sign) && sign.text.Length > 0) screen.AppendLine (go.name + ": " + sign.text.Trim ().Replace ("\n", " / "));
 		}
 		return screen.ToString ();
 	}

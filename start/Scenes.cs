@@ -77,6 +77,7 @@ static class Scenes
 
 		GameObject guard = Builder.Template ("CrossGuard", typeof (PlayerController), typeof (ControlsManager));
 		guard.tag = "CrossGuard";
+		Builder.Add (guard, typeof (SwipeRecognizer));
 		guard.GetComponent<BoxCollider> ().size = new Vector3 (2f, 4f, 2f);
 		guard.GetComponent<PlayerController> ().moveSpeed = 20f;
 		GameObject playerModel = Builder.Child (guard, "PlayerModel", typeof (Animator));
@@ -121,6 +122,12 @@ static class Scenes
 		managers.GetComponent<BloodSplatterManager> ().maxSplatters = 20;
 		managers.GetComponent<BloodSplatterManager> ().maxTracks = 20;
 		GameObject scenery = Builder.Template ("Scenery", typeof (DemonManager), typeof (EnvironmentAppearanceController), typeof (CatHerdController), typeof (BirdHerdController));
+		BirdHerdController birds = scenery.GetComponent<BirdHerdController> ();
+		birds.defaultBirds = Herd (scenery, "defaultBirds", "Bird", 3, new Vector3 (-14f, 8f, 10f), typeof (BirdController));
+		birds.moreBirds = Herd (scenery, "moreBirds", "Bird", 6, new Vector3 (14f, 8f, 10f), typeof (BirdController));
+		CatHerdController cats = scenery.GetComponent<CatHerdController> ();
+		cats.defaultIdleCats = Herd (scenery, "defaultIdleCats", "Cat", 1, new Vector3 (12f, 0.24f, 4f), typeof (CatController));
+		cats.moreIdleCats = Herd (scenery, "moreIdleCats", "Cat", 4, new Vector3 (-12f, 0.1f, 4f), typeof (CatController));
 
 		GameObject[] all = { world, guard, barrier, marquee, titleLogo, statue, mainCamera, views, statueCamera, sceneController, managers, scenery };
 		foreach (GameObject go in all) Builder.Fill (go);
@@ -159,6 +166,21 @@ static class Scenes
 		return go;
 	}
 
+	/// <summary>A group of animals in the scenery (cats have their mesh in a child, birds animate themselves).</summary>
+	static GameObject Herd (GameObject scenery, string field, string animal, int count, Vector3 position, Type script)
+	{
+		GameObject herd = Builder.Child (scenery, field);
+		herd.transform.position = position;
+		for (int i = 0; i < count; i++) {
+			GameObject go = Builder.Child (herd, animal + i, script);
+			go.transform.localPosition = new Vector3 (1.5f * i, 0f, 0f);
+			if (go.GetComponent<Animator> () != null) continue;
+			GameObject mesh = Builder.Child (go, "Mesh", typeof (Animator), typeof (MeshRenderer));
+			Builder.Child (mesh, "BODY", typeof (SkinnedMeshRenderer));
+		}
+		return herd;
+	}
+
 	static void RegisterPrefabs ()
 	{
 		var p = Builder.prefabs;
@@ -167,7 +189,12 @@ static class Scenes
 		p["gamePlayUICanvasFab"] = Builder.Canvas<GameplayUIController> ();
 		p["pauseScreenUICanvasFab"] = Builder.Canvas<PauseViewController> ();
 		p["gameOverUICanvasFab"] = p["gameOverCanvasPrefab"] = Builder.Canvas<GameOverUIController> ();
-		p["gameSessionsSummaryCanvasFab"] = Builder.Canvas<GameSessionSummaryViewController> ();
+		p["gameSessionsSummaryCanvasFab"] = () => {
+			GameObject go = Builder.Canvas<GameSessionSummaryViewController> () ();
+			Builder.Fill (go);
+			Builder.Add<RenderTextureController> (go.GetComponent<GameSessionSummaryViewController> ().pedoImage.gameObject);
+			return go;
+		};
 		p["bazookaStoreCanvasFab"] = p["bazookaControllerFab"] = Builder.Canvas<BazookaUIController> ();
 		p["statueTutorialCanvasFab"] = Builder.Canvas<StatueTutorialViewController> ();
 		p["bazookaTutorialCanvasFab"] = Builder.Canvas<BazookaTutorialUIController> ();
@@ -232,6 +259,18 @@ static class Scenes
 		p["UFO"] = () => Body ("UFO", "Untagged", typeof (UFOController));
 		p["catFab"] = () => Body ("Cat", "Untagged", typeof (CatController));
 		p["soloStatueFab"] = () => Statue ("SoloStatue");
+		p["carExplosionFab"] = () => {
+			GameObject go = Builder.Template ("CarExplosion", typeof (CarExplosionController));
+			Builder.Child (go, "Flash", typeof (LightFlicker));
+			return go;
+		};
+		Builder.dressing["newRewardButton"] = go => Builder.Add<RewardButtonFlash> (go);
+		Builder.dressing["movementDirectionsCanvasGroup"] = go => {
+			UIElementAnimation hand = Builder.Add<UIElementAnimation> (Builder.Child (go, "SwipeHand", typeof (Image)));
+			hand.duration = 2f;
+			hand.maxTranslation = new Vector3 (60f, 0f, 0f);
+			hand.minTranslation = new Vector3 (-60f, 0f, 0f);
+		};
 		p["trafficConeBombColliderFab"] = () => {
 			GameObject go = Builder.Template ("TrafficConeBombCollider", typeof (BoxCollider));
 			go.tag = "TrafficConeBombCollider";
@@ -268,6 +307,8 @@ static class Scenes
 		GameObject go = Body (name, "Car", typeof (CarController));
 		go.GetComponent<BoxCollider> ().size = new Vector3 (2.5f, 2f, 5f);
 		if (name == "policeCar") Builder.Child (go, "Siren", typeof (SirenSpin), typeof (Light));
+		if (name == "policeCar") go.GetComponentInChildren<SirenSpin> ().spinFactor = 720f;
+		if (name == "Ambulance") Builder.Child (go, "Light", typeof (BlinkingLight)).GetComponent<BlinkingLight> ().timer = 0.25f;
 		return go;
 	}
 

@@ -71,8 +71,8 @@ namespace MiniJSON
 				foreach (object item in (IList)obj) a.Add(Token(item));
 				return a;
 			}
-			if (obj is float) return new JValue(double.Parse(((float)obj).ToString("R", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture));
-			if (obj is double || obj is decimal) return new JValue(Convert.ToDouble(obj, CultureInfo.InvariantCulture));
+			if (obj is float) return new JRaw(((float)obj).ToString("R", CultureInfo.InvariantCulture));
+			if (obj is double || obj is decimal) return new JRaw(Convert.ToDouble(obj, CultureInfo.InvariantCulture).ToString("R", CultureInfo.InvariantCulture));
 			if (obj is sbyte || obj is byte || obj is short || obj is ushort || obj is int || obj is uint || obj is long || obj is ulong) return new JValue(Convert.ToInt64(obj, CultureInfo.InvariantCulture));
 			return new JValue(obj.ToString());
 		}
