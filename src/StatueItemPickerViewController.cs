@@ -53,6 +53,7 @@ public class StatueItemPickerViewController : UIViewController {
 		materials,
 		headware,
 		handware,
+		all,
 	}
 
 	StatueItemPickerMode mode;
@@ -241,6 +242,9 @@ public class StatueItemPickerViewController : UIViewController {
 		} else if (mode == StatueItemPickerMode.materials) {
 			title = "Materials";
 			items = StatueItem.AllMaterials();
+		} else if (mode == StatueItemPickerMode.all) {
+			title = "Statue";
+			items = StatueItem.AllItems();
 		}
 
 		this.title.text = title;

@@ -33,6 +33,7 @@ public static class Program
 	{
 		APIManager.baseURL = Environment.GetEnvironmentVariable ("API_BASE_URL") ?? "http://127.0.0.1:5080/";
 		LayerMask.SetLayerName (8, "SingleObject");
+		for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision (8, layer); // render-texture models touch nothing
 		Scenes.Register ();
 		Application.LoadLevel ((int)Constants.Scenes.home);
 		Engine.Frame ();

@@ -100,6 +100,7 @@ static class Scenes
 
 		GameObject statue = Statue ("Statue");
 		statue.transform.position = new Vector3 (0f, 0f, 20f);
+		statue.GetComponent<GuardStatuePoseController> ().soloItem = false;
 
 		GameObject mainCamera = Builder.Template ("Main Camera", typeof (Camera), typeof (CameraController), typeof (CameraShake), typeof (Vortex), typeof (ColorCorrectionCurves));
 		mainCamera.tag = "MainCamera";
@@ -162,17 +163,32 @@ static class Scenes
 	static void RegisterPrefabs ()
 	{
 		var p = Builder.prefabs;
-		p["statueItemPickerCanvasFab"] = p["statueUpgradesCanvasFab"] = Builder.Canvas<StatueItemPickerViewController> ();
+		p["statueItemPickerCanvasFab"] = p["statueUpgradesCanvasFab"] = Carousel (Builder.Canvas<StatueItemPickerViewController> ());
 		p["prizePackCanvasFab"] = Builder.Canvas<PrizePackUIController> ();
 		p["gamePlayUICanvasFab"] = Builder.Canvas<GameplayUIController> ();
 		p["pauseScreenUICanvasFab"] = Builder.Canvas<PauseViewController> ();
 		p["gameOverUICanvasFab"] = p["gameOverCanvasPrefab"] = Builder.Canvas<GameOverUIController> ();
 		p["gameSessionsSummaryCanvasFab"] = Builder.Canvas<GameSessionSummaryViewController> ();
-		p["bazookaStoreCanvasFab"] = p["bazookaControllerFab"] = Builder.Canvas<BazookaUIController> ();
+		p["bazookaStoreCanvasFab"] = p["bazookaControllerFab"] = () => {
+			GameObject go = Builder.Canvas<BazookaUIController> () ();
+			BazookaUIController store = go.GetComponent<BazookaUIController> ();
+			store.betaConfirmPurchaseAlert = Builder.Child (go, "betaConfirmPurchaseAlert");
+			store.betaConfirmButton = Builder.Child (store.betaConfirmPurchaseAlert, "betaConfirmButton", typeof (Button)).GetComponent<Button> ();
+			store.betaCancelButton = Builder.Child (store.betaConfirmPurchaseAlert, "betaCancelButton", typeof (Button)).GetComponent<Button> ();
+			store.betaPurchaseAlert = Builder.Child (go, "betaPurchaseAlert");
+			store.betaFinishButton = Builder.Child (store.betaPurchaseAlert, "betaFinishButton", typeof (Button)).GetComponent<Button> ();
+			store.loadingContainer = Builder.Child (go, "loadingContainer");
+			store.loadingText = Builder.Child (store.loadingContainer, "loadingText", typeof (Text)).GetComponent<Text> ();
+			return go;
+		};
 		p["statueTutorialCanvasFab"] = Builder.Canvas<StatueTutorialViewController> ();
-		p["bazookaTutorialCanvasFab"] = Builder.Canvas<BazookaTutorialUIController> ();
+		p["bazookaTutorialCanvasFab"] = () => {
+			GameObject go = Builder.Canvas<BazookaTutorialUIController> () ();
+			go.GetComponent<BazookaTutorialUIController> ().completionText = Builder.Child (go, "completionText", typeof (Text), typeof (CanvasGroup)).GetComponent<Text> ();
+			return go;
+		};
 		p["inGameTutorialCanvasFab"] = Builder.Canvas<InGameTutorialViewController> ();
-		p["censusCanvasFab"] = Builder.Canvas<CensusViewController> ();
+		p["censusCanvasFab"] = Carousel (Builder.Canvas<CensusViewController> ());
 		p["secretMenuCanvasFab"] = Builder.Canvas<SecretMenuViewController> ();
 		p["powerUpCanvasFab"] = Builder.Canvas<PowerUpUIController> ();
 		p["settingsCanvasFab"] = Builder.Canvas<SettingsViewController> ();
@@ -180,7 +196,13 @@ static class Scenes
 		p["conesReminderCanvasFab"] = Builder.Canvas<TrafficConesReminderViewController> ();
 		p["dailyRewardsCanvasFab"] = Builder.Canvas<DailyRewardViewController> ();
 		p["reviveCanvasFab"] = Builder.Canvas<ReviveCanvasViewController> ();
-		p["mainMenuCanvasFab"] = Builder.Canvas<MainMenuUIController> ();
+		p["mainMenuCanvasFab"] = () => {
+			GameObject go = Builder.Canvas<MainMenuUIController> () ();
+			Builder.Fill (go);
+			MainMenuUIController menu = go.GetComponent<MainMenuUIController> ();
+			foreach (Button button in new[] { menu.settingsButton, menu.bazookaButton, menu.playButton, menu.censusButton }) Builder.Add (button.gameObject, typeof (CanvasGroup));
+			return go;
+		};
 		p["tutorialCanvas"] = () => {
 			GameObject go = Builder.Canvas<TutorialUIController> () ();
 			Builder.Fill (go);
@@ -232,6 +254,7 @@ static class Scenes
 		p["UFO"] = () => Body ("UFO", "Untagged", typeof (UFOController));
 		p["catFab"] = () => Body ("Cat", "Untagged", typeof (CatController));
 		p["soloStatueFab"] = () => Statue ("SoloStatue");
+		p["dustCloudFab"] = () => Builder.Template ("DustCloud", typeof (ParticleSystem));
 		p["trafficConeBombColliderFab"] = () => {
 			GameObject go = Builder.Template ("TrafficConeBombCollider", typeof (BoxCollider));
 			go.tag = "TrafficConeBombCollider";
@@ -261,6 +284,20 @@ static class Scenes
 			if (vehicles) p[name] = () => Vehicle (name);
 			else p[name] = () => Body (name, "Pedestrian", typeof (PedestrianController));
 		}
+	}
+
+	/// <summary>A screen whose HorizontalScrollView scrolls a ScrollRect that a finger drags, without gliding on.</summary>
+	static Func<GameObject> Carousel (Func<GameObject> canvas)
+	{
+		return () => {
+			GameObject go = canvas ();
+			HorizontalScrollView view = go.GetComponent<HorizontalScrollView> ();
+			ScrollRect scroll = Builder.Child (go, "scrollView", typeof (ScrollRect)).GetComponent<ScrollRect> ();
+			scroll.vertical = scroll.inertia = false;
+			view.scrollView = (RectTransform)scroll.transform;
+			view.contentView = scroll.content = (RectTransform)Builder.Child (scroll.gameObject, "contentView").transform;
+			return go;
+		};
 	}
 
 	static GameObject Vehicle (string name)

@@ -1,5 +1,5 @@
 // Stand-ins for Unity's built-in components and assets that the game touches: renderers, materials, cameras,
-// lights, audio, animation, particles and colliders (with trigger overlaps). Nothing is drawn or played.
+// lights, audio, animation, particles and colliders (with trigger overlaps and a layer collision matrix). Nothing is drawn or played.
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
@@ -176,6 +176,16 @@ namespace UnityEngine
 	public static class Physics
 	{
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)> ();
+		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)> ();
+
+		/// <summary>The layer collision matrix of the project's physics settings: layers that never touch.</summary>
+		public static void IgnoreLayerCollision (int layer1, int layer2, bool ignore = true)
+		{
+			(int, int) pair = (Mathf.Min (layer1, layer2), Mathf.Max (layer1, layer2));
+			if (ignore) ignoredLayers.Add (pair); else ignoredLayers.Remove (pair);
+		}
+
+		public static bool GetIgnoreLayerCollision (int layer1, int layer2) { return ignoredLayers.Contains ((Mathf.Min (layer1, layer2), Mathf.Max (layer1, layer2))); }
 
 		/// <summary>Sends OnTriggerEnter to the scripts of both objects when two enabled colliders start to overlap.</summary>
 		internal static void CheckTriggers ()
@@ -189,6 +199,7 @@ namespace UnityEngine
 				Bounds a = colliders[i].bounds;
 				for (int j = i + 1; j < colliders.Count; j++) {
 					if (colliders[i].gameObject == colliders[j].gameObject || !a.Intersects (colliders[j].bounds)) continue;
+					if (GetIgnoreLayerCollision (colliders[i].gameObject.layer, colliders[j].gameObject.layer)) continue;
 					(Collider, Collider) pair = (colliders[i], colliders[j]);
 					now.Add (pair);
 					if (!touching.Contains (pair)) entered.Add (pair);

@@ -1,5 +1,5 @@
 // Stand-ins for Unity's UI (UnityEngine.UI, CanvasGroup, Canvas) and UnityEngine.Events: texts, images and buttons
-// that hold their values; the start reads them to print the screen and clicks buttons by name.
+// that hold their values, scroll views that a finger drags; the start reads them to print the screen and clicks buttons by name.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -109,13 +109,46 @@ namespace UnityEngine.UI
 		public string text = "";
 	}
 
-	public class ScrollRect : Behaviour
+	/// <summary>A scroll view: a finger dragged over the screen drags its content, which then glides on (inertia) and
+	/// stays within its bounds (the Clamped movement type); its own rect is the viewport.</summary>
+	public class ScrollRect : EventSystems.UIBehaviour
 	{
 		public RectTransform content;
+		public bool horizontal = true;
+		public bool vertical = true;
+		public bool inertia = true;
+		public float decelerationRate = 0.135f;
 		public Vector2 velocity;
 		public Vector2 normalizedPosition;
 		public float horizontalNormalizedPosition;
 		public void StopMovement () { velocity = Vector2.zero; }
+
+		Vector2? lastTouch;
+
+		void LateUpdate ()
+		{
+			if (content == null) return;
+			Vector2 delta = Vector2.zero;
+			bool dragging = false;
+			foreach (Touch touch in Input.touches) {
+				if (touch.phase == TouchPhase.Began) lastTouch = touch.position;
+				else if (lastTouch.HasValue) delta = touch.position - lastTouch.Value;
+				dragging = touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled;
+				lastTouch = dragging ? touch.position : (Vector2?)null;
+			}
+			float dt = Time.unscaledDeltaTime;
+			if (delta != Vector2.zero) velocity = delta / dt;
+			else if (!dragging) {
+				velocity = inertia ? velocity * Mathf.Pow (decelerationRate, dt) : Vector2.zero;
+				if (velocity.magnitude < 1f) velocity = Vector2.zero;
+				delta = velocity * dt;
+			}
+			Rect view = ((RectTransform)transform).rect, area = content.rect;
+			Vector3 position = content.localPosition;
+			if (horizontal) position.x = Mathf.Clamp (position.x + delta.x, Mathf.Min (0f, view.width - area.width), 0f);
+			if (vertical) position.y = Mathf.Clamp (position.y + delta.y, 0f, Mathf.Max (0f, area.height - view.height));
+			content.localPosition = position;
+		}
 	}
 
 	public class Mask : Behaviour { }

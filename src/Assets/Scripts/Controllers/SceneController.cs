@@ -330,6 +330,7 @@ public class SceneController : UIViewController {
 			DismissStatueTutorial ();
 		}
 		StatueItemPickerViewController controller = Instantiate (statueUpgradesCanvasFab).GetComponent<StatueItemPickerViewController> ();
+		controller.SetMode (StatueItemPickerViewController.StatueItemPickerMode.all);
 		if (showingStatueTutorial == true) {
 		}
 		PushViewController (controller);
@@ -509,6 +510,7 @@ public class SceneController : UIViewController {
 
 		if (selectedEditLoadout) {
 			StatueItemPickerViewController statueUpgradesController = Instantiate (statueUpgradesCanvasFab).GetComponent<StatueItemPickerViewController> ();
+			statueUpgradesController.SetMode (StatueItemPickerViewController.StatueItemPickerMode.all);
 			PushViewController (mainMenuUIController, false, null, null);
 			PushViewController (statueUpgradesController, true, null, null);
 			statueUpgradesController.gameObject.transform.SetAsLastSibling ();
