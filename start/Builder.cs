@@ -172,6 +172,7 @@ static class Builder
 			GameObject child = Child (owner, name);
 			Component made = type == typeof (Transform) ? child.transform : Add (child, type);
 			if (made is Button) Child (child, "Text", typeof (Text)).GetComponent<Text> ().text = name;
+			if (made is RawImage) Add (child, typeof (RenderTextureController));
 			Fill (child, depth + 1);
 			return made;
 		}

@@ -49,7 +49,7 @@ public static class Program
 		case "tap":
 			Button button = Find<Button> (words[1]);
 			if (button == null || !button.interactable) return "! no button " + words[1] + " on screen\n";
-			button.onClick.Invoke ();
+			Engine.Frame (() => button.onClick.Invoke ());
 			Engine.Frame ();
 			return "";
 		case "type":
@@ -101,11 +101,12 @@ public static class Program
 		Engine.Frame ();
 	}
 
-	/// <summary>Whether an object shows: active, and no canvas group above it faded out.</summary>
+	/// <summary>Whether an object shows: active, and no canvas group above it faded out nor anything scaled to nothing.</summary>
 	static bool Visible (Component c)
 	{
 		if (!c.gameObject.activeInHierarchy || (c is Behaviour b && !b.enabled)) return false;
 		for (Transform t = c.transform; t != null; t = t.parent) {
+			if (t.localScale.x == 0f || t.localScale.y == 0f) return false;
 			CanvasGroup group = t.GetComponent<CanvasGroup> ();
 			if (group != null && group.enabled && group.alpha < 0.01f) return false;
 		}

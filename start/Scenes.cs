@@ -163,11 +163,42 @@ static class Scenes
 	{
 		var p = Builder.prefabs;
 		p["statueItemPickerCanvasFab"] = p["statueUpgradesCanvasFab"] = Builder.Canvas<StatueItemPickerViewController> ();
-		p["prizePackCanvasFab"] = Builder.Canvas<PrizePackUIController> ();
+		p["prizePackCanvasFab"] = () => {
+			GameObject go = Builder.Canvas<PrizePackUIController> () ();
+			PrizePackUIController packs = go.GetComponent<PrizePackUIController> ();
+			packs.foundPrizeLabel = Builder.Child (go, "foundPrizeLabel");
+			packs.foundPrizeText = Builder.Child (packs.foundPrizeLabel, "foundPrizeText", typeof (Text)).GetComponent<Text> ();
+			packs.achievementUnlockedText = Builder.Child (packs.foundPrizeLabel, "achievementUnlockedText", typeof (Text)).GetComponent<Text> ();
+			packs.achievementDescriptionText = Builder.Child (packs.foundPrizeLabel, "achievementDescriptionText", typeof (Text)).GetComponent<Text> ();
+			packs.unlockedItemLabel = Builder.Child (go, "unlockedItemLabel");
+			packs.unlockedGameObjectText = Builder.Child (packs.unlockedItemLabel, "unlockedGameObjectText", typeof (Text)).GetComponent<Text> ();
+			packs.unlockedAbilityText = Builder.Child (packs.unlockedItemLabel, "unlockedAbilityText", typeof (Text)).GetComponent<Text> ();
+			return go;
+		};
 		p["gamePlayUICanvasFab"] = Builder.Canvas<GameplayUIController> ();
-		p["pauseScreenUICanvasFab"] = Builder.Canvas<PauseViewController> ();
+		p["pauseScreenUICanvasFab"] = () => {
+			GameObject go = Builder.Canvas<PauseViewController> () ();
+			go.GetComponent<PauseViewController> ().background = Builder.Child (go, "background", typeof (Image), typeof (CanvasGroup));
+			return go;
+		};
 		p["gameOverUICanvasFab"] = p["gameOverCanvasPrefab"] = Builder.Canvas<GameOverUIController> ();
-		p["gameSessionsSummaryCanvasFab"] = Builder.Canvas<GameSessionSummaryViewController> ();
+		p["gameSessionsSummaryCanvasFab"] = () => {
+			GameObject go = Builder.Canvas<GameSessionSummaryViewController> () ();
+			GameSessionSummaryViewController summary = go.GetComponent<GameSessionSummaryViewController> ();
+			summary.pedoSummaryContainer = Builder.Child (go, "pedoSummaryContainer", typeof (CanvasGroup)).GetComponent<CanvasGroup> ();
+			GameObject pedo = summary.pedoSummaryContainer.gameObject;
+			summary.pedoNumberSavedText = Builder.Child (pedo, "pedoNumberSavedText", typeof (Text)).GetComponent<Text> ();
+			summary.pedoUniquesText = Builder.Child (pedo, "pedoUniquesText", typeof (Text)).GetComponent<Text> ();
+			summary.scoreSummaryContainer = Builder.Child (go, "scoreSummaryContainer", typeof (CanvasGroup)).GetComponent<CanvasGroup> ();
+			GameObject score = summary.scoreSummaryContainer.gameObject;
+			summary.scoreText = Builder.Child (score, "scoreText", typeof (Text)).GetComponent<Text> ();
+			summary.rankText = Builder.Child (score, "rankText", typeof (Text)).GetComponent<Text> ();
+			summary.rankNameText = Builder.Child (score, "rankNameText", typeof (Text)).GetComponent<Text> ();
+			summary.rankUpMeterController = Builder.Child (score, "rankUpMeter", typeof (RankUpMeterController)).GetComponent<RankUpMeterController> ();
+			summary.gradeContainer = Builder.Child (score, "gradeContainer", typeof (CanvasGroup));
+			summary.gradeText = Builder.Child (summary.gradeContainer, "gradeText", typeof (Text)).GetComponent<Text> ();
+			return go;
+		};
 		p["bazookaStoreCanvasFab"] = p["bazookaControllerFab"] = Builder.Canvas<BazookaUIController> ();
 		p["statueTutorialCanvasFab"] = Builder.Canvas<StatueTutorialViewController> ();
 		p["bazookaTutorialCanvasFab"] = Builder.Canvas<BazookaTutorialUIController> ();
@@ -177,9 +208,19 @@ static class Scenes
 		p["powerUpCanvasFab"] = Builder.Canvas<PowerUpUIController> ();
 		p["settingsCanvasFab"] = Builder.Canvas<SettingsViewController> ();
 		p["creditsCanvasFab"] = Builder.Canvas<CreditsUIController> ();
-		p["conesReminderCanvasFab"] = Builder.Canvas<TrafficConesReminderViewController> ();
+		p["conesReminderCanvasFab"] = () => {
+			GameObject go = Builder.Canvas<TrafficConesReminderViewController> () ();
+			Builder.Child (go, "reminderText", typeof (Text)).GetComponent<Text> ().text = Hint.MidGameTrafficConesHintText;
+			return go;
+		};
 		p["dailyRewardsCanvasFab"] = Builder.Canvas<DailyRewardViewController> ();
-		p["reviveCanvasFab"] = Builder.Canvas<ReviveCanvasViewController> ();
+		p["reviveCanvasFab"] = () => {
+			GameObject go = Builder.Canvas<ReviveCanvasViewController> () ();
+			ReviveCanvasViewController revive = go.GetComponent<ReviveCanvasViewController> ();
+			revive.pole = (RectTransform)Builder.Child (go, "pole", typeof (Image)).transform;
+			revive.reviveCountDownText = Builder.Child (revive.pole.gameObject, "reviveCountDownText", typeof (Text)).GetComponent<Text> ();
+			return go;
+		};
 		p["mainMenuCanvasFab"] = Builder.Canvas<MainMenuUIController> ();
 		p["tutorialCanvas"] = () => {
 			GameObject go = Builder.Canvas<TutorialUIController> () ();
@@ -188,6 +229,7 @@ static class Scenes
 			tutorial.startButton.onClick.AddPersistentListener (tutorial, "StartButtonTouched");
 			return go;
 		};
+		p["lightFab"] = () => Builder.Template ("PrizePackLight", typeof (Light));
 		p["backgroundCarnagePrefab"] = () => Builder.Template ("BackgroundCarnage", typeof (BackgroundCarnageController));
 		p["gameControllerFab"] = () => {
 			GameObject go = Builder.Template ("GameController", typeof (GameController));

@@ -189,7 +189,9 @@ namespace UnityEngine
 
 		#region Frames
 
-		public static void Frame ()
+		/// <param name="input">The device's input of this frame (a tap), handled as Unity's event system does: in the Update
+		/// phase, after the physics step, so that what it destroys is gone before the next one.</param>
+		public static void Frame (Action input = null)
 		{
 			Time.Advance (frameStep);
 			foreach (KeyValuePair<Object, float> pair in timedDestroys.ToArray ())
@@ -197,6 +199,7 @@ namespace UnityEngine
 
 			RunStarts ();
 			Physics.CheckTriggers ();
+			if (input != null) try { input (); } catch (Exception e) { Debug.LogException (e); }
 			ForEachLive ("Update");
 			foreach (Component c in awake.ToArray ())
 				if (c is MonoBehaviour m && !m.destroyed && m.gameObject.IsLive) RunInvokes (m);

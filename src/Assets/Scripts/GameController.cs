@@ -184,7 +184,7 @@ public class GameController : MonoBehaviour {
 	IEnumerator SlowDown() {
 		Time.timeScale = 0.01f;
 		yield return new WaitForSeconds(0.005f);
-		Time.timeScale = 0;
+		if (paused) Time.timeScale = 0;
 	}
 
 	public void Unpause() {
