@@ -145,7 +145,20 @@ public class MenuTests
 		history.UpdateRentalsAfterGameSession (Purchase.Bazooka);
 		Assert.True (history.OwnsBazooka ());
 	}
+	[Fact]
+	public void StatueTutorialShowsAtLaunchOnceAnItemIsWonAndLeadsToTheStatue ()
+	{
+		string data = Prepared (("inventory14.dat", new Inventory { unlocks = new List<ItemUnlock> { new ItemUnlock { tag = StatueSettings.headwareMadTopHat } } }));
+		string[] screens = Play.Run (data, Lines (Launch, new[] { "screen", "tap bottomLabel1", "wait 1", "tap bottomLabel2", "wait 1", "tap bottomLabel3",
+			"wait 3", "tap playButton", "wait 2", "screen", "tap statueButton", "wait 1", "screen" })).Split ("> screen");
+		Assert.Contains ("[bottomLabel1]", screens[1]);
+		Assert.Contains ("[playButton]", screens[2]);
+		Assert.DoesNotContain ("scoreText", screens[2]);
+		Assert.Contains ("title: Statue", screens[3]);
+		Assert.DoesNotContain ("[bottomLabel1]", Play.Run (data, "wait 15", "screen"));
+	}
 }
+
 
 /// <summary>What the player does not see printed (badges, the statue, the abilities) or what needs the wall clock to move on.</summary>
 [Collection ("Game")]
@@ -230,23 +243,6 @@ public class MenuSceneTests
 		} finally {
 			statue.GetComponent<GuardStatuePoseController> ().UpdateStatueSettingsWithItem (StatueItem.ConcreteMaterial ());
 		}
-	}
-
-	[Fact]
-	public void StatueTutorialRunsItsSlidesThenLeavesOnlyTheStatueButtonToTap ()
-	{
-		// Nothing in the game calls ShowStatueTutorial; it is called here as the scene controller's own method.
-		UnityEngine.Object.FindObjectOfType<SceneController> ().ShowStatueTutorial ();
-		Run ("wait 2", "tap bottomLabel1", "wait 1", "tap bottomLabel2", "wait 1", "tap bottomLabel3", "wait 3");
-		Assert.True (PersistenceController.HasCompletedStatueTutorial ());
-		Assert.Equal (0.3f, Menu.playButton.GetComponent<CanvasGroup> ().alpha);
-		Run ("tap playButton", "wait 2");
-		Assert.Contains ("[playButton]", GameFixture.Screen ());
-		Run ("tap statueButton", "wait 1");
-		Assert.Contains ("title: Statue", GameFixture.Screen ());
-		Run ("tap backButton", "wait 1");
-		Assert.DoesNotContain ("[bottomLabel1]", GameFixture.Screen ());
-		Assert.Equal (1f, Menu.playButton.GetComponent<CanvasGroup> ().alpha);
 	}
 
 	[Fact]

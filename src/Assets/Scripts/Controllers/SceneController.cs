@@ -245,6 +245,8 @@ public class SceneController : UIViewController {
 
 		if (DailyReward.RewardAvailable ()) {
 			ShowDailyReward ();
+		} else if (!PersistenceController.HasCompletedStatueTutorial () && PersistenceController.Inventory ().unlocks.Count > 0) {
+			ShowStatueTutorial ();
 		}
 	}
 
