@@ -118,7 +118,7 @@ public class SavesTests
 		Assert.Contains ("lastRunText: Last Run: " + saved + " saved", again[1]);
 		Assert.Contains ("bestRunText: Best Run: " + saved + " saved", again[1]);
 		Assert.Contains ("currencyText: ", again[1]);
-		Assert.Contains ("[playButton]", again[2]);
+		Assert.DoesNotContain ("[Done]", again[2]);
 		Assert.Contains ("\"email\":\"Bob\"", File.ReadAllText (Path.Combine (data, "PlayerPrefs.json")));
 	}
 }

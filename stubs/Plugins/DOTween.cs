@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening.Core;
+using static DG.Tweening.Core.TweenMath;
 
 namespace DG.Tweening
 {
@@ -165,10 +166,6 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
-		static float Lerp(float a, float b, float e) { return a + (b - a) * e; }
-		static Vector2 Lerp(Vector2 a, Vector2 b, float e) { return new Vector2(Lerp(a.x, b.x, e), Lerp(a.y, b.y, e)); }
-		static Vector3 Lerp(Vector3 a, Vector3 b, float e) { return new Vector3(Lerp(a.x, b.x, e), Lerp(a.y, b.y, e), Lerp(a.z, b.z, e)); }
-		static Color Lerp(Color a, Color b, float e) { return new Color(Lerp(a.r, b.r, e), Lerp(a.g, b.g, e), Lerp(a.b, b.b, e), Lerp(a.a, b.a, e)); }
 
 		static float Snap(float v, bool snapping) { return snapping ? (float)Math.Round(v) : v; }
 
@@ -177,14 +174,6 @@ namespace DG.Tweening
 		{
 			if (mode == RotateMode.FastBeyond360) return Lerp;
 			return (a, b, e) => new Vector3(a.x + Wrap(b.x - a.x) * e, a.y + Wrap(b.y - a.y) * e, a.z + Wrap(b.z - a.z) * e);
-		}
-
-		static float Wrap(float angle)
-		{
-			angle %= 360f;
-			if (angle > 180f) angle -= 360f;
-			if (angle < -180f) angle += 360f;
-			return angle;
 		}
 
 		static float Shake(float strength, float e)
@@ -317,6 +306,24 @@ namespace DG.Tweening.Core
 	}
 
 	// Ease curves, progress 0..1 in, eased progress out (Back and Elastic overshoot).
+	/// <summary>The interpolation that both tween plug-ins use.</summary>
+	internal static class TweenMath
+	{
+		public static float Lerp(float a, float b, float e) { return Mathf.LerpUnclamped(a, b, e); }
+		public static Vector2 Lerp(Vector2 a, Vector2 b, float e) { return Vector2.LerpUnclamped(a, b, e); }
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float e) { return Vector3.LerpUnclamped(a, b, e); }
+		public static Color Lerp(Color a, Color b, float e) { return Color.LerpUnclamped(a, b, e); }
+
+		/// <summary>An angle brought into -180..180 degrees.</summary>
+		public static float Wrap(float angle)
+		{
+			angle %= 360f;
+			if (angle > 180f) angle -= 360f;
+			if (angle < -180f) angle += 360f;
+			return angle;
+		}
+	}
+
 	public static class EaseManager
 	{
 		public static float Evaluate(Ease ease, float t)

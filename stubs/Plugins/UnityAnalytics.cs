@@ -12,7 +12,7 @@ namespace UnityEngine.Analytics
 		{
 			StringBuilder text = new StringBuilder("Analytics event " + customEventName);
 			if (eventData != null) {
-				foreach (KeyValuePair<string, object> pair in eventData) text.Append(" " + pair.Key + "=" + pair.Value);
+				foreach (KeyValuePair<string, object> pair in eventData) text.Append(" " + pair.Key + "=" + (pair.Value is System.Collections.ICollection ? MiniJSON.Json.Serialize(pair.Value) : pair.Value));
 			}
 			Debug.Log(text.ToString());
 			return AnalyticsResult.Ok;

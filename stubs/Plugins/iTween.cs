@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using DG.Tweening.Core;
+using static DG.Tweening.Core.TweenMath;
 
 public class iTween : MonoBehaviour
 {
@@ -210,7 +211,7 @@ public class iTween : MonoBehaviour
 					Vector3 applied = Vector3.zero;
 					apply = e => {
 						Vector3 now = Lerp(Vector3.zero, amount, e);
-						t.position += RotateByEuler(t.eulerAngles, now - applied);
+						t.position += Quaternion.Euler(t.eulerAngles) * (now - applied);
 						applied = now;
 					};
 				} else {
@@ -300,27 +301,5 @@ public class iTween : MonoBehaviour
 			case EaseType.easeOutBounce: return EaseManager.Evaluate(DG.Tweening.Ease.OutBounce, p);
 			default: return EaseManager.Evaluate(DG.Tweening.Ease.OutExpo, p);
 		}
-	}
-
-	static float Lerp(float a, float b, float e) { return a + (b - a) * e; }
-	static Vector3 Lerp(Vector3 a, Vector3 b, float e) { return new Vector3(Lerp(a.x, b.x, e), Lerp(a.y, b.y, e), Lerp(a.z, b.z, e)); }
-	static Color Lerp(Color a, Color b, float e) { return new Color(Lerp(a.r, b.r, e), Lerp(a.g, b.g, e), Lerp(a.b, b.b, e), Lerp(a.a, b.a, e)); }
-
-	static float Wrap(float angle)
-	{
-		angle %= 360f;
-		if (angle > 180f) angle -= 360f;
-		if (angle < -180f) angle += 360f;
-		return angle;
-	}
-
-	// Turns a local-space offset by Euler angles (Unity's order: z, then x, then y), as Translate(v, Space.Self) does.
-	static Vector3 RotateByEuler(Vector3 euler, Vector3 v)
-	{
-		double rx = euler.x * Math.PI / 180, ry = euler.y * Math.PI / 180, rz = euler.z * Math.PI / 180;
-		double x1 = v.x * Math.Cos(rz) - v.y * Math.Sin(rz), y1 = v.x * Math.Sin(rz) + v.y * Math.Cos(rz), z1 = v.z;
-		double y2 = y1 * Math.Cos(rx) - z1 * Math.Sin(rx), z2 = y1 * Math.Sin(rx) + z1 * Math.Cos(rx);
-		double x3 = x1 * Math.Cos(ry) + z2 * Math.Sin(ry), z3 = -x1 * Math.Sin(ry) + z2 * Math.Cos(ry);
-		return new Vector3((float)x3, (float)y2, (float)z3);
 	}
 }
