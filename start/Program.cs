@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -127,6 +128,7 @@ public static class Program
 	public static string Screen ()
 	{
 		StringBuilder screen = new StringBuilder ();
+		List<string> images = new List<string> ();
 		foreach (GameObject go in Engine.AllSceneObjects ()) {
 			Button button = go.GetComponent<Button> ();
 			if (button != null && Visible (button) && button.interactable) {
@@ -140,7 +142,12 @@ public static class Program
 			if (input != null && Visible (input)) screen.AppendLine (go.name + ": <" + input.text + ">");
 			TextMesh sign = go.GetComponent<TextMesh> ();
 			if (sign != null && Visible (sign) && sign.text.Length > 0) screen.AppendLine (go.name + ": " + sign.text.Trim ().Replace ("\n", " / "));
+			Image image = go.GetComponent<Image> ();
+			if (image != null && button == null && Visible (image) && go.transform.lossyScale.x != 0f)
+				images.Add (go.name + (image.sprite != null && image.sprite.name.Length > 0 ? "=" + image.sprite.name : ""));
 		}
+		// The pictures that show (bars, faces, stars, signs), by name and count
+		if (images.Count > 0) screen.AppendLine ("images: " + string.Join (", ", images.GroupBy (n => n).Select (g => g.Count () > 1 ? g.Key + " x" + g.Count () : g.Key)));
 		return screen.ToString ();
 	}
 }

@@ -66,7 +66,7 @@ static class Scenes
 		GameObject world = Builder.Template ("World", typeof (WorldGenerator));
 		world.tag = "World";
 		WorldGenerator worldGenerator = world.GetComponent<WorldGenerator> ();
-		worldGenerator.numLanes = 3;
+		worldGenerator.numLanes = 4;
 		worldGenerator.laneWidth = 4f;
 		worldGenerator.laneLength = 200f;
 		worldGenerator.hillStartAngle = 10f;
@@ -79,7 +79,8 @@ static class Scenes
 		guard.tag = "CrossGuard";
 		Builder.Add (guard, typeof (SwipeRecognizer));
 		guard.GetComponent<BoxCollider> ().size = new Vector3 (2f, 4f, 2f);
-		guard.GetComponent<PlayerController> ().moveSpeed = 20f;
+		guard.GetComponent<PlayerController> ().moveSpeed = 22f; // a car's nudge (PlayerController.OnTriggerEnter) is a frame's move: 20/30 would leave the guard on a lane edge after three cars
+		guard.transform.position = new Vector3 (2f, 0f, 0f); // the middle of lane 1, where PlayerController puts the guard back
 		GameObject playerModel = Builder.Child (guard, "PlayerModel", typeof (Animator));
 		Builder.Parts (playerModel, new[] { "Body", "Body_Sleeveless", "Belt_Buckle", "CAPE", "CHEERLEADERHAIRCUT", "CHEFS_HAT", "CROWN",
 			"DAVEY_CROCKET_HAT", "ELVIS_HAIR", "GREEKHAT", "Hair_Regular", "KNIGHT_HELMET", "LUMBERJACK_BEANIE", "SKIRT", "TOPHAT",
@@ -198,7 +199,24 @@ static class Scenes
 			packs.unlockedAbilityText = Builder.Child (packs.unlockedItemLabel, "unlockedAbilityText", typeof (Text)).GetComponent<Text> ();
 			return go;
 		};
-		p["gamePlayUICanvasFab"] = Builder.Canvas<GameplayUIController> ();
+		p["gamePlayUICanvasFab"] = () => {
+			GameObject go = Builder.Canvas<GameplayUIController> () ();
+			Builder.Fill (go);
+			GameplayUIController gameplay = go.GetComponent<GameplayUIController> ();
+			gameplay.multiplierText.transform.SetParent (gameplay.multiplierContainer.transform, false);
+			// A star for each of the pedestrians a multiplier level takes
+			GameObject stars = gameplay.pedoStarContainerController.gameObject;
+			for (int i = gameplay.pedoStarContainerController.stars.Count; i < ScoreCalculator.pedosPerMultiplierLevel; i++) {
+				GameObject star = Builder.Child (stars, "stars" + i, typeof (PedoStarUIController));
+				Builder.Fill (star);
+				gameplay.pedoStarContainerController.stars.Add (star.GetComponent<PedoStarUIController> ());
+			}
+			// The health bar's faces are off until HealthBarController shows one
+			HealthBarController health = go.GetComponent<HealthBarController> ();
+			foreach (GameObject face in new[] { health.avatarMood1, health.avatarMood2, health.avatarMood3, health.avatarMood4, health.avatarAngel, health.avatarBomb, health.avatarFat, health.avatarHigh })
+				face.SetActive (false);
+			return go;
+		};
 		p["pauseScreenUICanvasFab"] = () => {
 			GameObject go = Builder.Canvas<PauseViewController> () ();
 			go.GetComponent<PauseViewController> ().background = Builder.Child (go, "background", typeof (Image), typeof (CanvasGroup));
@@ -237,10 +255,24 @@ static class Scenes
 		p["statueTutorialCanvasFab"] = Builder.Canvas<StatueTutorialViewController> ();
 		p["bazookaTutorialCanvasFab"] = () => {
 			GameObject go = Builder.Canvas<BazookaTutorialUIController> () ();
-			go.GetComponent<BazookaTutorialUIController> ().completionText = Builder.Child (go, "completionText", typeof (Text), typeof (CanvasGroup)).GetComponent<Text> ();
+			BazookaTutorialUIController tutorial = go.GetComponent<BazookaTutorialUIController> ();
+			tutorial.completionText = Builder.Child (go, "completionText", typeof (Text), typeof (CanvasGroup)).GetComponent<Text> ();
+			tutorial.completionText.text = "Nice shot!";
+			Builder.Fill (go);
+			// The directions in their container
+			tutorial.directionsText.transform.SetParent (tutorial.directionsContainer.transform, false);
+			tutorial.directionsText.text = "Swipe up to fire the bazooka";
 			return go;
 		};
-		p["inGameTutorialCanvasFab"] = Builder.Canvas<InGameTutorialViewController> ();
+		p["inGameTutorialCanvasFab"] = () => {
+			GameObject go = Builder.Canvas<InGameTutorialViewController> () ();
+			Builder.Fill (go);
+			// Each page's button is on its page
+			InGameTutorialViewController tutorial = go.GetComponent<InGameTutorialViewController> ();
+			tutorial.directionsButton1.transform.SetParent (tutorial.directionsGroup1.transform, false);
+			tutorial.directionsButton2.transform.SetParent (tutorial.directionsGroup2.transform, false);
+			return go;
+		};
 		p["censusCanvasFab"] = Carousel (Builder.Canvas<CensusViewController> ());
 		p["secretMenuCanvasFab"] = Builder.Canvas<SecretMenuViewController> ();
 		p["powerUpCanvasFab"] = Builder.Canvas<PowerUpUIController> ();
@@ -271,10 +303,29 @@ static class Scenes
 			Builder.Fill (go);
 			TutorialUIController tutorial = go.GetComponent<TutorialUIController> ();
 			tutorial.startButton.onClick.AddPersistentListener (tutorial, "StartButtonTouched");
+			// Each step's directions, and the start button with the last step's (TutorialController fades them in turn)
+			tutorial.startButton.transform.SetParent (tutorial.healthBarDirectionsCanvasGroup.transform, false);
+			Builder.Child (tutorial.movementDirectionsCanvasGroup.gameObject, "movementDirections", typeof (Text)).GetComponent<Text> ().text = "Swipe left or right to change lanes";
+			Builder.Child (tutorial.conesDirectionsCanvasGroup.gameObject, "conesDirections", typeof (Text)).GetComponent<Text> ().text = "Swipe down to put out the cones";
+			Builder.Child (tutorial.savePedestriansCanvasGroup.gameObject, "savePedestriansDirections", typeof (Text)).GetComponent<Text> ().text = "Get the pedestrian across";
+			Builder.Child (tutorial.healthBarDirectionsCanvasGroup.gameObject, "healthBarDirections", typeof (Text)).GetComponent<Text> ().text = "Save someone before the health bar runs out";
+			return go;
+		};
+		p["backgroundCarnagePrefab"] = () => {
+			// The menu's carnage is on the cross street behind the statue, away from the guard on the road
+			GameObject go = Builder.Template ("BackgroundCarnage", typeof (BackgroundCarnageController));
+			BackgroundCarnageController carnage = go.GetComponent<BackgroundCarnageController> ();
+			carnage.CarSpawnOncoming = Builder.Child (go, "CarSpawnOncoming").transform;
+			carnage.CarSpawnOncoming.position = new Vector3 (40f, 0f, 40f);
+			carnage.CarSpawnOutbound = Builder.Child (go, "CarSpawnOutbound").transform;
+			carnage.CarSpawnOutbound.position = new Vector3 (-40f, 0f, 44f);
+			carnage.pedoSpawnsLeft = new System.Collections.Generic.List<Transform> { Builder.Child (go, "PedoSpawnLeft").transform };
+			carnage.pedoSpawnsLeft[0].position = new Vector3 (30f, 0f, 38f);
+			carnage.pedoSpawnsRight = new System.Collections.Generic.List<Transform> { Builder.Child (go, "PedoSpawnRight").transform };
+			carnage.pedoSpawnsRight[0].position = new Vector3 (-30f, 0f, 46f);
 			return go;
 		};
 		p["lightFab"] = () => Builder.Template ("PrizePackLight", typeof (Light));
-		p["backgroundCarnagePrefab"] = () => Builder.Template ("BackgroundCarnage", typeof (BackgroundCarnageController));
 		p["gameControllerFab"] = () => {
 			GameObject go = Builder.Template ("GameController", typeof (GameController));
 			GameController game = go.GetComponent<GameController> ();
@@ -309,10 +360,22 @@ static class Scenes
 		p["bazookaRocketFab"] = () => {
 			GameObject go = Body ("BazookaRocket", "Untagged", typeof (RocketController));
 			go.GetComponent<BoxCollider> ().size = new Vector3 (1f, 1f, 3f);
+			Builder.Fill (go);
+			Builder.Child (go.GetComponent<RocketController> ().bazookaRocket, "Mesh", typeof (MeshRenderer));
+			return go;
+		};
+		p["explosionColliderFab"] = () => {
+			GameObject go = Builder.Template ("ExplosionCollider", typeof (BoxCollider), typeof (DestroyAfterDelay));
+			go.GetComponent<BoxCollider> ().size = new Vector3 (6f, 4f, 6f);
+			go.GetComponent<DestroyAfterDelay> ().delay = 1f;
 			return go;
 		};
 		p["projectileFab"] = () => Body ("Projectile", "Untagged", typeof (MiniUFOProjectileController));
-		p["nukeFab"] = () => Body ("Nuke", "Untagged", typeof (NukeController));
+		p["nukeFab"] = () => {
+			GameObject go = Body ("Nuke", "Untagged", typeof (NukeController));
+			go.GetComponent<BoxCollider> ().size = new Vector3 (16f, 6f, 8f); // a nuke's blast, across the road
+			return go;
+		};
 		p["biplane"] = () => Body ("Biplane", "Biplane", typeof (PlaneController));
 		p["nukePlane"] = () => Body ("NukePlane", "Untagged", typeof (NukePlaneController));
 		p["UFO"] = () => Body ("UFO", "Untagged", typeof (UFOController));
@@ -334,7 +397,9 @@ static class Scenes
 		p["trafficConeBombColliderFab"] = () => {
 			GameObject go = Builder.Template ("TrafficConeBombCollider", typeof (BoxCollider));
 			go.tag = "TrafficConeBombCollider";
-			go.GetComponent<BoxCollider> ().size = new Vector3 (14f, 4f, 10f);
+			// The blast covers the four lanes where the cars wait in front of the cones (TrafficBarrier at z -6)
+			go.GetComponent<BoxCollider> ().size = new Vector3 (16f, 4f, 20f);
+			go.transform.position = new Vector3 (0f, 0f, -16f);
 			return go;
 		};
 		p["bombFab"] = () => {
