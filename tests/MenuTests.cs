@@ -10,8 +10,8 @@ public class MenuTests
 {
 	static readonly string[] Launch = { "type nameField Alice", "tap Done", "wait 15" };
 	// A game to its end: the intro's start, a swipe down for the cones reminder, taps through the in-game tutorial.
-	static readonly string[] OneGame = { "tap playButton", "wait 4", "tap startButton", "wait 15", "swipe down", "wait 40", "tap directionsButton1", "tap directionsButton2",
-		"wait 60", "tap directionsButton1", "tap directionsButton2", "wait 500" };
+	static readonly string[] OneGame = new[] { "tap playButton", "wait 4" }.Concat (Play.IntroTutorial).Concat (new[] { "wait 15", "swipe down", "wait 40",
+		"tap directionsButton1", "tap directionsButton2", "wait 60", "tap directionsButton1", "tap directionsButton2", "wait 500" }).ToArray ();
 
 	static string Prepared (params (string file, object data)[] saves)
 	{

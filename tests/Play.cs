@@ -5,6 +5,9 @@ using System.IO;
 /// <summary>Runs the start as its own process, as a player would: typed lines in, the screen and log out.</summary>
 public static class Play
 {
+	/// <summary>A first game's intro tutorial played through: a move, the cones, a pedestrian across, then its start button.</summary>
+	public static readonly string[] IntroTutorial = { "swipe left", "wait 10", "swipe down", "wait 12", "tap startButton" };
+
 	public static string NewDataFolder ()
 	{
 		string data = Path.Combine (Path.GetTempPath (), "crossing-guard-play-" + Guid.NewGuid ().ToString ("N"));

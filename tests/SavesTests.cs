@@ -21,8 +21,8 @@ public class SavesTests
 		return before.Concat (Enumerable.Repeat (new[] { "wait 5", "tap directionsButton1", "wait 1", "tap directionsButton2", "tap cancelButton" }, 60).SelectMany (l => l)).ToArray ();
 	}
 
-	static readonly string[] rentAndPlay = { "type nameField Alice", "tap Done", "wait 15", "tap bazookaButton", "wait 2", "tap rentButton", "wait 2",
-		"tap backButton", "wait 2", "tap playButton", "wait 4", "tap startButton" };
+	static readonly string[] rentAndPlay = new[] { "type nameField Alice", "tap Done", "wait 15", "tap bazookaButton", "wait 2", "tap rentButton", "wait 2",
+		"tap backButton", "wait 2", "tap playButton", "wait 4" }.Concat (Play.IntroTutorial).ToArray ();
 
 	static Match Session (string output) { return Regex.Match (output, @"Analytics event game_session .*saved=(\d+) .*score=(-?\d+)"); }
 
@@ -102,8 +102,8 @@ public class SavesTests
 	public void TheOldScreensLoadScenesAndShowTheLastAndBestRun ()
 	{
 		string data = Play.NewDataFolder ();
-		string output = Play.Run (data, ToTheEnd ("wait 1", "screen", "tap CensusButton", "wait 1", "screen", "tap Back", "wait 1", "screen",
-			"tap PlayButton", "wait 15", "screen", "tap playButton", "wait 4", "tap startButton"));
+		string output = Play.Run (data, ToTheEnd (new[] { "wait 1", "screen", "tap CensusButton", "wait 1", "screen", "tap Back", "wait 1", "screen",
+			"tap PlayButton", "wait 15", "screen", "tap playButton", "wait 4" }.Concat (Play.IntroTutorial).ToArray ()));
 		string[] screens = output.Split ("> screen");
 		Assert.Contains ("[PlayButton]", screens[1]);
 		Assert.Contains ("[CensusButton]", screens[1]);
@@ -162,7 +162,7 @@ public class SavesInGameTests
 		List<ControlsSwipeDirection> heard = new List<ControlsSwipeDirection> ();
 		ControlsManager.ControlsSwipeDelegate listen = heard.Add;
 		Transform guard = GameObject.FindGameObjectWithTag ("CrossGuard").transform;
-		guard.position = new Vector3 (0f, guard.position.y, guard.position.z);
+		guard.position = new Vector3 (2f, guard.position.y, guard.position.z);
 		List<float> lanes = new List<float> ();
 		ControlsManager.OnSwipe += listen;
 		Environment.SetEnvironmentVariable ("DEVICE_TYPE", "Handheld");
@@ -176,7 +176,7 @@ public class SavesInGameTests
 			ControlsManager.OnSwipe -= listen;
 		}
 		Assert.Equal (new[] { ControlsSwipeDirection.left, ControlsSwipeDirection.right }, heard);
-		Assert.Equal (new[] { 4f, 0f }, lanes);
+		Assert.Equal (new[] { 6f, 2f }, lanes);
 	}
 
 	[Fact]
