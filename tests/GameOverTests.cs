@@ -14,7 +14,7 @@ public class GameOverTests
 	{
 		string data = Play.NewDataFolder ();
 		string cones = usedCones ? ",\"LastUsedTrafficCones\":\"" + DateTime.Now.FormattedString () + "\"" : "";
-		File.WriteAllText (Path.Combine (data, "PlayerPrefs.json"), "{\"email\":\"Alice\",\"HasCompletedIntroTutorial\":1,\"HasCompletedInGameTutorial\":1" + cones + "}");
+		File.WriteAllText (Path.Combine (data, "PlayerPrefs.json"), "{\"email\":\"Alice\",\"HasCompletedStatueTutorial\":1,\"HasCompletedIntroTutorial\":1,\"HasCompletedInGameTutorial\":1" + cones + "}");
 		string yesterday = DateTime.Now.AddDays (-1).FormattedString ();
 		GameSave save = new GameSave { cumulativeScore = cumulativeScore };
 		save.gameSessions.AddRange (Enumerable.Range (0, sessions).Select (i => new GameSession { score = cumulativeScore / sessions, dateTime = yesterday }));

@@ -8,10 +8,13 @@ public static class Play
 	/// <summary>A first game's intro tutorial played through: a move, the cones, a pedestrian across, then its start button.</summary>
 	public static readonly string[] IntroTutorial = { "swipe left", "wait 10", "swipe down", "wait 12", "tap startButton" };
 
+	/// <summary>A new player's data folder, of one who has seen the statue tutorial, which the launch after a won item
+	/// would otherwise show before the menu.</summary>
 	public static string NewDataFolder ()
 	{
 		string data = Path.Combine (Path.GetTempPath (), "crossing-guard-play-" + Guid.NewGuid ().ToString ("N"));
 		Directory.CreateDirectory (data);
+		File.WriteAllText (Path.Combine (data, "PlayerPrefs.json"), "{\"HasCompletedStatueTutorial\":1}");
 		return data;
 	}
 
