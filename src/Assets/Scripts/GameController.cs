@@ -700,7 +700,7 @@ public class GameController : MonoBehaviour {
 			gameplayUIController.ShowInGameTutorial();
 		}
 
-		if (warningMode && !hellMode) {
+		if (warningMode && !hellMode && gameActive && Time.timeScale > 0) {
 			GameOverOrContinue ();
 		}
 	}
