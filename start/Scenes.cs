@@ -386,6 +386,19 @@ static class Scenes
 			Builder.Child (go, "Flash", typeof (LightFlicker));
 			return go;
 		};
+		foreach (string field in new[] { "carBitExplosionFab", "carBitExplosionWhiteFab", "carExplosionWhiteFab", "carBloodExplosion", "carElectricExplosion", "carConfettiExplosion" }) {
+			string name = field;
+			p[name] = () => Builder.Template (name, typeof (CarExplosionController));
+		}
+		foreach (string field in new[] { "savedPedoStars", "smokePuffTrafficCone", "smokePuffPowerUp", "powerUpPickupEffect", "redBloodExplosion", "extaGorePedoExplosion",
+			"demonExplosion", "pedoConfettiExplosion", "alienBloodExplosion", "carBounceSmall", "carSmashBig", "trafficBombExplosion", "nukeExplosion", "abductionEffectFab" }) {
+			string name = field;
+			p[name] = () => {
+				GameObject go = Builder.Template (name, typeof (DestroyAfterDelay));
+				go.GetComponent<DestroyAfterDelay> ().delay = 3f;
+				return go;
+			};
+		}
 		Builder.dressing["newRewardButton"] = go => Builder.Add<RewardButtonFlash> (go);
 		Builder.dressing["movementDirectionsCanvasGroup"] = go => {
 			UIElementAnimation hand = Builder.Add<UIElementAnimation> (Builder.Child (go, "SwipeHand", typeof (Image)));
