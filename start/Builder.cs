@@ -80,6 +80,12 @@ static class Builder
 		return go;
 	}
 
+	/// <summary>A child that carries a component, and that component.</summary>
+	public static T Child<T> (GameObject parent, string name) where T : Component
+	{
+		return Child (parent, name, typeof (T)).GetComponent<T> ();
+	}
+
 	/// <summary>Children by path ("a/b"), made where missing, each with the given components.</summary>
 	public static void Parts (GameObject root, string[] paths, params Type[] components)
 	{
@@ -175,7 +181,7 @@ static class Builder
 			if (type == typeof (Camera) && prefabs.ContainsKey (name)) return Prefab (name).GetComponent<Camera> ();
 			GameObject child = Child (owner, name);
 			Component made = type == typeof (Transform) ? child.transform : Add (child, type);
-			if (made is Button) Child (child, "Text", typeof (Text)).GetComponent<Text> ().text = name;
+			if (made is Button) Child<Text> (child, "Text").text = name;
 			if (dressing.TryGetValue (name, out Action<GameObject> dress)) dress (child);
 			if (made is RawImage) Add (child, typeof (RenderTextureController)); // the game's raw images show render textures
 			Fill (child, depth + 1);

@@ -19,8 +19,8 @@ static class Scenes
 	/// <summary>A button whose click the inspector set to call a script's method.</summary>
 	static Button Button (GameObject parent, string name, Component target, string method, object argument = null)
 	{
-		Button button = Builder.Child (parent, name, typeof (Button)).GetComponent<Button> ();
-		Builder.Child (button.gameObject, "Text", typeof (Text)).GetComponent<Text> ().text = name;
+		Button button = Builder.Child<Button> (parent, name);
+		Builder.Child<Text> (button.gameObject, "Text").text = name;
 		button.onClick.AddPersistentListener (target, method, argument);
 		return button;
 	}
@@ -38,8 +38,8 @@ static class Scenes
 	{
 		GameObject nameEntry = Canvas ("NameEntry", typeof (LoadIfName));
 		LoadIfName loadIfName = nameEntry.GetComponent<LoadIfName> ();
-		Builder.Child (nameEntry, "Prompt", typeof (Text)).GetComponent<Text> ().text = "Enter your name";
-		loadIfName.nameField = Builder.Child (nameEntry, "nameField", typeof (InputField)).GetComponent<InputField> ();
+		Builder.Child<Text> (nameEntry, "Prompt").text = "Enter your name";
+		loadIfName.nameField = Builder.Child<InputField> (nameEntry, "nameField");
 		Button (nameEntry, "Done", loadIfName, "DoneButtonTouched");
 
 		GameObject oldMenu = Canvas ("MainScreen", typeof (MainScreenUserInteractionController), typeof (MenuController));
@@ -191,12 +191,12 @@ static class Scenes
 			GameObject go = Builder.Canvas<PrizePackUIController> () ();
 			PrizePackUIController packs = go.GetComponent<PrizePackUIController> ();
 			packs.foundPrizeLabel = Builder.Child (go, "foundPrizeLabel");
-			packs.foundPrizeText = Builder.Child (packs.foundPrizeLabel, "foundPrizeText", typeof (Text)).GetComponent<Text> ();
-			packs.achievementUnlockedText = Builder.Child (packs.foundPrizeLabel, "achievementUnlockedText", typeof (Text)).GetComponent<Text> ();
-			packs.achievementDescriptionText = Builder.Child (packs.foundPrizeLabel, "achievementDescriptionText", typeof (Text)).GetComponent<Text> ();
+			packs.foundPrizeText = Builder.Child<Text> (packs.foundPrizeLabel, "foundPrizeText");
+			packs.achievementUnlockedText = Builder.Child<Text> (packs.foundPrizeLabel, "achievementUnlockedText");
+			packs.achievementDescriptionText = Builder.Child<Text> (packs.foundPrizeLabel, "achievementDescriptionText");
 			packs.unlockedItemLabel = Builder.Child (go, "unlockedItemLabel");
-			packs.unlockedGameObjectText = Builder.Child (packs.unlockedItemLabel, "unlockedGameObjectText", typeof (Text)).GetComponent<Text> ();
-			packs.unlockedAbilityText = Builder.Child (packs.unlockedItemLabel, "unlockedAbilityText", typeof (Text)).GetComponent<Text> ();
+			packs.unlockedGameObjectText = Builder.Child<Text> (packs.unlockedItemLabel, "unlockedGameObjectText");
+			packs.unlockedAbilityText = Builder.Child<Text> (packs.unlockedItemLabel, "unlockedAbilityText");
 			return go;
 		};
 		p["gamePlayUICanvasFab"] = () => {
@@ -226,30 +226,30 @@ static class Scenes
 		p["gameSessionsSummaryCanvasFab"] = () => {
 			GameObject go = Builder.Canvas<GameSessionSummaryViewController> () ();
 			GameSessionSummaryViewController summary = go.GetComponent<GameSessionSummaryViewController> ();
-			summary.pedoSummaryContainer = Builder.Child (go, "pedoSummaryContainer", typeof (CanvasGroup)).GetComponent<CanvasGroup> ();
+			summary.pedoSummaryContainer = Builder.Child<CanvasGroup> (go, "pedoSummaryContainer");
 			GameObject pedo = summary.pedoSummaryContainer.gameObject;
-			summary.pedoNumberSavedText = Builder.Child (pedo, "pedoNumberSavedText", typeof (Text)).GetComponent<Text> ();
-			summary.pedoUniquesText = Builder.Child (pedo, "pedoUniquesText", typeof (Text)).GetComponent<Text> ();
-			summary.scoreSummaryContainer = Builder.Child (go, "scoreSummaryContainer", typeof (CanvasGroup)).GetComponent<CanvasGroup> ();
+			summary.pedoNumberSavedText = Builder.Child<Text> (pedo, "pedoNumberSavedText");
+			summary.pedoUniquesText = Builder.Child<Text> (pedo, "pedoUniquesText");
+			summary.scoreSummaryContainer = Builder.Child<CanvasGroup> (go, "scoreSummaryContainer");
 			GameObject score = summary.scoreSummaryContainer.gameObject;
-			summary.scoreText = Builder.Child (score, "scoreText", typeof (Text)).GetComponent<Text> ();
-			summary.rankText = Builder.Child (score, "rankText", typeof (Text)).GetComponent<Text> ();
-			summary.rankNameText = Builder.Child (score, "rankNameText", typeof (Text)).GetComponent<Text> ();
-			summary.rankUpMeterController = Builder.Child (score, "rankUpMeter", typeof (RankUpMeterController)).GetComponent<RankUpMeterController> ();
+			summary.scoreText = Builder.Child<Text> (score, "scoreText");
+			summary.rankText = Builder.Child<Text> (score, "rankText");
+			summary.rankNameText = Builder.Child<Text> (score, "rankNameText");
+			summary.rankUpMeterController = Builder.Child<RankUpMeterController> (score, "rankUpMeter");
 			summary.gradeContainer = Builder.Child (score, "gradeContainer", typeof (CanvasGroup));
-			summary.gradeText = Builder.Child (summary.gradeContainer, "gradeText", typeof (Text)).GetComponent<Text> ();
+			summary.gradeText = Builder.Child<Text> (summary.gradeContainer, "gradeText");
 			return go;
 		};
 		p["bazookaStoreCanvasFab"] = p["bazookaControllerFab"] = () => {
 			GameObject go = Builder.Canvas<BazookaUIController> () ();
 			BazookaUIController store = go.GetComponent<BazookaUIController> ();
 			store.betaConfirmPurchaseAlert = Builder.Child (go, "betaConfirmPurchaseAlert");
-			store.betaConfirmButton = Builder.Child (store.betaConfirmPurchaseAlert, "betaConfirmButton", typeof (Button)).GetComponent<Button> ();
-			store.betaCancelButton = Builder.Child (store.betaConfirmPurchaseAlert, "betaCancelButton", typeof (Button)).GetComponent<Button> ();
+			store.betaConfirmButton = Builder.Child<Button> (store.betaConfirmPurchaseAlert, "betaConfirmButton");
+			store.betaCancelButton = Builder.Child<Button> (store.betaConfirmPurchaseAlert, "betaCancelButton");
 			store.betaPurchaseAlert = Builder.Child (go, "betaPurchaseAlert");
-			store.betaFinishButton = Builder.Child (store.betaPurchaseAlert, "betaFinishButton", typeof (Button)).GetComponent<Button> ();
+			store.betaFinishButton = Builder.Child<Button> (store.betaPurchaseAlert, "betaFinishButton");
 			store.loadingContainer = Builder.Child (go, "loadingContainer");
-			store.loadingText = Builder.Child (store.loadingContainer, "loadingText", typeof (Text)).GetComponent<Text> ();
+			store.loadingText = Builder.Child<Text> (store.loadingContainer, "loadingText");
 			return go;
 		};
 		p["statueTutorialCanvasFab"] = Builder.Canvas<StatueTutorialViewController> ();
@@ -280,7 +280,7 @@ static class Scenes
 		p["creditsCanvasFab"] = Builder.Canvas<CreditsUIController> ();
 		p["conesReminderCanvasFab"] = () => {
 			GameObject go = Builder.Canvas<TrafficConesReminderViewController> () ();
-			Builder.Child (go, "reminderText", typeof (Text)).GetComponent<Text> ().text = Hint.MidGameTrafficConesHintText;
+			Builder.Child<Text> (go, "reminderText").text = Hint.MidGameTrafficConesHintText;
 			return go;
 		};
 		p["dailyRewardsCanvasFab"] = Builder.Canvas<DailyRewardViewController> ();
@@ -288,7 +288,7 @@ static class Scenes
 			GameObject go = Builder.Canvas<ReviveCanvasViewController> () ();
 			ReviveCanvasViewController revive = go.GetComponent<ReviveCanvasViewController> ();
 			revive.pole = (RectTransform)Builder.Child (go, "pole", typeof (Image)).transform;
-			revive.reviveCountDownText = Builder.Child (revive.pole.gameObject, "reviveCountDownText", typeof (Text)).GetComponent<Text> ();
+			revive.reviveCountDownText = Builder.Child<Text> (revive.pole.gameObject, "reviveCountDownText");
 			return go;
 		};
 		p["mainMenuCanvasFab"] = () => {
@@ -305,10 +305,10 @@ static class Scenes
 			tutorial.startButton.onClick.AddPersistentListener (tutorial, "StartButtonTouched");
 			// Each step's directions, and the start button with the last step's (TutorialController fades them in turn)
 			tutorial.startButton.transform.SetParent (tutorial.healthBarDirectionsCanvasGroup.transform, false);
-			Builder.Child (tutorial.movementDirectionsCanvasGroup.gameObject, "movementDirections", typeof (Text)).GetComponent<Text> ().text = "Swipe left or right to change lanes";
-			Builder.Child (tutorial.conesDirectionsCanvasGroup.gameObject, "conesDirections", typeof (Text)).GetComponent<Text> ().text = "Swipe down to put out the cones";
-			Builder.Child (tutorial.savePedestriansCanvasGroup.gameObject, "savePedestriansDirections", typeof (Text)).GetComponent<Text> ().text = "Get the pedestrian across";
-			Builder.Child (tutorial.healthBarDirectionsCanvasGroup.gameObject, "healthBarDirections", typeof (Text)).GetComponent<Text> ().text = "Save someone before the health bar runs out";
+			Builder.Child<Text> (tutorial.movementDirectionsCanvasGroup.gameObject, "movementDirections").text = "Swipe left or right to change lanes";
+			Builder.Child<Text> (tutorial.conesDirectionsCanvasGroup.gameObject, "conesDirections").text = "Swipe down to put out the cones";
+			Builder.Child<Text> (tutorial.savePedestriansCanvasGroup.gameObject, "savePedestriansDirections").text = "Get the pedestrian across";
+			Builder.Child<Text> (tutorial.healthBarDirectionsCanvasGroup.gameObject, "healthBarDirections").text = "Save someone before the health bar runs out";
 			return go;
 		};
 		p["backgroundCarnagePrefab"] = () => {
@@ -446,7 +446,7 @@ static class Scenes
 		return () => {
 			GameObject go = canvas ();
 			HorizontalScrollView view = go.GetComponent<HorizontalScrollView> ();
-			ScrollRect scroll = Builder.Child (go, "scrollView", typeof (ScrollRect)).GetComponent<ScrollRect> ();
+			ScrollRect scroll = Builder.Child<ScrollRect> (go, "scrollView");
 			scroll.vertical = scroll.inertia = false;
 			view.scrollView = (RectTransform)scroll.transform;
 			view.contentView = scroll.content = (RectTransform)Builder.Child (scroll.gameObject, "contentView").transform;
@@ -460,7 +460,7 @@ static class Scenes
 		go.GetComponent<BoxCollider> ().size = new Vector3 (2.5f, 2f, 5f);
 		if (name == "policeCar") Builder.Child (go, "Siren", typeof (SirenSpin), typeof (Light));
 		if (name == "policeCar") go.GetComponentInChildren<SirenSpin> ().spinFactor = 720f;
-		if (name == "Ambulance") Builder.Child (go, "Light", typeof (BlinkingLight)).GetComponent<BlinkingLight> ().timer = 0.25f;
+		if (name == "Ambulance") Builder.Child<BlinkingLight> (go, "Light").timer = 0.25f;
 		return go;
 	}
 
