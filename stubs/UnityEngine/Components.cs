@@ -179,11 +179,7 @@ namespace UnityEngine
 		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)> ();
 
 		/// <summary>The layer collision matrix of the project's physics settings: layers that never touch.</summary>
-		public static void IgnoreLayerCollision (int layer1, int layer2, bool ignore = true)
-		{
-			(int, int) pair = (Mathf.Min (layer1, layer2), Mathf.Max (layer1, layer2));
-			if (ignore) ignoredLayers.Add (pair); else ignoredLayers.Remove (pair);
-		}
+		public static void IgnoreLayerCollision (int layer1, int layer2) { ignoredLayers.Add ((Mathf.Min (layer1, layer2), Mathf.Max (layer1, layer2))); }
 
 		public static bool GetIgnoreLayerCollision (int layer1, int layer2) { return ignoredLayers.Contains ((Mathf.Min (layer1, layer2), Mathf.Max (layer1, layer2))); }
 

@@ -23,8 +23,6 @@ namespace UnityEngine
 		/// <summary>The fixed frame step in seconds.</summary>
 		public static float frameStep = 1f / 30f;
 
-		/// <summary>Called after each frame, before the next one starts.</summary>
-		public static event Action FrameEnded;
 
 		public static void RegisterScene (int index, Action build) { scenes[index] = build; }
 
@@ -308,7 +306,6 @@ namespace UnityEngine
 				Time.LevelLoaded ();
 				scenes[index] ();
 			}
-			if (FrameEnded != null) FrameEnded ();
 		}
 
 		#endregion

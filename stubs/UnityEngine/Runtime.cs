@@ -154,8 +154,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Forgets what was read, so that the file is read again (as on a restart).</summary>
-		public static void Reload () { values = null; }
 
 		public static bool HasKey (string key) { return Values.ContainsKey (key); }
 
