@@ -125,6 +125,8 @@ public class GameOverTests
 		Assert.Contains ("[selectButton]", screens[7]);
 
 		Assert.Equal (2, Saved<GameSave> (data, "gameSave11.dat").gameSessions.Count);
+		// Each citizen saved for the first time counts once, however often they were saved.
+		Assert.Contains ("Unlocked " + Saved<GameSave> (data, "gameSave11.dat").pedestrianSaves.Select (s => s.pedestrianTag).Distinct ().Count () + " new", screens[1]);
 		Assert.Equal (2, Saved<List<RankUp>> (data, "rankUps4.dat").Last ().rank);
 		Assert.Contains (Saved<List<AchievementEarn>> (data, "achievements4.dat"), a => a.tag == Achievement.achievement250PedosSquished);
 		Assert.DoesNotContain ("Exception", output.Substring (0, output.IndexOf ("> tap editLoadOutButton")));

@@ -798,7 +798,7 @@ public class GameController : MonoBehaviour {
 	private List<PedestrianSave> NewPedestrianSaves() {
 		List<PedestrianSave> newPedestrianSaves = new List<PedestrianSave>();
 		foreach (PedestrianSave pedestrianSave in sessionPedestrianSaves) {
-			if (!historyPedestrianSaveDictionary.ContainsKey(pedestrianSave.pedestrianTag)) {
+			if (!historyPedestrianSaveDictionary.ContainsKey(pedestrianSave.pedestrianTag) && !newPedestrianSaves.Exists(save => save.pedestrianTag == pedestrianSave.pedestrianTag)) {
 				newPedestrianSaves.Add(pedestrianSave);
 			}
 		}

@@ -80,7 +80,7 @@ public class MenuController : MonoBehaviour
 		form.AddField("name", "gameOver");
 		form.AddField("value", MiniJSON.Json.Serialize(serializableAchievementData));
 		form.AddField("device_id", SystemInfo.deviceUniqueIdentifier);
-		form.AddField("user_name", PlayerPrefs.GetString("name"));
+		form.AddField("user_name", PlayerPrefs.GetString("email"));
 		var www = new WWW ("http://stats.example/events/", form);
 
 		
