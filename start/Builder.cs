@@ -122,7 +122,7 @@ static class Builder
 	public static Func<GameObject> Canvas<T> () where T : Component
 	{
 		return () => {
-			GameObject go = Template (typeof (T).Name, typeof (RectTransform), typeof (Canvas), typeof (CanvasGroup), typeof (T));
+			GameObject go = Template (typeof (T).Name, typeof (RectTransform), typeof (Canvas), typeof (CanvasGroup), typeof (GraphicRaycaster), typeof (T));
 			((RectTransform)go.transform).sizeDelta = new Vector2 (Screen.width, Screen.height);
 			return go;
 		};

@@ -37,7 +37,8 @@ public static class Program
 		for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision (8, layer); // render-texture models touch nothing
 		Scenes.Register ();
 		Application.LoadLevel ((int)Constants.Scenes.home);
-		Engine.Frame ();
+		Engine.Frame (); // loads the first scene at the frame's end
+		Engine.Frame (); // its scripts start
 	}
 
 	/// <summary>Runs one typed command and returns what it prints.</summary>
@@ -50,7 +51,7 @@ public static class Program
 			return "";
 		case "tap":
 			Button button = Find<Button> (words[1]);
-			if (button == null || !button.interactable) return "! no button " + words[1] + " on screen\n";
+			if (button == null) return "! no button " + words[1] + " on screen\n";
 			Engine.Frame (() => button.onClick.Invoke ());
 			Engine.Frame ();
 			return "";
@@ -103,10 +104,12 @@ public static class Program
 		Engine.Frame ();
 	}
 
-	/// <summary>Whether an object shows: active, and no canvas group above it faded out nor anything scaled to nothing.</summary>
+	/// <summary>Whether an object shows: active, on the screen, and no canvas group above it faded out nor anything scaled to nothing.</summary>
 	static bool Visible (Component c)
 	{
 		if (!c.gameObject.activeInHierarchy || (c is Behaviour b && !b.enabled)) return false;
+		Rect place = Place (c.transform);
+		if (place.x >= UnityEngine.Screen.width || place.x + place.width <= 0f || place.y >= UnityEngine.Screen.height || place.y + place.height <= 0f) return false;
 		for (Transform t = c.transform; t != null; t = t.parent) {
 			if (t.localScale.x == 0f || t.localScale.y == 0f) return false;
 			CanvasGroup group = t.GetComponent<CanvasGroup> ();
@@ -119,9 +122,65 @@ public static class Program
 	{
 		foreach (GameObject go in Engine.AllSceneObjects ()) {
 			T found = go.GetComponent<T> ();
-			if (go.name == name && found != null && Visible (found)) return found;
+			if (go.name == name && found != null && (found is Button button ? Reachable (button) : Visible (found))) return found;
 		}
 		return null;
+	}
+
+	/// <summary>Whether the raycaster of the object's canvas is on and no canvas group above it lets a finger through
+	/// (or, for a button, makes it not interactable), as for Unity's event system.</summary>
+	static bool Raycast (Component c, bool button)
+	{
+		Canvas canvas = c.GetComponentInParent<Canvas> ();
+		GraphicRaycaster raycaster = canvas == null ? null : canvas.GetComponent<GraphicRaycaster> ();
+		if (raycaster == null || !raycaster.enabled) return false;
+		for (Transform t = c.transform; t != null; t = t.parent) {
+			CanvasGroup group = t.GetComponent<CanvasGroup> ();
+			if (group != null && group.enabled && button && !group.interactable) return false;
+		}
+		return true;
+	}
+
+	/// <summary>Where a UI object lies on the screen, from its anchors, pivot, size and anchored position in its
+	/// parent's rect, as Unity lays out a RectTransform; a canvas at the root fills the screen.</summary>
+	static Rect Place (Transform t)
+	{
+		RectTransform rect = t as RectTransform;
+		if (rect == null || !(t.parent is RectTransform)) return new Rect (0f, 0f, UnityEngine.Screen.width, UnityEngine.Screen.height);
+		Rect area = Place (t.parent);
+		(float min, float size) Axis (float areaMin, float areaSize, float anchorMin, float anchorMax, float pivot, float sizeDelta, float position)
+		{
+			float from = areaMin + anchorMin * areaSize, to = areaMin + anchorMax * areaSize, size = to - from + sizeDelta;
+			return (from + (to - from) * pivot + position - pivot * size, size);
+		}
+		var x = Axis (area.x, area.width, rect.anchorMin.x, rect.anchorMax.x, rect.pivot.x, rect.sizeDelta.x, rect.anchoredPosition.x);
+		var y = Axis (area.y, area.height, rect.anchorMin.y, rect.anchorMax.y, rect.pivot.y, rect.sizeDelta.y, rect.anchoredPosition.y);
+		return new Rect (x.min, y.min, x.size, y.size);
+	}
+
+	/// <summary>Whether a finger can tap a button: it shows, takes clicks, and at the middle of the part of it on the screen no backing of another canvas drawn over it (a later one, or one sorted higher) catches the finger first.
+	/// Only the parts that the game's code slides or covers with are laid out: a backing is a graphic stretched over its
+	/// parent; the others keep a placeholder place and cover nothing.</summary>
+	static bool Reachable (Button button)
+	{
+		if (!Visible (button) || !button.interactable || !Raycast (button, true)) return false;
+		Rect place = Place (button.transform);
+		float left = Math.Max (place.x, 0f), right = Math.Min (place.x + place.width, UnityEngine.Screen.width);
+		float bottom = Math.Max (place.y, 0f), top = Math.Min (place.y + place.height, UnityEngine.Screen.height);
+		float x = (left + right) / 2f, y = (bottom + top) / 2f;
+		Canvas canvas = button.GetComponentInParent<Canvas> ();
+		bool after = false;
+		foreach (GameObject go in Engine.AllSceneObjects ()) {
+			after |= go == button.gameObject;
+			Graphic graphic = go.GetComponent<Graphic> ();
+			Canvas over = graphic == null ? null : graphic.GetComponentInParent<Canvas> ();
+			if (over == null || over == canvas || graphic.rectTransform.anchorMin == graphic.rectTransform.anchorMax
+				|| (after ? over.sortingOrder < canvas.sortingOrder : over.sortingOrder <= canvas.sortingOrder)
+				|| !Visible (graphic) || !Raycast (graphic, false)) continue;
+			Rect cover = Place (go.transform);
+			if (x >= cover.x && x <= cover.x + cover.width && y >= cover.y && y <= cover.y + cover.height) return false;
+		}
+		return true;
 	}
 
 	/// <summary>The texts and buttons that show, in the order of the scene (signs in the world too).</summary>
@@ -131,7 +190,7 @@ public static class Program
 		List<string> images = new List<string> ();
 		foreach (GameObject go in Engine.AllSceneObjects ()) {
 			Button button = go.GetComponent<Button> ();
-			if (button != null && Visible (button) && button.interactable) {
+			if (button != null && Reachable (button)) {
 				Text label = go.GetComponentInChildren<Text> ();
 				screen.AppendLine ("[" + go.name + "]" + (label != null && label.text != go.name ? " " + label.text : ""));
 			}

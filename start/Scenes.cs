@@ -27,10 +27,35 @@ static class Scenes
 
 	static GameObject Canvas (string name, params Type[] components)
 	{
-		GameObject canvas = Builder.Template (name, typeof (RectTransform), typeof (Canvas), typeof (CanvasGroup));
+		GameObject canvas = Builder.Template (name, typeof (RectTransform), typeof (Canvas), typeof (CanvasGroup), typeof (GraphicRaycaster));
 		((RectTransform)canvas.transform).sizeDelta = new Vector2 (Screen.width, Screen.height);
 		foreach (Type type in components) Builder.Add (canvas, type);
 		return canvas;
+	}
+
+	/// <summary>Stretches a part over its parent's rect.</summary>
+	static void Stretch (Component part)
+	{
+		RectTransform rect = (RectTransform)part.transform;
+		rect.anchorMin = Vector2.zero;
+		rect.anchorMax = Vector2.one;
+		rect.sizeDelta = Vector2.zero;
+	}
+
+	/// <summary>A full-screen backing, drawn under the rest of a screen and catching the taps on what it covers.</summary>
+	static Image Backing (GameObject canvas)
+	{
+		Image backing = Builder.Child<Image> (canvas, "background");
+		Stretch (backing);
+		return backing;
+	}
+
+	/// <summary>Anchors and pivots a part at a point of its parent's rect (0 to 1 each way): at that edge it slides off
+	/// the screen by its own size.</summary>
+	static void Pin (Component part, float x, float y)
+	{
+		RectTransform rect = (RectTransform)part.transform;
+		rect.anchorMin = rect.anchorMax = rect.pivot = new Vector2 (x, y);
 	}
 
 	/// <summary>Scene 0: the name entry and the old menu.</summary>
@@ -238,6 +263,10 @@ static class Scenes
 			summary.rankUpMeterController = Builder.Child<RankUpMeterController> (score, "rankUpMeter");
 			summary.gradeContainer = Builder.Child (score, "gradeContainer", typeof (CanvasGroup));
 			summary.gradeText = Builder.Child<Text> (summary.gradeContainer, "gradeText");
+			// The next button sits in the bottom right corner, where HideToRight slides it off the screen
+			summary.nextButton = Builder.Child<Button> (go, "nextButton");
+			Builder.Child<Text> (summary.nextButton.gameObject, "Text").text = "nextButton";
+			Pin (summary.nextButton, 1f, 0f);
 			return go;
 		};
 		p["bazookaStoreCanvasFab"] = p["bazookaControllerFab"] = () => {
@@ -252,7 +281,24 @@ static class Scenes
 			store.loadingText = Builder.Child<Text> (store.loadingContainer, "loadingText");
 			return go;
 		};
-		p["statueTutorialCanvasFab"] = Builder.Canvas<StatueTutorialViewController> ();
+		p["statueTutorialCanvasFab"] = () => {
+			GameObject go = Builder.Canvas<StatueTutorialViewController> () ();
+			Builder.Fill (go);
+			StatueTutorialViewController tutorial = go.GetComponent<StatueTutorialViewController> ();
+			// The pages' labels slide in from the left edge, their next buttons from the right one
+			string[] pages = { "You won an item for your statue!", "Dress up your statue with the items you win",
+				"Some items give you a special ability in the game", "Tap the statue to dress it up" };
+			GameObject[] labels = { tutorial.topLabel1, tutorial.topLabel2, tutorial.topLabel3, tutorial.topLabel4 };
+			for (int i = 0; i < labels.Length; i++) {
+				Builder.Child<Text> (labels[i], "text").text = pages[i];
+				Pin (labels[i].transform, 0f, 1f);
+			}
+			foreach (Button next in new[] { tutorial.bottomLabel1, tutorial.bottomLabel2, tutorial.bottomLabel3 }) {
+				next.GetComponentInChildren<Text> ().text = "Next";
+				Pin (next, 1f, 0f);
+			}
+			return go;
+		};
 		p["bazookaTutorialCanvasFab"] = () => {
 			GameObject go = Builder.Canvas<BazookaTutorialUIController> () ();
 			BazookaTutorialUIController tutorial = go.GetComponent<BazookaTutorialUIController> ();
@@ -266,6 +312,7 @@ static class Scenes
 		};
 		p["inGameTutorialCanvasFab"] = () => {
 			GameObject go = Builder.Canvas<InGameTutorialViewController> () ();
+			Backing (go);
 			Builder.Fill (go);
 			// Each page's button is on its page
 			InGameTutorialViewController tutorial = go.GetComponent<InGameTutorialViewController> ();
@@ -277,7 +324,12 @@ static class Scenes
 		p["secretMenuCanvasFab"] = Builder.Canvas<SecretMenuViewController> ();
 		p["powerUpCanvasFab"] = Builder.Canvas<PowerUpUIController> ();
 		p["settingsCanvasFab"] = Builder.Canvas<SettingsViewController> ();
-		p["creditsCanvasFab"] = Builder.Canvas<CreditsUIController> ();
+		p["creditsCanvasFab"] = () => {
+			GameObject go = Builder.Canvas<CreditsUIController> () ();
+			Builder.Fill (go);
+			go.GetComponent<CreditsUIController> ().creditsText.text = "Crossing Guard\nThanks for playing!";
+			return go;
+		};
 		p["conesReminderCanvasFab"] = () => {
 			GameObject go = Builder.Canvas<TrafficConesReminderViewController> () ();
 			Builder.Child<Text> (go, "reminderText").text = Hint.MidGameTrafficConesHintText;
@@ -287,6 +339,7 @@ static class Scenes
 		p["reviveCanvasFab"] = () => {
 			GameObject go = Builder.Canvas<ReviveCanvasViewController> () ();
 			ReviveCanvasViewController revive = go.GetComponent<ReviveCanvasViewController> ();
+			revive.background = Backing (go);
 			revive.pole = (RectTransform)Builder.Child (go, "pole", typeof (Image)).transform;
 			revive.reviveCountDownText = Builder.Child<Text> (revive.pole.gameObject, "reviveCountDownText");
 			return go;
@@ -296,6 +349,7 @@ static class Scenes
 			Builder.Fill (go);
 			MainMenuUIController menu = go.GetComponent<MainMenuUIController> ();
 			foreach (Button button in new[] { menu.settingsButton, menu.bazookaButton, menu.playButton, menu.censusButton }) Builder.Add (button.gameObject, typeof (CanvasGroup));
+			menu.newRewardButton.gameObject.SetActive (false); // until UpdateTimedAward finds a reward available
 			return go;
 		};
 		p["tutorialCanvas"] = () => {
@@ -450,6 +504,9 @@ static class Scenes
 			scroll.vertical = scroll.inertia = false;
 			view.scrollView = (RectTransform)scroll.transform;
 			view.contentView = scroll.content = (RectTransform)Builder.Child (scroll.gameObject, "contentView").transform;
+			// The scroll view spans the screen; its content starts at its top left corner, where the items are laid out from
+			Stretch (scroll);
+			Pin (scroll.content, 0f, 1f);
 			return go;
 		};
 	}

@@ -59,7 +59,7 @@ public class GameOverTests
 		string data = Player ();
 		string output = Play.Run (data, Lines ("wait 15", "tap playButton", "wait 5", "tap pauseButton", "wait 1", "screen", "wait 5", "screen",
 			"tap resumeButton", "wait 1", "screen", "tap pauseButton", "wait 1", "tap homeButton", "wait 5", "screen",
-			"tap playButton", "wait 5", "tap pauseButton", "tap resumeButton", "wait 400", "screen"));
+			"tap playButton", "wait 5", Meanwhile (400, "tap pauseButton", "tap resumeButton", "screen"), "screen"));
 		string[] screens = output.Split ("> screen");
 		Assert.Contains ("[resumeButton]", screens[1]);
 		Assert.Contains ("[homeButton]", screens[1]);
@@ -69,9 +69,11 @@ public class GameOverTests
 		Assert.Contains ("[pauseButton]", screens[3]);
 		Assert.Contains ("[playButton]", screens[4]);
 		Assert.Contains ("statsTextRight: High Score", screens[4]);
-		// A resume tapped at once after the pause still lets the game run on to its end.
+		// A resume tapped at once after the pause still lets the game run on to its end; the revive offer covers the pause button.
 		Assert.Equal (1, Count (output, "Analytics event game_session"));
-		Assert.Contains ("[nextButton]", screens[5]);
+		Assert.Contains (screens, s => s.Contains ("[reviveButton]"));
+		Assert.DoesNotContain (screens, s => s.Contains ("[reviveButton]") && s.Contains ("[pauseButton]"));
+		Assert.Contains ("[nextButton]", screens.Last ());
 		Assert.Single (Saved<GameSave> (data, "gameSave11.dat").gameSessions);
 	}
 
@@ -108,7 +110,7 @@ public class GameOverTests
 	{
 		string data = Player (sessions: 1, cumulativeScore: 3000f, kills: 249);
 		string output = Play.Run (data, Lines ("wait 15", "tap playButton", Meanwhile (400, "tap cancelButton"), "screen",
-			"tap nextButton", "wait 4", "screen", "tap nextButton", "wait 2", "screen", OpenPack, "screen", "tap doneButton", "wait 1", "screen",
+			"tap nextButton", "wait 4", "screen", "tap nextButton", "wait 2", "screen", "tap nextButton", OpenPack, "screen", "tap doneButton", "wait 1", "screen",
 			OpenPacks, "screen", "tap editLoadOutButton", "wait 2", "screen"));
 		string[] screens = output.Split ("> screen");
 		Assert.Contains ("citizens saved!", screens[1]);
@@ -116,6 +118,7 @@ public class GameOverTests
 		Assert.Contains ("rankNameText: " + RankUp.NameForRank (2), screens[2]);
 		Assert.Contains ("gradeText: ", screens[2]);
 		Assert.Contains ("[tapButton]", screens[3]);
+		Assert.Contains ("> tap nextButton\n! no button nextButton on screen", output); // slid off the screen: no second pack
 		Assert.DoesNotContain ("rankText", screens[3]);
 		Assert.Contains ("unlockedGameObjectText: ", screens[4]);
 		Assert.Contains ("[doneButton]", screens[4]);
@@ -125,8 +128,6 @@ public class GameOverTests
 		Assert.Contains ("[selectButton]", screens[7]);
 
 		Assert.Equal (2, Saved<GameSave> (data, "gameSave11.dat").gameSessions.Count);
-		// Each citizen saved for the first time counts once, however often they were saved.
-		Assert.Contains ("Unlocked " + Saved<GameSave> (data, "gameSave11.dat").pedestrianSaves.Select (s => s.pedestrianTag).Distinct ().Count () + " new", screens[1]);
 		Assert.Equal (2, Saved<List<RankUp>> (data, "rankUps4.dat").Last ().rank);
 		Assert.Contains (Saved<List<AchievementEarn>> (data, "achievements4.dat"), a => a.tag == Achievement.achievement250PedosSquished);
 		Assert.DoesNotContain ("Exception", output.Substring (0, output.IndexOf ("> tap editLoadOutButton")));
@@ -153,5 +154,31 @@ public class GameOverTests
 		Assert.False (PrizePackManager.CanRankUp (499f, 1));
 		Assert.True (PrizePackManager.CanRankUp (3000f, 1));
 		Assert.False (PrizePackManager.CanRankUp (1e9f, PrizePackManager.MaxRank ()));
+	}
+}
+
+
+/// <summary>The summary of a game played in the shared game, where the saves are made by hand.</summary>
+[Collection ("Game")]
+public class GameOverSceneTests
+{
+	[Fact]
+	public void ACitizenSavedTwiceInAGameIsOneNewStory ()
+	{
+		PersistenceController.SetHasCompletedIntroTutorial (true);
+		GameFixture.Run ("tap playButton", "wait 3");
+		GameController game = UnityEngine.Object.FindObjectOfType<GameController> ();
+		Dictionary<string, PedestrianSave> met = PersistenceController.GameSave ().HistoryPedestrianSaves ();
+		Pedestrian citizen = Pedestrian.AllPedos ().Find (p => !met.ContainsKey (p.tag) && p.tag != "Satan");
+		game.PedestrianSaved (citizen, null);
+		game.PedestrianSaved (citizen, null);
+		game.FinishGameOver ();
+		GameFixture.Run ("wait 3");
+		string summary = GameFixture.Screen ();
+		PersistenceController.SetSessionsSinceShownBazookaPopup (0);
+		UnityEngine.Object.FindObjectOfType<SceneController> ().DidFinishGameSession (true, false);
+		GameFixture.Run ("wait 5", "tap pauseButton", "wait 1", "tap homeButton", "wait 3");
+		Assert.Contains ("pedoNumberSavedText: 2 citizens saved!\npedoUniquesText: Unlocked 1 new story!", summary);
+		Assert.Contains ("[playButton]", GameFixture.Screen ());
 	}
 }

@@ -76,7 +76,8 @@ public class MenuTests
 			save.firstSave[tag] = met;
 		}
 		string data = Prepared (("gameSave11.dat", save));
-		string[] screens = RunHandheld (data, Lines (Launch, new[] { "tap censusButton", "wait 1", "screen", "swipe left", "swipe left", "swipe left", "swipe left", "wait 1", "screen", "tap backButton" }))
+		string[] screens = RunHandheld (data, Lines (Launch, new[] { "tap censusButton", "wait 1", "screen", "swipe left", "swipe left", "swipe left", "swipe left", "wait 1", "screen",
+			"swipe left", "swipe left", "swipe left", "swipe left", "wait 1", "screen", "tap backButton" }))
 			.Split ("> screen");
 
 		Pedestrian andy = Pedestrian.PedestrianWithTag ("Andy"), satan = Pedestrian.PedestrianWithTag ("Satan");
@@ -84,7 +85,7 @@ public class MenuTests
 		Assert.Contains ("nameText: " + andy.displayName + "\noccupationText: " + andy.occupation, screens[1]);
 		Assert.Contains ("nameText: " + satan.displayName + "\noccupationText: " + satan.occupation, screens[2]);
 		string locked = Pedestrian.AllPedos ().Where (p => p.tag != "Andy" && p.tag != "Satan").OrderBy (p => p.displayName).First ().displayName;
-		Assert.Contains ("nameText: " + locked + "\ncompletionCountText", screens[2]);
+		Assert.Contains ("nameText: " + locked + "\ncompletionCountText", screens[3]);
 
 		CensusViewHistory history = Saved<CensusViewHistory> (data, "censusViewHistory7.dat");
 		Assert.True (history.HasViewedPedestrian ("Andy"));
