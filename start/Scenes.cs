@@ -50,18 +50,24 @@ static class Scenes
 		Engine.Place (nameEntry, oldMenu);
 	}
 
-	/// <summary>Scene 2: the census screen, with a button back home.</summary>
+	/// <summary>Scene 2: the census screen and what it finds of scene 1, with a button back home.</summary>
 	static void Census ()
 	{
 		GameObject census = Builder.Prefab ("censusCanvasFab");
 		GameObject back = Canvas ("CensusBack", typeof (LoadOnClick));
-		Button (back, "Back", back.GetComponent<LoadOnClick> (), "LoadScene", (int)Constants.Scenes.home);
-		UnityEngine.Object.Instantiate (census);
-		Engine.Place (back);
+		LoadOnClick load = back.GetComponent<LoadOnClick> ();
+		Button (back, "Back", load, "LoadScene", (int)Constants.Scenes.home);
+		GameObject[] town = Town ();
+		foreach (GameObject go in town) Builder.Fill (go);
+		Engine.Place (town[0], town[1], town[2], back);
+		// The census's own back button goes home too
+		Button censusBack = UnityEngine.Object.Instantiate (census).GetComponent<CensusViewController> ().backButton;
+		censusBack.onClick.AddPersistentListener (load, "LoadScene", (int)Constants.Scenes.home);
 	}
 
-	/// <summary>Scene 1: the game, with its world, guard, statue, cameras and managers.</summary>
-	static void Game ()
+	/// <summary>The world, the statue and the managers, as scene 1 has them, that the census screen finds: its citizens' models look
+	/// up the world and the special abilities (which read the statue's items), and its buttons play sounds. The game adds more managers.</summary>
+	static GameObject[] Town (params Type[] moreManagers)
 	{
 		GameObject world = Builder.Template ("World", typeof (WorldGenerator));
 		world.tag = "World";
@@ -74,6 +80,21 @@ static class Scenes
 		worldGenerator.hillBegin.localPosition = new Vector3 (0f, 0f, -90f);
 		worldGenerator.hillEnd = Builder.Child (world, "HillEnd").transform;
 		worldGenerator.hillEnd.localPosition = new Vector3 (0f, 0f, -30f);
+		GameObject statue = Statue ("Statue");
+		statue.transform.position = new Vector3 (0f, 0f, 20f);
+		statue.GetComponent<GuardStatuePoseController> ().soloItem = false;
+		GameObject managers = Builder.Template ("Managers", typeof (PrefabFetcher), typeof (SoundEffectsController), typeof (SpecialAbilityManager));
+		foreach (Type type in moreManagers) Builder.Add (managers, type);
+		return new[] { world, statue, managers };
+	}
+
+	/// <summary>Scene 1: the game, with its world, guard, statue, cameras and managers.</summary>
+	static void Game ()
+	{
+		GameObject[] town = Town (typeof (ViewControllerManager), typeof (MusicManager), typeof (WeatherManager), typeof (StaticLightManager),
+			typeof (FrameRateManager), typeof (VehicleSpawnController), typeof (PedoSpawnController), typeof (BloodSplatterManager), typeof (APIManager),
+			typeof (AdManager), typeof (Purchaser), typeof (QualitySettingsManager), typeof (AnalyticsManager));
+		GameObject world = town[0], statue = town[1], managers = town[2];
 
 		GameObject guard = Builder.Template ("CrossGuard", typeof (PlayerController), typeof (ControlsManager));
 		guard.tag = "CrossGuard";
@@ -100,10 +121,6 @@ static class Scenes
 		titleLogo.tag = "TitleLogo";
 		titleLogo.transform.position = new Vector3 (0f, 20f, 30f);
 
-		GameObject statue = Statue ("Statue");
-		statue.transform.position = new Vector3 (0f, 0f, 20f);
-		statue.GetComponent<GuardStatuePoseController> ().soloItem = false;
-
 		GameObject mainCamera = Builder.Template ("Main Camera", typeof (Camera), typeof (CameraController), typeof (CameraShake), typeof (Vortex), typeof (ColorCorrectionCurves));
 		mainCamera.tag = "MainCamera";
 		CameraController cameraController = mainCamera.GetComponent<CameraController> ();
@@ -117,10 +134,6 @@ static class Scenes
 		statueCamera.tag = "StatueCamera";
 
 		GameObject sceneController = Canvas ("SceneController", typeof (SceneController));
-		GameObject managers = Builder.Template ("Managers", typeof (ViewControllerManager), typeof (PrefabFetcher), typeof (SoundEffectsController),
-			typeof (MusicManager), typeof (WeatherManager), typeof (SpecialAbilityManager), typeof (StaticLightManager), typeof (FrameRateManager),
-			typeof (VehicleSpawnController), typeof (PedoSpawnController), typeof (BloodSplatterManager), typeof (APIManager), typeof (AdManager),
-			typeof (Purchaser), typeof (QualitySettingsManager), typeof (AnalyticsManager));
 		managers.GetComponent<BloodSplatterManager> ().maxSplatters = 20;
 		managers.GetComponent<BloodSplatterManager> ().maxTracks = 20;
 		GameObject scenery = Builder.Template ("Scenery", typeof (DemonManager), typeof (EnvironmentAppearanceController), typeof (CatHerdController), typeof (BirdHerdController));

@@ -109,6 +109,8 @@ public class SavesTests
 		Assert.Contains ("[CensusButton]", screens[1]);
 		Assert.DoesNotContain ("lastRunText", screens[1]);
 		Assert.Contains ("[Back]", screens[2]);
+		Assert.Contains ("completionCountText: 0/54", screens[2]);
+		Assert.DoesNotContain ("Exception", output.Substring (0, output.IndexOf ("> tap PlayButton")));
 		Assert.DoesNotContain ("[Done]", screens[2]);
 		Assert.Contains ("[Done]", screens[3]);
 		Assert.Contains ("[playButton]", screens[4]);

@@ -16,7 +16,7 @@ public class SpecialAbilityManager : MonoBehaviour {
 	void Awake() {
 		// singleton
 		if (instance != null) {
-			Destroy(instance);
+			Destroy(this);
 		} else {
 			instance = this;
 			DontDestroyOnLoad(this);
