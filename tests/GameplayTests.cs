@@ -26,7 +26,7 @@ public class GameplayTests
 		Assert.Contains ("conesDirections: Swipe down", screens[2]);
 		Assert.Contains ("savePedestriansDirections", screens[3]);
 		Assert.Contains ("[startButton]", screens[4]);
-		Assert.Contains ("savedCount is 0 and lifeTime is 12", screens[4]);
+		Assert.Contains ("savedCount is 0 and lifeTime is 12", screens[4] + screens[5]); // the tutorial's pedestrian across, by the start or just after
 		Assert.DoesNotContain ("Directions", screens[5]);
 		Assert.Contains ("directionsText: Swipe up to fire the bazooka", screens[5]);
 		Assert.Contains ("images: healthBar, avatarMood1", screens[5]);
