@@ -10,7 +10,7 @@ namespace DG.Tweening
 {
 	public delegate void TweenCallback();
 
-	public enum Ease { Linear, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuart, InExpo, OutExpo, InOutExpo, OutBack, OutElastic, InBounce, OutBounce }
+	public enum Ease { Linear, OutQuad, InCubic, OutCubic, InOutCubic, InQuart, InExpo, OutExpo, OutBack, OutElastic, InBounce, OutBounce }
 
 	public enum LoopType { Restart, Yoyo }
 
@@ -332,15 +332,12 @@ namespace DG.Tweening.Core
 			if (t >= 1f) return 1f;
 			switch (ease) {
 				case Ease.Linear: return t;
-				case Ease.InQuad: return t * t;
-				case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
 				case Ease.InCubic: return t * t * t;
 				case Ease.OutCubic: return 1f - (1f - t) * (1f - t) * (1f - t);
 				case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
 				case Ease.InQuart: return t * t * t * t;
 				case Ease.InExpo: return (float)Math.Pow(2, 10 * (t - 1));
 				case Ease.OutExpo: return 1f - (float)Math.Pow(2, -10 * t);
-				case Ease.InOutExpo: return t < 0.5f ? 0.5f * (float)Math.Pow(2, 20 * t - 10) : 1f - 0.5f * (float)Math.Pow(2, -20 * t + 10);
 				case Ease.OutBack: { const float s = 1.70158f; float u = t - 1f; return u * u * ((s + 1f) * u + s) + 1f; }
 				case Ease.OutElastic: return (float)(Math.Pow(2, -10 * t) * Math.Sin((t - 0.075) * (2 * Math.PI) / 0.3) + 1);
 				case Ease.InBounce: return 1f - OutBounce(1f - t);
@@ -358,10 +355,4 @@ namespace DG.Tweening.Core
 			return 7.5625f * t * t + 0.984375f;
 		}
 	}
-}
-
-namespace DG.Tweening.Core.Enums
-{
-	// Imported by the game; nothing in it is used.
-	internal static class Placeholder { }
 }

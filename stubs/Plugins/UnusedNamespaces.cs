@@ -1,4 +1,4 @@
-// Stand-ins for namespaces the game imports but uses nothing from (TouchScript, Match3Puzzle, Stores, UnityEditor, UnityEngine.AI), so their using lines compile.
+// Stand-ins for namespaces the game imports but uses nothing from, so their using lines compile.
 namespace TouchScript
 {
 	internal static class Placeholder { }
@@ -20,6 +20,16 @@ namespace UnityEditor
 }
 
 namespace UnityEngine.AI
+{
+	internal static class Placeholder { }
+}
+
+namespace UnityEngine.SceneManagement
+{
+	internal static class Placeholder { }
+}
+
+namespace DG.Tweening.Core.Enums
 {
 	internal static class Placeholder { }
 }

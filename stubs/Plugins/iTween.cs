@@ -7,9 +7,7 @@ using static DG.Tweening.Core.TweenMath;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { easeInCubic, easeOutCubic, easeInOutCubic, easeInQuart, easeOutExpo, easeOutBack, easeOutElastic, easeInBounce, easeOutBounce, spring, linear }
-
-	public enum LoopType { none, loop, pingPong }
+	public enum EaseType { easeInCubic, easeOutCubic, easeInOutCubic, easeInQuart, easeOutExpo, easeOutBack, easeOutElastic, easeInBounce, easeOutBounce, spring }
 
 	static GameObject cameraFade;
 
@@ -20,8 +18,7 @@ public class iTween : MonoBehaviour
 	float delay;
 	float elapsed;
 	EaseType easeType = EaseType.easeOutExpo;
-	LoopType loopType = LoopType.none;
-	bool isLocal, ignoreTimeScale, running, reverse, finished;
+	bool isLocal, running, finished;
 	Action<float> apply;
 	Func<object> updateValue;
 
@@ -106,23 +103,17 @@ public class iTween : MonoBehaviour
 		if (args.Contains("time")) time = (float)args["time"];
 		if (args.Contains("delay")) delay = (float)args["delay"];
 		if (args.Contains("islocal")) isLocal = (bool)args["islocal"];
-		if (args.Contains("ignoretimescale")) ignoreTimeScale = (bool)args["ignoretimescale"];
 		if (args.Contains("easetype")) {
 			object e = args["easetype"];
 			if (e is EaseType) easeType = (EaseType)e;
 			else if (!Enum.TryParse(e.ToString(), true, out easeType)) easeType = EaseType.easeOutExpo;
-		}
-		if (args.Contains("looptype")) {
-			object l = args["looptype"];
-			if (l is LoopType) loopType = (LoopType)l;
-			else Enum.TryParse(l.ToString(), true, out loopType);
 		}
 	}
 
 	void Update()
 	{
 		if (finished) return;
-		float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		float dt = Time.deltaTime;
 		if (!running) {
 			delay -= dt;
 			if (delay > 0f) return;
@@ -136,7 +127,7 @@ public class iTween : MonoBehaviour
 			return;
 		}
 		float p = elapsed / time;
-		Apply(reverse ? 1f - p : p);
+		Apply(p);
 		if (type == "value") CallBack("onupdate", updateValue());
 	}
 
@@ -149,16 +140,11 @@ public class iTween : MonoBehaviour
 
 	void TweenComplete()
 	{
-		Apply(reverse ? 0f : 1f);
+		Apply(1f);
 		if (type == "value") CallBack("onupdate", updateValue());
-		if (loopType == LoopType.none) {
-			running = false;
-			finished = true;
-			Destroy(this);
-		} else {
-			elapsed = 0f;
-			if (loopType == LoopType.pingPong) reverse = !reverse;
-		}
+		running = false;
+		finished = true;
+		Destroy(this);
 		CallBack("oncomplete", args["oncompleteparams"]);
 	}
 
@@ -286,7 +272,6 @@ public class iTween : MonoBehaviour
 	float EaseValue(float p)
 	{
 		switch (easeType) {
-			case EaseType.linear: return p;
 			case EaseType.spring: {
 				p = Math.Max(0f, Math.Min(1f, p));
 				return (float)((Math.Sin(p * Math.PI * (0.2f + 2.5f * p * p * p)) * Math.Pow(1f - p, 2.2f) + p) * (1f + (1.2f * (1f - p))));

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T> (bool includeInactive = false) { return owner.GetComponentInChildren<T> (includeInactive); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return owner.GetComponentsInChildren<T> (includeInactive); }
 		public T GetComponentInParent<T> () { return owner.GetComponentInParent<T> (); }
-		public bool CompareTag (string tag) { return owner.tag == tag; }
 		public void SendMessage (string methodName) { owner.SendMessage (methodName); }
 		public void SendMessage (string methodName, object value) { owner.SendMessage (methodName, value); }
 		public void SendMessage (string methodName, object value, SendMessageOptions options) { owner.SendMessage (methodName, value, options); }
@@ -41,8 +40,6 @@ namespace UnityEngine
 				if (gameObject != null && gameObject.IsLive && Engine.IsAwake (this)) Engine.Call (this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
 	}
 
 	public class Coroutine : YieldInstruction
@@ -111,12 +108,6 @@ namespace UnityEngine
 		}
 
 		public void Invoke (string methodName, float time) { invokes.Add (new KeyValuePair<string, float> (methodName, Time.time + time)); }
-
-		public void CancelInvoke () { invokes.Clear (); }
-
-		public void CancelInvoke (string methodName) { invokes.RemoveAll (i => i.Key == methodName); }
-
-		public bool IsInvoking (string methodName) { return invokes.Exists (i => i.Key == methodName); }
 
 		public static void print (object message) { Debug.Log (message); }
 	}

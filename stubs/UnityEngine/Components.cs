@@ -60,7 +60,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public RenderTexture targetTexture;
-		public Color backgroundColor;
 		public float fieldOfView = 60f;
 		public int cullingMask = -1;
 
@@ -84,8 +83,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LightType { Spot, Directional, Point }
-
 	public class Light : Behaviour
 	{
 		public float intensity = 1f;
@@ -97,9 +94,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public float spatialBlend;
 		float playStart = -1f;
 
@@ -131,7 +126,6 @@ namespace UnityEngine
 		public void SetTrigger (int id) { parameters[id] = true; }
 		public void SetBool (string name, bool value) { parameters[StringToHash (name)] = value; }
 		public void SetBool (int id, bool value) { parameters[id] = value; }
-		public void SetInteger (int id, int value) { parameters[id] = value; }
 		public void SetFloat (int id, float value) { parameters[id] = value; }
 		public void Play (string stateName, int layer, float normalizedTime) { parameters[StringToHash (stateName)] = normalizedTime; }
 	}
@@ -155,7 +149,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 

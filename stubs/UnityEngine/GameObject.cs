@@ -75,8 +75,6 @@ namespace UnityEngine
 			if (wasLive != IsLive) Engine.LiveChanged (this, !wasLive);
 		}
 
-		public bool CompareTag (string tag) { return this.tag == tag; }
-
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof (T)); }
 
 		public Component AddComponent (Type type)
@@ -173,8 +171,6 @@ namespace UnityEngine
 			GameObject[] all = FindGameObjectsWithTag (tag);
 			return all.Length > 0 ? all[0] : null;
 		}
-
-		public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag (tag); }
 
 		public static GameObject[] FindGameObjectsWithTag (string tag)
 		{

@@ -15,8 +15,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public int GetInstanceID () { return instanceId; }
-
 		static bool IsNull (Object o) { return ReferenceEquals (o, null) || o.destroyed; }
 
 		public static bool operator == (Object a, Object b)
@@ -45,8 +43,6 @@ namespace UnityEngine
 		}
 
 		public static void DestroyObject (Object obj) { Destroy (obj, 0f); }
-
-		public static void DestroyImmediate (Object obj) { if (!IsNull (obj)) Engine.DestroyNow (obj); }
 
 		public static void DontDestroyOnLoad (Object target)
 		{

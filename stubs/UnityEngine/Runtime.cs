@@ -38,7 +38,6 @@ namespace UnityEngine
 		public static Action<string> sink = Console.WriteLine;
 
 		public static void Log (object message) { sink (message == null ? "Null" : message.ToString ()); }
-		public static void LogWarning (object message) { sink ("Warning: " + message); }
 		public static void LogError (object message) { sink ("Error: " + message); }
 		public static void LogException (Exception exception)
 		{
@@ -107,7 +106,6 @@ namespace UnityEngine
 	{
 		public TouchPhase phase;
 		public Vector2 position;
-		public int fingerId;
 	}
 
 	public static class Input
@@ -117,8 +115,6 @@ namespace UnityEngine
 		/// <summary>The touches of this frame; the start, as the device, sets them.</summary>
 		public static Touch[] touches = new Touch[0];
 		public static bool mouseButton;
-
-		public static int touchCount { get { return touches.Length; } }
 
 		/// <summary>The device sets an axis (a key held), as the start does for swipes on a desktop.</summary>
 		public static void SetAxis (string axisName, float value)

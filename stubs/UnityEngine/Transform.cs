@@ -39,10 +39,6 @@ namespace UnityEngine
 
 		public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild (int index) { return children[index]; }
-
 		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
 
 		public void SetParent (Transform newParent) { SetParent (newParent, true); }
@@ -109,35 +105,12 @@ namespace UnityEngine
 			return new Vector3 (Divide (unrotated.x, localScale.x), Divide (unrotated.y, localScale.y), Divide (unrotated.z, localScale.z));
 		}
 
-		public Vector3 TransformDirection (Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection (Vector3 direction) { return Quaternion.Inverse (rotation) * direction; }
-
-		public void Translate (Vector3 translation) { Translate (translation, Space.Self); }
-
-		public void Translate (Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.Self ? TransformDirection (translation) : translation;
-		}
-
-		public void Translate (float x, float y, float z) { Translate (new Vector3 (x, y, z)); }
-
 		public void Rotate (Vector3 eulers) { Rotate (eulers, Space.Self); }
 
 		public void Rotate (Vector3 eulers, Space relativeTo)
 		{
 			if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler (eulers);
 			else rotation = Quaternion.Euler (eulers) * rotation;
-		}
-
-		public void Rotate (float x, float y, float z) { Rotate (new Vector3 (x, y, z)); }
-
-		public void Rotate (Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis (angle, axis); }
-
-		public void RotateAround (Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion turn = Quaternion.AngleAxis (angle, axis);
-			position = point + turn * (position - point);
-			rotation = turn * rotation;
 		}
 
 		public Transform Find (string name)
@@ -154,18 +127,7 @@ namespace UnityEngine
 
 		public Transform FindChild (string name) { return Find (name); }
 
-		public bool IsChildOf (Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentValue) if (t == other) return true;
-			return false;
-		}
-
 		public void SetAsLastSibling () { if (parentValue != null) { parentValue.children.Remove (this); parentValue.children.Add (this); } }
-		public void SetAsFirstSibling () { SetSiblingIndex (0); }
-		public void SetSiblingIndex (int index) { if (parentValue != null) { parentValue.children.Remove (this); parentValue.children.Insert (System.Math.Min (index, parentValue.children.Count), this); } }
-		public int GetSiblingIndex () { return parentValue == null ? 0 : parentValue.children.IndexOf (this); }
-
-		public void DetachChildren () { foreach (Transform child in children.ToArray ()) child.SetParent (null, true); }
 	}
 
 	public sealed class RectTransform : Transform

@@ -48,9 +48,3 @@ namespace UnityEngine
 		}
 	}
 }
-
-// Imported by the game, nothing used from it.
-namespace UnityEngine.SceneManagement
-{
-	static class Unused { }
-}

@@ -5,9 +5,6 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 
-		// Same seed, same sequence.
-		public static void InitState(int seed) { rng = new System.Random(seed); }
-
 		// In [0, 1], both ends included.
 		public static float value { get { return rng.Next(0x1000001) / (float)0x1000000; } }
 

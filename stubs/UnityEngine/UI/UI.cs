@@ -12,9 +12,7 @@ namespace UnityEngine
 		public bool blocksRaycasts = true;
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
-	public class Canvas : Behaviour { public RenderMode renderMode; public int sortingOrder; }
+	public class Canvas : Behaviour { public int sortingOrder; }
 
 	public class ScriptableObject : Object { }
 }
@@ -42,8 +40,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction> ();
 		public void AddListener (UnityAction call) { listeners.Add (call); }
-		public void RemoveListener (UnityAction call) { listeners.Remove (call); }
-		public void RemoveAllListeners () { listeners.Clear (); }
 		public void Invoke ()
 		{
 			InvokePersistent ();
@@ -55,7 +51,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>> ();
 		public void AddListener (UnityAction<T0> call) { listeners.Add (call); }
-		public void RemoveAllListeners () { listeners.Clear (); }
 		public void Invoke (T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray ()) call (arg0); }
 	}
 }
@@ -89,9 +84,6 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
-		public Image.Type type;
-		public enum Type { Simple, Sliced, Tiled, Filled }
 	}
 
 	public class RawImage : MaskableGraphic { public Texture texture; }
@@ -119,8 +111,6 @@ namespace UnityEngine.UI
 		public bool inertia = true;
 		public float decelerationRate = 0.135f;
 		public Vector2 velocity;
-		public Vector2 normalizedPosition;
-		public float horizontalNormalizedPosition;
 		public void StopMovement () { velocity = Vector2.zero; }
 
 		Vector2? lastTouch;
