@@ -130,12 +130,6 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-		{
-			t.isIndependentUpdate = isIndependentUpdate;
-			return t;
-		}
-
 		public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
 		{
 			t.updateType = updateType;
@@ -238,11 +232,6 @@ namespace DG.Tweening
 		public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
 		{
 			return Tweener.Make(target, () => target.alpha, v => target.alpha = v, endValue, duration, Lerp);
-		}
-
-		public static Tweener DOFade(this Image target, float endValue, float duration)
-		{
-			return Tweener.Make(target, () => target.color.a, v => { Color c = target.color; c.a = v; target.color = c; }, endValue, duration, Lerp);
 		}
 
 		public static Tweener DOFade(this Text target, float endValue, float duration)

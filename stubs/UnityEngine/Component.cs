@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Component, Behaviour and MonoBehaviour: messages, coroutines, Invoke.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -17,15 +16,10 @@ namespace UnityEngine
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
 		public T GetComponent<T> () { return owner.GetComponent<T> (); }
-		public Component GetComponent (Type type) { return owner.GetComponent (type); }
-		public Component GetComponent (string type) { return owner.GetComponent (type); }
 		public T[] GetComponents<T> () { return owner.GetComponents<T> (); }
 		public T GetComponentInChildren<T> (bool includeInactive = false) { return owner.GetComponentInChildren<T> (includeInactive); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return owner.GetComponentsInChildren<T> (includeInactive); }
 		public T GetComponentInParent<T> () { return owner.GetComponentInParent<T> (); }
-		public void SendMessage (string methodName) { owner.SendMessage (methodName); }
-		public void SendMessage (string methodName, object value) { owner.SendMessage (methodName, value); }
-		public void SendMessage (string methodName, object value, SendMessageOptions options) { owner.SendMessage (methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -92,15 +86,6 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray ()) if (co.stack.Contains (routine)) StopCoroutine (co);
 		}
 
-		public void StopCoroutine (string methodName)
-		{
-			foreach (Coroutine co in coroutines.ToArray ()) {
-				IEnumerator[] frames = co.stack.ToArray ();
-				string first = frames[frames.Length - 1].GetType ().Name;
-				if (first.StartsWith ("<" + methodName + ">")) StopCoroutine (co);
-			}
-		}
-
 		public void StopAllCoroutines ()
 		{
 			foreach (Coroutine co in coroutines) co.done = true;
@@ -108,8 +93,6 @@ namespace UnityEngine
 		}
 
 		public void Invoke (string methodName, float time) { invokes.Add (new KeyValuePair<string, float> (methodName, Time.time + time)); }
-
-		public static void print (object message) { Debug.Log (message); }
 	}
 
 	public class YieldInstruction { }
@@ -119,8 +102,6 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds (float seconds) { this.seconds = seconds; }
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+	public enum ShadowCastingMode { Off, On }
 }
 
 namespace UnityEngine
@@ -18,9 +18,7 @@ namespace UnityEngine
 	}
 
 	public class Texture : Object { public int width = 1, height = 1; }
-	public class Texture2D : Texture { }
 	public class Sprite : Object { }
-	public class Mesh : Object { }
 	public class AudioClip : Object { public float length = 1f; }
 
 	public class RenderTexture : Texture
@@ -53,7 +51,6 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
-	public class MeshFilter : Component { public Mesh mesh; }
 
 	public class TextMesh : Component { public string text = ""; public Color color = Color.white; }
 
@@ -86,8 +83,6 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public float intensity = 1f;
-		public Color color = Color.white;
-		public float range = 10f;
 	}
 
 	public class AudioSource : Behaviour
@@ -103,7 +98,6 @@ namespace UnityEngine
 		public void Play () { playStart = Time.unscaledTime; }
 		public void Stop () { playStart = -1f; }
 		public void PlayOneShot (AudioClip clip) { }
-		public void PlayOneShot (AudioClip clip, float volumeScale) { }
 	}
 
 	public class ParticleSystem : Component
@@ -112,7 +106,6 @@ namespace UnityEngine
 		public bool loop;
 		public bool enableEmission = true;
 		public void Play () { isPlaying = true; }
-		public void Stop () { isPlaying = false; }
 	}
 
 	public class Animator : Behaviour
@@ -122,11 +115,8 @@ namespace UnityEngine
 
 		public static int StringToHash (string name) { return name.GetHashCode (); }
 
-		public void SetTrigger (string name) { parameters[StringToHash (name)] = true; }
 		public void SetTrigger (int id) { parameters[id] = true; }
-		public void SetBool (string name, bool value) { parameters[StringToHash (name)] = value; }
 		public void SetBool (int id, bool value) { parameters[id] = value; }
-		public void SetFloat (int id, float value) { parameters[id] = value; }
 		public void Play (string stateName, int layer, float normalizedTime) { parameters[StringToHash (stateName)] = normalizedTime; }
 	}
 
@@ -143,7 +133,6 @@ namespace UnityEngine
 			}
 		}
 		public bool Play (string name) { isPlaying = true; return true; }
-		public void Stop () { isPlaying = false; }
 	}
 
 	public class Collider : Component
@@ -162,9 +151,6 @@ namespace UnityEngine
 	}
 
 	public class BoxCollider : Collider { }
-	public class SphereCollider : Collider { public float radius { get { return size.x / 2f; } set { size = Vector3.one * value * 2f; } } }
-	public class CapsuleCollider : Collider { }
-	public class MeshCollider : Collider { }
 
 	public static class Physics
 	{

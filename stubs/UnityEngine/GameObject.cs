@@ -16,14 +16,7 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject () : this ("New Game Object") { }
-
 		public GameObject (string name) : this (name, false) { }
-
-		public GameObject (string name, params Type[] components) : this (name)
-		{
-			foreach (Type type in components) AddComponent (type);
-		}
 
 		internal GameObject (string name, bool detached)
 		{
@@ -46,7 +39,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return transformValue; } }
-		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return activeSelfValue; } }
 
@@ -96,12 +88,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent (string type)
-		{
-			foreach (Component c in components) if (!c.destroyed && c.GetType ().Name == type) return c;
-			return null;
-		}
-
 		public T GetComponentInChildren<T> (bool includeInactive = false)
 		{
 			T[] all = GetComponentsInChildren<T> (includeInactive);
@@ -137,10 +123,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (!c.destroyed && c is T found) list.Add (found);
 			return list.ToArray ();
 		}
-
-		public void SendMessage (string methodName) { SendMessage (methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage (string methodName, object value) { SendMessage (methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage (string methodName, SendMessageOptions options) { SendMessage (methodName, null, options); }
 
 		public void SendMessage (string methodName, object value, SendMessageOptions options)
 		{

@@ -71,21 +71,9 @@ namespace UnityEngine
 
 		public static T Instantiate<T> (T original) where T : Object { return (T)Instantiate ((Object)original); }
 
-		public static T Instantiate<T> (T original, Transform parent) where T : Object { return (T)Instantiate (original, parent, false, null); }
-
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Instantiate (original, null, false, t => { t.position = position; t.rotation = rotation; });
-		}
-
-		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Instantiate (original, parent, false, t => { t.position = position; t.rotation = rotation; });
-		}
-
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
-		{
-			return Instantiate (original, null, false, t => { t.position = position; t.rotation = rotation; });
 		}
 
 		static Object Instantiate (Object original, Transform parent, bool worldStays, Action<Transform> place)

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> children = new List<Transform> ();
@@ -88,10 +86,6 @@ namespace UnityEngine
 
 		public Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale (parentValue.lossyScale, localScale); } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-
 		public Vector3 TransformPoint (Vector3 point)
 		{
 			Vector3 local = localPosition + localRotation * Vector3.Scale (localScale, point);
@@ -105,13 +99,7 @@ namespace UnityEngine
 			return new Vector3 (Divide (unrotated.x, localScale.x), Divide (unrotated.y, localScale.y), Divide (unrotated.z, localScale.z));
 		}
 
-		public void Rotate (Vector3 eulers) { Rotate (eulers, Space.Self); }
-
-		public void Rotate (Vector3 eulers, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler (eulers);
-			else rotation = Quaternion.Euler (eulers) * rotation;
-		}
+		public void Rotate (Vector3 eulers) { localRotation = localRotation * Quaternion.Euler (eulers); }
 
 		public Transform Find (string name)
 		{

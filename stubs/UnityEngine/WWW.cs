@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>> ();
 		public void AddField (string fieldName, string value) { fields.Add (new KeyValuePair<string, string> (fieldName, value)); }
-		public void AddField (string fieldName, int i) { AddField (fieldName, i.ToString ()); }
 	}
 
 	public class WWW : CustomYieldInstruction

@@ -20,7 +20,6 @@ namespace UnityEngine
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction ();
-	public delegate void UnityAction<T0> (T0 arg0);
 
 	public abstract class UnityEventBase
 	{
@@ -46,13 +45,6 @@ namespace UnityEngine.Events
 			foreach (UnityAction call in listeners.ToArray ()) call ();
 		}
 	}
-
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>> ();
-		public void AddListener (UnityAction<T0> call) { listeners.Add (call); }
-		public void Invoke (T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray ()) call (arg0); }
-	}
 }
 
 namespace UnityEngine.EventSystems
@@ -65,7 +57,6 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public Color color = Color.white;
-		public Material material;
 		public RectTransform rectTransform { get { return transform as RectTransform ?? gameObject.AddComponent<RectTransform> (); } }
 
 		/// <summary>Sets the alpha at once; nothing is drawn over time here.</summary>
