@@ -16,14 +16,7 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject () : this ("New Game Object") { }
-
 		public GameObject (string name) : this (name, false) { }
-
-		public GameObject (string name, params Type[] components) : this (name)
-		{
-			foreach (Type type in components) AddComponent (type);
-		}
 
 		internal GameObject (string name, bool detached)
 		{
@@ -46,7 +39,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return transformValue; } }
-		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return activeSelfValue; } }
 
@@ -75,8 +67,6 @@ namespace UnityEngine
 			if (wasLive != IsLive) Engine.LiveChanged (this, !wasLive);
 		}
 
-		public bool CompareTag (string tag) { return this.tag == tag; }
-
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof (T)); }
 
 		public Component AddComponent (Type type)
@@ -95,12 +85,6 @@ namespace UnityEngine
 		public Component GetComponent (Type type)
 		{
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType (c)) return c;
-			return null;
-		}
-
-		public Component GetComponent (string type)
-		{
-			foreach (Component c in components) if (!c.destroyed && c.GetType ().Name == type) return c;
 			return null;
 		}
 
@@ -140,10 +124,6 @@ namespace UnityEngine
 			return list.ToArray ();
 		}
 
-		public void SendMessage (string methodName) { SendMessage (methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage (string methodName, object value) { SendMessage (methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage (string methodName, SendMessageOptions options) { SendMessage (methodName, null, options); }
-
 		public void SendMessage (string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -173,8 +153,6 @@ namespace UnityEngine
 			GameObject[] all = FindGameObjectsWithTag (tag);
 			return all.Length > 0 ? all[0] : null;
 		}
-
-		public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag (tag); }
 
 		public static GameObject[] FindGameObjectsWithTag (string tag)
 		{

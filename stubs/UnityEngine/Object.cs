@@ -15,8 +15,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public int GetInstanceID () { return instanceId; }
-
 		static bool IsNull (Object o) { return ReferenceEquals (o, null) || o.destroyed; }
 
 		public static bool operator == (Object a, Object b)
@@ -46,8 +44,6 @@ namespace UnityEngine
 
 		public static void DestroyObject (Object obj) { Destroy (obj, 0f); }
 
-		public static void DestroyImmediate (Object obj) { if (!IsNull (obj)) Engine.DestroyNow (obj); }
-
 		public static void DontDestroyOnLoad (Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -75,21 +71,9 @@ namespace UnityEngine
 
 		public static T Instantiate<T> (T original) where T : Object { return (T)Instantiate ((Object)original); }
 
-		public static T Instantiate<T> (T original, Transform parent) where T : Object { return (T)Instantiate (original, parent, false, null); }
-
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Instantiate (original, null, false, t => { t.position = position; t.rotation = rotation; });
-		}
-
-		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Instantiate (original, parent, false, t => { t.position = position; t.rotation = rotation; });
-		}
-
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
-		{
-			return Instantiate (original, null, false, t => { t.position = position; t.rotation = rotation; });
 		}
 
 		static Object Instantiate (Object original, Transform parent, bool worldStays, Action<Transform> place)

@@ -38,7 +38,6 @@ namespace UnityEngine
 		public static Action<string> sink = Console.WriteLine;
 
 		public static void Log (object message) { sink (message == null ? "Null" : message.ToString ()); }
-		public static void LogWarning (object message) { sink ("Warning: " + message); }
 		public static void LogError (object message) { sink ("Error: " + message); }
 		public static void LogException (Exception exception)
 		{
@@ -47,7 +46,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+	public enum RuntimePlatform { OSXPlayer, IPhonePlayer, LinuxPlayer }
 
 	public static class Application
 	{
@@ -80,7 +79,7 @@ namespace UnityEngine
 		public static int sleepTimeout;
 	}
 
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceType { Handheld, Desktop }
 
 	public static class SystemInfo
 	{
@@ -101,13 +100,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
 	public struct Touch
 	{
 		public TouchPhase phase;
 		public Vector2 position;
-		public int fingerId;
 	}
 
 	public static class Input
@@ -117,8 +115,6 @@ namespace UnityEngine
 		/// <summary>The touches of this frame; the start, as the device, sets them.</summary>
 		public static Touch[] touches = new Touch[0];
 		public static bool mouseButton;
-
-		public static int touchCount { get { return touches.Length; } }
 
 		/// <summary>The device sets an axis (a key held), as the start does for swipes on a desktop.</summary>
 		public static void SetAxis (string axisName, float value)
@@ -185,8 +181,8 @@ namespace UnityEngine
 		public static float ambientIntensity = 1f;
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+	public enum FullScreenMovieControlMode { Hidden }
+	public enum FullScreenMovieScalingMode { AspectFill }
 
 	public static class Handheld
 	{

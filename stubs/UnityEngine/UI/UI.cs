@@ -12,9 +12,7 @@ namespace UnityEngine
 		public bool blocksRaycasts = true;
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
-	public class Canvas : Behaviour { public RenderMode renderMode; public int sortingOrder; }
+	public class Canvas : Behaviour { public int sortingOrder; }
 
 	public class ScriptableObject : Object { }
 }
@@ -22,7 +20,6 @@ namespace UnityEngine
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction ();
-	public delegate void UnityAction<T0> (T0 arg0);
 
 	public abstract class UnityEventBase
 	{
@@ -42,21 +39,11 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction> ();
 		public void AddListener (UnityAction call) { listeners.Add (call); }
-		public void RemoveListener (UnityAction call) { listeners.Remove (call); }
-		public void RemoveAllListeners () { listeners.Clear (); }
 		public void Invoke ()
 		{
 			InvokePersistent ();
 			foreach (UnityAction call in listeners.ToArray ()) call ();
 		}
-	}
-
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>> ();
-		public void AddListener (UnityAction<T0> call) { listeners.Add (call); }
-		public void RemoveAllListeners () { listeners.Clear (); }
-		public void Invoke (T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray ()) call (arg0); }
 	}
 }
 
@@ -70,7 +57,6 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public Color color = Color.white;
-		public Material material;
 		public RectTransform rectTransform { get { return transform as RectTransform ?? gameObject.AddComponent<RectTransform> (); } }
 
 		/// <summary>Sets the alpha at once; nothing is drawn over time here.</summary>
@@ -89,9 +75,6 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
-		public Image.Type type;
-		public enum Type { Simple, Sliced, Tiled, Filled }
 	}
 
 	public class RawImage : MaskableGraphic { public Texture texture; }
@@ -119,8 +102,6 @@ namespace UnityEngine.UI
 		public bool inertia = true;
 		public float decelerationRate = 0.135f;
 		public Vector2 velocity;
-		public Vector2 normalizedPosition;
-		public float horizontalNormalizedPosition;
 		public void StopMovement () { velocity = Vector2.zero; }
 
 		Vector2? lastTouch;
