@@ -38,7 +38,7 @@ static class Scenes
 	{
 		RectTransform rect = (RectTransform)part.transform;
 		rect.anchorMin = Vector2.zero;
-		rect.anchorMax = Vector2.one;
+		rect.anchorMax = new Vector2 (1f, 1f);
 		rect.sizeDelta = Vector2.zero;
 	}
 

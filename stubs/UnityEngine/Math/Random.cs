@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Random (only the members the game calls).
+// Stand-in for Unity's UnityEngine.Random (only the members that the game, the start or the tests call).
 namespace UnityEngine
 {
 	public static class Random

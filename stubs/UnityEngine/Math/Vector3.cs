@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Vector3 (only the members the game calls).
+// Stand-in for Unity's UnityEngine.Vector3 (only the members that the game, the start or the tests call).
 using System;
 using System.Globalization;
 

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public float alpha = 1f;
 		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 
 	public class Canvas : Behaviour { public int sortingOrder; }
