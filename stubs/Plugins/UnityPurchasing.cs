@@ -1,5 +1,4 @@
 // Stand-in for the Unity IAP plug-in (UnityEngine.Purchasing): a plain store that knows the configured products and answers every purchase unpaid.
-// StubStore.NextPurchaseSucceeds is a hook for tests only: a test's own call may set it to let the next purchase go through; game code never sets it.
 using System;
 using System.Collections.Generic;
 
@@ -106,15 +105,7 @@ namespace UnityEngine.Purchasing
 		}
 	}
 
-	public class PurchaseEventArgs
-	{
-		public Product purchasedProduct { get; private set; }
-
-		public PurchaseEventArgs(Product purchasedProduct)
-		{
-			this.purchasedProduct = purchasedProduct;
-		}
-	}
+	public class PurchaseEventArgs { }
 
 	public class ConfigurationBuilder
 	{
@@ -145,11 +136,6 @@ namespace UnityEngine.Purchasing
 
 	public class StubStore : IStoreController, IExtensionProvider, IAppleExtensions
 	{
-		// For tests only: when a test sets it, the next purchase succeeds (then it resets to false).
-		public static bool NextPurchaseSucceeds;
-
-		static readonly List<string> boughtNonConsumables = new List<string>();
-
 		readonly IStoreListener listener;
 		readonly ProductCollection productCollection;
 
@@ -163,15 +149,8 @@ namespace UnityEngine.Purchasing
 
 		public void InitiatePurchase(Product product)
 		{
-			if (NextPurchaseSucceeds) {
-				NextPurchaseSucceeds = false;
-				Debug.Log("UnityPurchasing: purchase of " + product.definition.id + " succeeded (test)");
-				if (product.definition.type == ProductType.NonConsumable && !boughtNonConsumables.Contains(product.definition.id)) boughtNonConsumables.Add(product.definition.id);
-				listener.ProcessPurchase(new PurchaseEventArgs(product));
-			} else {
-				Debug.Log("UnityPurchasing: purchase of " + product.definition.id + " not paid");
-				listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
-			}
+			Debug.Log("UnityPurchasing: purchase of " + product.definition.id + " not paid");
+			listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
 		}
 
 		public T GetExtension<T>() where T : IStoreExtension
@@ -179,14 +158,10 @@ namespace UnityEngine.Purchasing
 			return this is T ? (T)(object)this : default(T);
 		}
 
-		// Hands back the non-consumables bought from this store in this run (none unless a test made a purchase succeed).
+		// Nothing was ever paid here, so there is nothing to hand back.
 		public void RestoreTransactions(Action<bool> callback)
 		{
-			Debug.Log("UnityPurchasing: restoring " + boughtNonConsumables.Count + " purchase(s)");
-			foreach (string id in boughtNonConsumables) {
-				Product product = productCollection.WithID(id);
-				if (product != null) listener.ProcessPurchase(new PurchaseEventArgs(product));
-			}
+			Debug.Log("UnityPurchasing: restoring 0 purchase(s)");
 			if (callback != null) callback(true);
 		}
 	}
