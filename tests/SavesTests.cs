@@ -42,7 +42,7 @@ public class SavesTests
 		string[] second = Play.Run (data, "wait 15", "screen", "tap touchAnywhereButton", "wait 3", "screen", "tap playButton", "wait 4", "screen").Split ("> screen");
 		Assert.Contains ("rewardText: ", second[1]);
 		Assert.Contains ("High Score / " + highScore, second[2]);
-		if (session.Groups[1].Value != "0") Assert.DoesNotContain ("Completion / 0%", second[2]);
+		if (int.Parse (session.Groups[1].Value) > 1) Assert.DoesNotContain ("Completion / 0%", second[2]); // one citizen of 54 rounds to 0%
 		Assert.DoesNotContain ("[startButton]", second[3]);
 
 		string third = Play.Run (data, "wait 15", "screen");
