@@ -127,18 +127,12 @@ public static class Program
 		return null;
 	}
 
-	/// <summary>Whether the raycaster of the object's canvas is on and no canvas group above it lets a finger through
-	/// (or, for a button, makes it not interactable), as for Unity's event system.</summary>
-	static bool Raycast (Component c, bool button)
+	/// <summary>Whether the raycaster of the object's canvas is on, as Unity's event system needs to reach it.</summary>
+	static bool Raycast (Component c)
 	{
 		Canvas canvas = c.GetComponentInParent<Canvas> ();
 		GraphicRaycaster raycaster = canvas == null ? null : canvas.GetComponent<GraphicRaycaster> ();
-		if (raycaster == null || !raycaster.enabled) return false;
-		for (Transform t = c.transform; t != null; t = t.parent) {
-			CanvasGroup group = t.GetComponent<CanvasGroup> ();
-			if (group != null && group.enabled && button && !group.interactable) return false;
-		}
-		return true;
+		return raycaster != null && raycaster.enabled;
 	}
 
 	/// <summary>Where a UI object lies on the screen, from its anchors, pivot, size and anchored position in its
@@ -158,12 +152,16 @@ public static class Program
 		return new Rect (x.min, y.min, x.size, y.size);
 	}
 
-	/// <summary>Whether a finger can tap a button: it shows, takes clicks, and at the middle of the part of it on the screen no backing of another canvas drawn over it (a later one, or one sorted higher) catches the finger first.
+	/// <summary>Whether a finger can tap a button: it shows, takes clicks (no canvas group above it says otherwise), and at the middle of the part of it on the screen no backing of another canvas drawn over it (a later one, or one sorted higher) catches the finger first.
 	/// Only the parts that the game's code slides or covers with are laid out: a backing is a graphic stretched over its
 	/// parent; the others keep a placeholder place and cover nothing.</summary>
 	static bool Reachable (Button button)
 	{
-		if (!Visible (button) || !button.interactable || !Raycast (button, true)) return false;
+		if (!Visible (button) || !button.interactable || !Raycast (button)) return false;
+		for (Transform t = button.transform; t != null; t = t.parent) {
+			CanvasGroup group = t.GetComponent<CanvasGroup> ();
+			if (group != null && group.enabled && !group.interactable) return false;
+		}
 		Rect place = Place (button.transform);
 		float left = Math.Max (place.x, 0f), right = Math.Min (place.x + place.width, UnityEngine.Screen.width);
 		float bottom = Math.Max (place.y, 0f), top = Math.Min (place.y + place.height, UnityEngine.Screen.height);
@@ -176,7 +174,7 @@ public static class Program
 			Canvas over = graphic == null ? null : graphic.GetComponentInParent<Canvas> ();
 			if (over == null || over == canvas || graphic.rectTransform.anchorMin == graphic.rectTransform.anchorMax
 				|| (after ? over.sortingOrder < canvas.sortingOrder : over.sortingOrder <= canvas.sortingOrder)
-				|| !Visible (graphic) || !Raycast (graphic, false)) continue;
+				|| !Visible (graphic) || !Raycast (graphic)) continue;
 			Rect cover = Place (go.transform);
 			if (x >= cover.x && x <= cover.x + cover.width && y >= cover.y && y <= cover.y + cover.height) return false;
 		}

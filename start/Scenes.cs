@@ -276,9 +276,8 @@ static class Scenes
 			summary.rankUpMeterController = Builder.Child<RankUpMeterController> (score, "rankUpMeter");
 			summary.gradeContainer = Builder.Child (score, "gradeContainer", typeof (CanvasGroup));
 			summary.gradeText = Builder.Child<Text> (summary.gradeContainer, "gradeText");
+			Builder.Fill (go);
 			// The next button sits in the bottom right corner, where HideToRight slides it off the screen
-			summary.nextButton = Builder.Child<Button> (go, "nextButton");
-			Builder.Child<Text> (summary.nextButton.gameObject, "Text").text = "nextButton";
 			Pin (summary.nextButton, 1f, 0f);
 			return go;
 		};
