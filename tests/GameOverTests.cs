@@ -41,6 +41,10 @@ public class GameOverTests
 	/// keep playing.</summary>
 	static readonly string[] PlayAgain = Lines ("tap nextButton", "wait 5", "tap nextButton", "wait 3", OpenPacks, "tap keepPlayingButton", "wait 3", "screen");
 
+	/// <summary>A new game's screen: in play, or, when the summary had no prize packs and the wait for them let the game
+	/// run on, at its last chance under the revive offer.</summary>
+	const string InANewGame = @"\[(pauseButton|reviveButton)\]";
+
 	static string[] Lines (params object[] parts)
 	{
 		return parts.SelectMany (p => p as string[] ?? new[] { (string)p }).ToArray ();
@@ -101,7 +105,7 @@ public class GameOverTests
 		Assert.True (output.IndexOf ("savedCount is", output.IndexOf ("The ad was successfully shown.")) > 0, "play goes on after the revive");
 		Assert.Contains (Saved<List<ShownAd>> (data, "ads.dat"), ad => ad.context == AdManager.adContextRevive);
 		Assert.Contains ("pedoNumberSavedText", screens[1]);
-		Assert.Contains ("[pauseButton]", screens[2]);
+		Assert.Matches (InANewGame, screens[2]);
 		Assert.DoesNotContain ("skippableVideo", output);
 	}
 
@@ -140,7 +144,7 @@ public class GameOverTests
 		string output = Play.Run (data, Lines ("wait 15", "tap playButton", "wait 400", PlayAgain, "wait 400", PlayAgain, "tap freeTasteButton", "wait 2", "screen"));
 		string[] screens = output.Split ("> screen");
 		Assert.Equal (1, Count (output, "Advertisement: showing placement skippableVideo"));
-		Assert.Contains ("[pauseButton]", screens[1]);
+		Assert.Matches (InANewGame, screens[1]);
 		Assert.Contains ("[freeTasteButton]", screens[2]);
 		Assert.Contains ("[playButton]", screens[3]);
 		Assert.Contains ("\"Drugs\":1", File.ReadAllText (Path.Combine (data, "PlayerPrefs.json")).Replace (" ", ""));

@@ -191,7 +191,7 @@ public class MenuSceneTests
 		PersistenceController.Save (new GameSession { score = 98765f }, new List<PedestrianSave> { new PedestrianSave { pedestrianTag = "Keith" } }, new List<PedestrianKill> (), new List<VehicleDestroy> ());
 		PersistenceController.Inventory ().unlocks.Add (new ItemUnlock { tag = StatueSettings.headwearCrown });
 		PersistenceController.SaveInventory ();
-		PersistenceController.SaveAdditionalDailyReward (new DailyReward { specialAbilityTag = SpecialAbility.specialAbilityCats, date = DateTime.Now.AddSeconds (1 - DailyReward.rewardInterval).FormattedString (), hasUsed = true });
+		PersistenceController.SaveAdditionalDailyReward (new DailyReward { specialAbilityTag = SpecialAbility.specialAbilityCats, date = DateTime.Now.AddSeconds (4 - DailyReward.rewardInterval).FormattedString (), hasUsed = true });
 		Run ("tap settingsButton", "wait 1", "tap backButton", "wait 1");
 		Assert.True (Menu.censusBadge.activeSelf);
 		Assert.True (Menu.statueBadge.activeSelf);
@@ -200,7 +200,7 @@ public class MenuSceneTests
 		Assert.Contains ("statsTextLeft: Completion / " + StatsCalculator.PercentComplete ().ToString ("N0") + "%", menu);
 		Assert.Contains ("nextTimedRewardText: Next Reward / 00:00:0", menu);
 
-		System.Threading.Thread.Sleep (1500);
+		System.Threading.Thread.Sleep (4500);
 		Run ("wait 6");
 		Assert.Contains ("[newRewardButton]", GameFixture.Screen ());
 		try {
