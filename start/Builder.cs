@@ -118,14 +118,19 @@ static class Builder
 		return prefab;
 	}
 
+	/// <summary>A screen-sized canvas that takes taps, whose root carries the given scripts.</summary>
+	public static GameObject Canvas (string name, params Type[] components)
+	{
+		GameObject canvas = Template (name, typeof (RectTransform), typeof (Canvas), typeof (CanvasGroup), typeof (GraphicRaycaster));
+		((RectTransform)canvas.transform).sizeDelta = new Vector2 (Screen.width, Screen.height);
+		foreach (Type type in components) Add (canvas, type);
+		return canvas;
+	}
+
 	/// <summary>A canvas prefab whose root carries the view controller.</summary>
 	public static Func<GameObject> Canvas<T> () where T : Component
 	{
-		return () => {
-			GameObject go = Template (typeof (T).Name, typeof (RectTransform), typeof (Canvas), typeof (CanvasGroup), typeof (GraphicRaycaster), typeof (T));
-			((RectTransform)go.transform).sizeDelta = new Vector2 (Screen.width, Screen.height);
-			return go;
-		};
+		return () => Canvas (typeof (T).Name, typeof (T));
 	}
 
 	/// <summary>Fills the null inspector references of the game's scripts in a hierarchy, as the inspector held them.</summary>

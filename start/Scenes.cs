@@ -25,14 +25,6 @@ static class Scenes
 		return button;
 	}
 
-	static GameObject Canvas (string name, params Type[] components)
-	{
-		GameObject canvas = Builder.Template (name, typeof (RectTransform), typeof (Canvas), typeof (CanvasGroup), typeof (GraphicRaycaster));
-		((RectTransform)canvas.transform).sizeDelta = new Vector2 (Screen.width, Screen.height);
-		foreach (Type type in components) Builder.Add (canvas, type);
-		return canvas;
-	}
-
 	/// <summary>Stretches a part over its parent's rect.</summary>
 	static void Stretch (Component part)
 	{
@@ -61,13 +53,13 @@ static class Scenes
 	/// <summary>Scene 0: the name entry and the old menu.</summary>
 	static void Home ()
 	{
-		GameObject nameEntry = Canvas ("NameEntry", typeof (LoadIfName));
+		GameObject nameEntry = Builder.Canvas ("NameEntry", typeof (LoadIfName));
 		LoadIfName loadIfName = nameEntry.GetComponent<LoadIfName> ();
 		Builder.Child<Text> (nameEntry, "Prompt").text = "Enter your name";
 		loadIfName.nameField = Builder.Child<InputField> (nameEntry, "nameField");
 		Button (nameEntry, "Done", loadIfName, "DoneButtonTouched");
 
-		GameObject oldMenu = Canvas ("MainScreen", typeof (MainScreenUserInteractionController), typeof (MenuController));
+		GameObject oldMenu = Builder.Canvas ("MainScreen", typeof (MainScreenUserInteractionController), typeof (MenuController));
 		MainScreenUserInteractionController interaction = oldMenu.GetComponent<MainScreenUserInteractionController> ();
 		Button (oldMenu, "PlayButton", interaction, "PlayButtonTouched");
 		Button (oldMenu, "CensusButton", interaction, "CensusButtonTouched");
@@ -79,7 +71,7 @@ static class Scenes
 	static void Census ()
 	{
 		GameObject census = Builder.Prefab ("censusCanvasFab");
-		GameObject back = Canvas ("CensusBack", typeof (LoadOnClick));
+		GameObject back = Builder.Canvas ("CensusBack", typeof (LoadOnClick));
 		LoadOnClick load = back.GetComponent<LoadOnClick> ();
 		Button (back, "Back", load, "LoadScene", (int)Constants.Scenes.home);
 		GameObject[] town = Town ();
@@ -158,7 +150,7 @@ static class Scenes
 		GameObject statueCamera = Builder.Template ("Statue Camera", typeof (Camera));
 		statueCamera.tag = "StatueCamera";
 
-		GameObject sceneController = Canvas ("SceneController", typeof (SceneController));
+		GameObject sceneController = Builder.Canvas ("SceneController", typeof (SceneController));
 		managers.GetComponent<BloodSplatterManager> ().maxSplatters = 20;
 		managers.GetComponent<BloodSplatterManager> ().maxTracks = 20;
 		GameObject scenery = Builder.Template ("Scenery", typeof (DemonManager), typeof (EnvironmentAppearanceController), typeof (CatHerdController), typeof (BirdHerdController));
