@@ -123,6 +123,7 @@ static class Builder
 	{
 		GameObject canvas = Template (name, typeof (RectTransform), typeof (Canvas), typeof (CanvasGroup), typeof (GraphicRaycaster));
 		((RectTransform)canvas.transform).sizeDelta = new Vector2 (Screen.width, Screen.height);
+		canvas.transform.position = new Vector3 (Screen.width / 2f, Screen.height / 2f, 0f); // an overlay canvas's middle, in screen points
 		foreach (Type type in components) Add (canvas, type);
 		return canvas;
 	}
