@@ -7,7 +7,7 @@ public class APIManager : MonoBehaviour {
 
     public static APIManager instance;
 
-    public static string baseURL = "http://game-api.example/";
+    public static string baseURL = "https://game-api.example/";
 	
 	// Use this for initialization
 	void Awake () {
@@ -54,6 +54,8 @@ public class APIManager : MonoBehaviour {
         if (completion != null) {
             completion(w);
         }
+
+        w.Dispose();
     }
 
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
 		public void AddField (string fieldName, string value) { fields.Add (new KeyValuePair<string, string> (fieldName, value)); }
 	}
 
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds (10) };
 		readonly Task task;
@@ -31,6 +31,8 @@ namespace UnityEngine
 			this.url = url;
 			task = Send (form);
 		}
+
+		public void Dispose () { }
 
 		async Task Send (WWWForm form)
 		{

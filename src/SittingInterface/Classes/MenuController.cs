@@ -81,7 +81,7 @@ public class MenuController : MonoBehaviour
 		form.AddField("value", MiniJSON.Json.Serialize(serializableAchievementData));
 		form.AddField("device_id", SystemInfo.deviceUniqueIdentifier);
 		form.AddField("user_name", PlayerPrefs.GetString("email"));
-		var www = new WWW ("http://stats.example/events/", form);
+		var www = new WWW ("https://stats.example/events/", form);
 
 		
 	}
