@@ -143,6 +143,7 @@ public class SavesInGameTests
 		GameFixture.Run ("wait 2", "tap unlockEverythingButton");
 		Assert.Equal (StatueItem.AllItems ().Count, ((Inventory)Saved ("inventory14.dat")).unlocks.Count);
 		Assert.Equal (PrizePackManager.MaxRank (), ((List<RankUp>)Saved ("rankUps4.dat")).Last ().rank);
+		Assert.All (((List<RankUp>)Saved ("rankUps4.dat")).Skip (1), rankUp => Assert.Equal (PrizePackManager.RequiredScoreForRank (rankUp.rank - 1), rankUp.cumulativeScoreBeforeEarned));
 
 		GameFixture.Run ("tap resetInventoryButton");
 		Assert.Empty (((Inventory)Saved ("inventory14.dat")).unlocks);

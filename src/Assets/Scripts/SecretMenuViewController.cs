@@ -58,7 +58,6 @@ public class SecretMenuViewController : UIViewController {
             }
             float cumulativeScore = PrizePackManager.RequiredScoreForRank(i);
             rankup.cumulativeScoreWhenEarned   = cumulativeScore;
-            rankup.cumulativeScoreBeforeEarned = cumulativeScore;
             PersistenceController.SaveRankUp(rankup);
         }
     }
