@@ -203,8 +203,10 @@ public class PersistenceController : MonoBehaviour
         if (raw != null)
         {
             DateTime dt;
-            DateTime.TryParse(raw, out dt);
-            value = dt;
+            if (DateTime.TryParse(raw, out dt))
+            {
+                value = dt;
+            }
         }
         return value;
     }
@@ -377,9 +379,10 @@ public class PersistenceController : MonoBehaviour
         if (File.Exists(filePath))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(filePath, FileMode.Open);
-            data = bf.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(filePath, FileMode.Open))
+            {
+                data = bf.Deserialize(file);
+            }
         }
         return data;
     }
@@ -388,9 +391,10 @@ public class PersistenceController : MonoBehaviour
     {
         SetEnvironmentVariable();
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Create(filePath);
-        bf.Serialize(file, data);
-        file.Close();
+        using (FileStream file = File.Create(filePath))
+        {
+            bf.Serialize(file, data);
+        }
     }
 
     public static void Save(GameSession gameSession, List<PedestrianSave> pedestrianSaves, List<PedestrianKill> pedestrianKills, List<VehicleDestroy> vehiclesDestroyed)
@@ -482,7 +486,7 @@ public class PersistenceController : MonoBehaviour
 
     private static void SaveAdditionalDailyRewards(List<DailyReward> dailyRewards)
     {
-        List<DailyReward> dailyRewardsCopy = PersistenceController.dailyRewards;
+        List<DailyReward> dailyRewardsCopy = DailyRewards();
         dailyRewardsCopy.AddRange(dailyRewards);
         SaveDailyRewards(dailyRewardsCopy);
     }
