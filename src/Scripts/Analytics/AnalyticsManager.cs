@@ -87,7 +87,7 @@ public class AnalyticsManager : MonoBehaviour {
         }
 
         form.AddField("device_id", SystemInfo.deviceUniqueIdentifier);
-        if (PlayerPrefs.GetString("email") != null) {
+        if (!string.IsNullOrEmpty(PlayerPrefs.GetString("email"))) {
             form.AddField("user_name", PlayerPrefs.GetString("email"));
         }
 
