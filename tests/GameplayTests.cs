@@ -47,4 +47,15 @@ public class GameplayTests
 		Assert.Contains ("\"HasCompletedIntroTutorial\":1", prefs);
 		Assert.Contains ("\"HasCompletedInGameTutorial\":1", prefs);
 	}
+
+	/// <summary>Cones put out as their directions are still fading in: those directions go, and the next step's alone show.</summary>
+	[Fact]
+	public void IntroTutorialConesDirectionsGoWhenConesArePutOutAsTheyAppear ()
+	{
+		string output = Play.Run (Play.NewDataFolder (), "type nameField Alice", "tap Done", "wait 15", "tap playButton", "wait 4",
+			"swipe left", "wait 7", "swipe down", "wait 3", "screen");
+		string screen = output.Split ("> screen")[1];
+		Assert.Contains ("savePedestriansDirections", screen);
+		Assert.DoesNotContain ("conesDirections", screen);
+	}
 }

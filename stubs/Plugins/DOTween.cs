@@ -248,6 +248,11 @@ namespace DG.Tweening
 		{
 			return Tweener.Make(target, () => target.color, v => target.color = v, endValue, duration, Lerp);
 		}
+
+		public static int DOKill(this Component target, bool complete = false)
+		{
+			return DOTweenComponent.Kill(target, complete);
+		}
 	}
 }
 
@@ -267,6 +272,18 @@ namespace DG.Tweening.Core
 				UnityEngine.Object.DontDestroyOnLoad(go);
 			}
 			tweens.Add(t);
+		}
+
+		// Kills the running tweens of the target; returns how many.
+		internal static int Kill(object target, bool complete)
+		{
+			int count = 0;
+			foreach (Tween t in tweens.ToArray()) {
+				if (t.target != target || t.killed) continue;
+				t.Kill(complete);
+				count++;
+			}
+			return count;
 		}
 
 		void Update()

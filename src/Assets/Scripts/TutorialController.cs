@@ -114,8 +114,9 @@ public class TutorialController : MonoBehaviour
     {
         if (animatingCanvasGroups.Contains(canvasGroup))
         {
-            // Already in Animation
-            return;
+            // Still showing: stop the show's fade so that it does not undo the hide
+            canvasGroup.DOKill();
+            animatingCanvasGroups.Remove(canvasGroup);
         }
 
         if (animated)
