@@ -406,6 +406,7 @@ public class SceneController : UIViewController {
 	public void AddViewControllerToStack (UIViewController viewController)
 	{
 		viewControllers.Add (viewController);
+		viewController.OnBackButtonTouched -= PopViewController;
 		viewController.OnBackButtonTouched += PopViewController;
 		viewController.sceneController = this;
 	}
@@ -447,11 +448,11 @@ public class SceneController : UIViewController {
 			if (raycaster != null) {
 				raycaster.enabled = true;
 			}
+
+			WillShowViewController (topViewController);
+
+			topViewController.Show (true, null);
 		}
-
-		WillShowViewController (topViewController);
-
-		topViewController.Show (true, null);
 	}
 
 	public void PopAllViewControllers (bool animated, ViewControllerAnimationCompletion completion)
