@@ -206,6 +206,8 @@ public class MainMenuUIController : UIViewController
 	
 	public override void Show (bool animated, ViewControllerAnimationCompletion completion)
 	{
+		ShowAnimationCompletion = completion;
+
 		gameObject.SetActive(true);
 
 		UpdateBadges ();
@@ -282,10 +284,14 @@ public class MainMenuUIController : UIViewController
 		if (duration != 0) {
 			statsTextLeft.gameObject.FadeAnimated (0, 1, 0.5f);
 			statsTextRight.gameObject.FadeAnimated (0, 1, 0.5f);
+		} else {
+			statsTextLeft.gameObject.SetAlpha (1);
+			statsTextRight.gameObject.SetAlpha (1);
 		}
 		
 		LoadStats ();
 		UpdateTimedAward();
+		OnShowAnimationCompleted();
 	}
 	
 	void LoadStats ()
