@@ -88,7 +88,7 @@ public abstract class UIViewController : MonoBehaviour {
 
     public void RemoveAndDestroyChildViewController(UIViewController child) {
         RemoveChildViewController(child);
-        Destroy(child);
+        Destroy(child.gameObject);
     }
 
 
@@ -147,6 +147,8 @@ public abstract class UIViewController : MonoBehaviour {
 
     public virtual void Show(bool animated, ViewControllerAnimationCompletion completion)
     {
+        ShowAnimationCompletion = completion;
+
         CanvasGroup canvasGroup = GetComponent<CanvasGroup>();
         if (canvasGroup != null)
         {
