@@ -14,6 +14,7 @@ public class BazookaTutorialUIController : UIViewController {
     }
 
     public override void Show(bool animated, ViewControllerAnimationCompletion completion) {
+        ShowAnimationCompletion = completion;
         iTween.ValueTo(this.gameObject, iTween.Hash("from", 0, "to", 1, "time", 0.2f, "delay", 0, "onupdate", "CanvasAlphaUpdate", "onupdatetarget", this.gameObject, "oncomplete", OnShowAnimationCompletedMethodString, "oncompletetarget", this.gameObject));
 
     }
