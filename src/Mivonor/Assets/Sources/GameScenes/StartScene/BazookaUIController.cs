@@ -46,6 +46,7 @@ public class BazookaUIController : UIViewController {
 	ViewMode mode = ViewMode.basic;
 
 	bool playingDemo = false;
+	Coroutine demoCoroutine;
 
 	public GameObject pole;
 	public GameObject doneButton;
@@ -134,8 +135,11 @@ public class BazookaUIController : UIViewController {
 		}
 
 
+		if (demoCoroutine != null) {
+			StopCoroutine (demoCoroutine);
+		}
 		if (mode == ViewMode.basic || mode == ViewMode.popup || mode == ViewMode.freeTaste) {
-			StartCoroutine (PlayDemo ());
+			demoCoroutine = StartCoroutine (PlayDemo ());
 		} else {
 			playingDemo = false;
 		}
@@ -171,6 +175,8 @@ public class BazookaUIController : UIViewController {
 
 	public override void Show (bool animated, ViewControllerAnimationCompletion completion)
 	{
+		ShowAnimationCompletion = completion;
+
 		Vector3 euler = pole.transform.rotation.eulerAngles;
 		euler.z = -40f;
 		var congratsSeq = pole.transform.DOLocalRotate(euler, 0.5f).SetEase(Ease.OutElastic).From();
@@ -187,7 +193,7 @@ public class BazookaUIController : UIViewController {
 		}
 		buttonOffset = -targetButton.GetComponent<RectTransform> ().rect.width;
 		var targetButtonSeq = targetButton.GetComponent<RectTransform> ().DOAnchorPosX (buttonOffset, 0.25f)
-			.SetDelay(0.3f).SetEase(Ease.OutExpo).From();
+			.SetDelay(0.3f).SetEase(Ease.OutExpo).From().OnComplete(OnShowAnimationCompleted);
 		List<Tweener> tweeners = new List<Tweener>() {congratsSeq, buySequence, rentSeq, equippedSeq, targetButtonSeq};
 
 		foreach (var seq in tweeners) {
