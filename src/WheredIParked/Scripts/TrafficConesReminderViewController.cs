@@ -20,7 +20,8 @@ public class TrafficConesReminderViewController : UIViewController {
 
     public override void Show(bool animated, ViewControllerAnimationCompletion completion)
     {
-        ShowCanvasGroupAnimated(canvasGroup, animated:true);
+        ShowAnimationCompletion = completion;
+        ShowCanvasGroupAnimated(canvasGroup, animated);
     }
 
     public override void Hide(bool animated, ViewControllerAnimationCompletion completion)
@@ -63,7 +64,7 @@ public class TrafficConesReminderViewController : UIViewController {
         {
             canvasGroup.alpha = 0f;
             float animationDuration = 0.5f;
-            Tweener tween = canvasGroup.DOFade(1f, animationDuration).SetDelay(delay).OnComplete(delegate () { });
+            Tweener tween = canvasGroup.DOFade(1f, animationDuration).SetDelay(delay).OnComplete(OnShowAnimationCompleted);
             MakeTweenTimeIndependent(tween);
 
             Tweener scaleTween = canvasGroup.gameObject.transform.DOScale(0.8f, animationDuration).From().SetEase(Ease.OutElastic).SetDelay(delay);
@@ -73,6 +74,7 @@ public class TrafficConesReminderViewController : UIViewController {
         }
         else {
             canvasGroup.alpha = 1f;
+            OnShowAnimationCompleted();
         }
 
     }

@@ -43,6 +43,9 @@ public class InGameTutorialViewController : UIViewController
 		//start by only showing the first letter
 		directionsGroup2.gameObject.SetActive(false);
 		ShowCanvasGroupAnimated(directionsGroup1, true);
+		if (completion != null) {
+			completion();
+		}
 	}
 	
 	void ShowDirectionsGroup2() {
