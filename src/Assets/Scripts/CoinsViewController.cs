@@ -13,6 +13,7 @@ public class CoinsViewController : UIViewController {
 
         ReloadInventory();
 
+        PersistenceController.OnInventorySaved -= OnInventorySaved;
         PersistenceController.OnInventorySaved += OnInventorySaved;
 	}
 	

@@ -468,7 +468,7 @@ public class GuardStatuePoseController : MonoBehaviour
         {
             if (!rendererToIgnore.Contains(r)) { 
                 Material[] materials = new Material[r.materials.Length];
-                for (int i = 0; i < r.materials.Length; i++)
+                for (int i = 0; i < materials.Length; i++)
                     materials[i] = material;
                 r.materials = materials;
             }
