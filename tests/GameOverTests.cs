@@ -185,4 +185,24 @@ public class GameOverSceneTests
 		Assert.Contains ("pedoNumberSavedText: 2 citizens saved!\npedoUniquesText: Unlocked 1 new story!", summary);
 		Assert.Contains ("[playButton]", GameFixture.Screen ());
 	}
+
+	[Fact]
+	public void TheSummarysNextButtonTakesOneTapPerView ()
+	{
+		PersistenceController.SetHasCompletedIntroTutorial (true);
+		GameFixture.Run ("tap playButton", "wait 3");
+		UnityEngine.Object.FindObjectOfType<GameController> ().FinishGameOver ();
+		GameFixture.Run ("wait 5");
+		string second = Program.Run ("tap nextButton") + Program.Run ("tap nextButton");
+		GameFixture.Run ("wait 4");
+		string score = GameFixture.Screen ();
+		PersistenceController.SetSessionsSinceShownBazookaPopup (0);
+		UnityEngine.Object.FindObjectOfType<SceneController> ().DidFinishGameSession (true, false);
+		GameFixture.Run ("wait 5", "tap pauseButton", "wait 1", "tap homeButton", "wait 3");
+		Assert.Contains ("! no button nextButton on screen", second);
+		Assert.Contains ("scoreText: ", score);
+		Assert.Contains ("[nextButton]", score);
+		Assert.DoesNotContain ("[tapButton]", score);
+		Assert.Contains ("[playButton]", GameFixture.Screen ());
+	}
 }

@@ -85,6 +85,7 @@ public class GameSessionSummaryViewController : UIViewController {
 	}
 
 	void NextButtonTouched() {
+		nextButton.interactable = false;
 		StartCoroutine (HideNextButton (1.0f, 0.0f));
 
 		if (viewMode == ViewMode.pedo) {
@@ -290,6 +291,7 @@ public class GameSessionSummaryViewController : UIViewController {
 	IEnumerator ShowNextButton(float time, float delay) {
 		yield return new WaitForSeconds (delay);
 		nextButton.gameObject.SetActive (true);
+		nextButton.interactable = true;
 		nextButton.transform.eulerAngles = nextButtonRotation;
 		nextButton.GetComponent<RectTransform> ().anchoredPosition = nextButtonPosition;
 		nextButton.GetComponent<RectTransform> ().ShowFromRight (time, 0.0f, 0.0f);
