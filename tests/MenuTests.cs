@@ -263,4 +263,21 @@ public class MenuSceneTests
 			PersistenceController.SetWantsFreeTaste (false);
 		}
 	}
+
+	[Fact]
+	public void MainMenuSignsSwayAtTheirOwnPace ()
+	{
+		// A sign's default swing lasts a tenth of a second, so it turns back many times a second.
+		Transform sign = Menu.playSign.transform;
+		int turns = 0;
+		float angle = sign.localEulerAngles.z, last = 0f;
+		for (int frame = 0; frame < 30; frame++) {
+			Run ("wait 0.03");
+			float step = (sign.localEulerAngles.z - angle + 540f) % 360f - 180f;
+			if (step * last < 0f) turns++;
+			if (step != 0f) last = step;
+			angle = sign.localEulerAngles.z;
+		}
+		Assert.True (turns >= 5, turns + " turns in a second");
+	}
 }

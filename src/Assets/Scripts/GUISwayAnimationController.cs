@@ -32,7 +32,7 @@ public class GUISwayAnimationController : MonoBehaviour {
 		swayingToMin = min;
 		float angle = min ? minAngle : maxAngle;
 		
-		iTween.RotateTo(gameObject, iTween.Hash("z", angle, "duration", duration,  "oncomplete", "OnCompleteRotate", "oncompletetarget", gameObject));
+		iTween.RotateTo(gameObject, iTween.Hash("z", angle, "time", duration,  "oncomplete", "OnCompleteRotate", "oncompletetarget", gameObject));
 	}
 
 	void OnCompleteRotate() {
