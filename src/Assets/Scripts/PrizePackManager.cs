@@ -150,6 +150,12 @@ public class PrizePackManager {
 				identifier = bucket.identifier;
 			}
 		}
+		// r at 1, or past a sum that rounding left short of 1, falls to the last item that can still be won
+		for (int i = buckets.Count - 1; (identifier == null) && i >= 0; i--) {
+			if (buckets[i].max > buckets[i].min) {
+				identifier = buckets[i].identifier;
+			}
+		}
 		if (identifier == null) {
 			return null;
 		}
