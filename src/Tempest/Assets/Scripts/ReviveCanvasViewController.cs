@@ -24,10 +24,12 @@ public class ReviveCanvasViewController : UIViewController
 	private int secondsLeftToRevive;
 	private int secondsRevive = 5;
 	private int secondsStart = 3;
+	private Coroutine countDownRevive;
 
 	// Use this for initialization
-	void Start()
+	public override void Start()
 	{
+		base.Start();
 		cancelButton.onClick.AddListener(() => {
 			cancelled = true;
 			if (OnReviveViewControllerCancelled != null)
@@ -48,7 +50,8 @@ public class ReviveCanvasViewController : UIViewController
 			if (notReady || showResult != ShowResult.Finished)
 			{
 				attemptingShowAd = false;
-				StartCoroutine(CountDownRevive());
+				StopCoroutine(countDownRevive);
+				countDownRevive = StartCoroutine(CountDownRevive());
 				return;
 			}
 			else
@@ -62,7 +65,7 @@ public class ReviveCanvasViewController : UIViewController
 	{
 		startCountDownText.gameObject.SetActive(false);
 		secondsLeftToRevive = secondsRevive;
-		StartCoroutine(CountDownRevive());
+		countDownRevive = StartCoroutine(CountDownRevive());
 	}
 
 	void ShowStartCountDown()
