@@ -69,7 +69,7 @@ public class RankUpMeterController : MonoBehaviour
 		{
 			return;
 		}
-		OnAnimationCompletion += completion;
+		OnAnimationCompletion = completion;
 		isAnimating = true;
 
 		float xOffset = XOffsetForPercentFull(endPercentFull);
@@ -101,6 +101,11 @@ public class RankUpMeterController : MonoBehaviour
 
 	void CompletedFillAnimation()
 	{
+		if (pulseTween != null)
+		{
+			pulseTween.Kill();
+			transform.localScale = originalMeterScale;
+		}
 		if (showsExplosionAnimation)
 		{
 			StartCoroutine(PlayExplosionAnimation());
