@@ -25,6 +25,7 @@ public class PedoStarUIController : MonoBehaviour {
         this.full = full;
         if (!animated) {
             fullStarImage.gameObject.SetActive(full);
+            fullStarImage.gameObject.transform.localScale = new Vector3(1, 1, 1);
         }
         else  {
             fullStarImage.gameObject.SetActive(true);
