@@ -142,6 +142,7 @@ public class PrizePackUIController : UIViewController {
 		ShowTapUI();
 		HideUnlockedUI();
 		tapCount = 0;
+		currentDisplayedObjectTag = null;
 		System.Object rankUpOrAchievement = itemsToShow[currentlyShownItemIdx];
 		if (rankUpOrAchievement is Achievement) {
 			SetCurrentAchievement((Achievement)rankUpOrAchievement);

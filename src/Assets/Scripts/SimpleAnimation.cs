@@ -31,6 +31,7 @@ public class SimpleAnimationController : MonoBehaviour
         {
             animation.completion();
         }
+        Destroy(this);
     }
 
 }
