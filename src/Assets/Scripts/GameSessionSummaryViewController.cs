@@ -71,6 +71,7 @@ public class GameSessionSummaryViewController : UIViewController {
 	}
 
 	void Start () {
+		base.Start ();
 		avatarImage.sprite = avatarSpriteNormal;
 
 		nextButton.onClick.AddListener (() => {
