@@ -21,7 +21,7 @@ public class MusicManager : MonoBehaviour {
 
     private void Awake() {
 		if (instance != null) {
-			Destroy(instance);
+			Destroy(this);
 		} else {
 			instance = this;
 			DontDestroyOnLoad(this);

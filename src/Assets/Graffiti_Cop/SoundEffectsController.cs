@@ -52,7 +52,7 @@ public class SoundEffectsController : MonoBehaviour
     {
         if (instance != null)
         {
-            Destroy (instance);
+            Destroy (this);
         } else
         {
             instance = this;

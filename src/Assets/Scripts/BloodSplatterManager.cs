@@ -23,12 +23,13 @@ public class BloodSplatterManager : MonoBehaviour
 
 		if (instance != null)
 		{
-			Destroy(instance);
+			Destroy(this);
 		}
 		else
 		{
 			instance = this;
 			DontDestroyOnLoad(this);
+			DontDestroyOnLoad(splatterContainer);
 		}
 	}
 

@@ -16,7 +16,7 @@ public class VehicleSpawnController : MonoBehaviour
         // Singelton Setup
         if (instance != null)
         {
-            Destroy(instance);
+            Destroy(this);
         }
         else
         {

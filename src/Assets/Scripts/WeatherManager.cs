@@ -30,7 +30,8 @@ public class WeatherManager : MonoBehaviour {
         // Singelton Setup
         if(instance != null)
         {
-            Destroy(instance);
+            Destroy(this);
+            return;
         }
         else
         {

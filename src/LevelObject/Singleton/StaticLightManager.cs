@@ -10,7 +10,7 @@ public class StaticLightManager : MonoBehaviour {
 
 	void Awake () {
 		if (instance != null) {
-			Destroy(instance);
+			Destroy(this);
 		} else {
 			instance = this;
 			DontDestroyOnLoad(this);
