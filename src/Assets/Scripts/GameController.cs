@@ -270,7 +270,11 @@ public class GameController : MonoBehaviour {
 	}
 
 	public void RestartGame() {
+		StopAllCoroutines ();
+		pedestriansActive = false;
+		savedTime = 0;
 		StartGame ();
+		UpdateLifetime ();
 		trafficController.StartTrafficForGameplay();
 		GameObject[] pedestrians = GameObject.FindGameObjectsWithTag("Pedestrian");
 		foreach (GameObject pedestrian in pedestrians) {
