@@ -47,6 +47,15 @@ public class WeightedRandomizer
 			i++;
 		}
 
+		//a value of exactly 1, or one that rounding left above the last max, falls past the last bucket: use the last non-empty one
+		for (i = noBuckets - 1; returnObj == null && i >= 0; i--)
+		{
+			if (buckets[i].max > buckets[i].min)
+			{
+				returnObj = buckets[i].obj;
+			}
+		}
+
 		return returnObj;
 	}
 

@@ -346,6 +346,10 @@ public class PowerUpController : MonoBehaviour {
     }
 
     void PowerUpFinished() {
+        if (gameOver) {
+            return;
+        }
+
         if (OnPowerUpEnded != null) {
             OnPowerUpEnded(activePowerUp);
         }
@@ -370,7 +374,7 @@ public class PowerUpController : MonoBehaviour {
         activePowerUp = availablePowerUp;
         availablePowerUp = PowerUp.none;
 
-        if (activePowerUp != PowerUp.trafficBombs) {
+        if (activePowerUp != PowerUp.trafficBombs && activePowerUp != PowerUp.airStrike && activePowerUp != PowerUp.abduction) {
             Invoke("PowerUpFinished", powerUpDuration);
         }
 
