@@ -289,8 +289,8 @@ public class PlayerController : MonoBehaviour {
         Vector3 endposition = position;
         int frames = 5;
         for (int i = 0; i < frames; i++) {
-            transform.position = Vector3.Lerp (startPosition, endposition, i / frames);
-            transform.localScale = Vector3.Lerp (startScale, endScale, i / frames);
+            transform.position = Vector3.Lerp (startPosition, endposition, i / (float)frames);
+            transform.localScale = Vector3.Lerp (startScale, endScale, i / (float)frames);
             yield return new WaitForSeconds (0.05f);
 
             transform.localScale = endScale;

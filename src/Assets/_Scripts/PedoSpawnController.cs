@@ -74,7 +74,7 @@ public class PedoSpawnController : MonoBehaviour {
         Dictionary<int, int> pedoSpawnFrequency = new Dictionary<int, int> ();
         for(int i = 0; i < totalAttemptCount; i++){
             UpdatePedoProbabilities(i);
-            for(int j = 0; j <= normalPedCount; j++){
+            for(int j = 1; j <= normalPedCount; j++){
                 string tag = (string)defaultGamePedoWeightedRandomizer.PickElement ();
                 int tagCount = 0;
                 pedoCount.TryGetValue (tag, out tagCount);

@@ -241,6 +241,7 @@ public class PedestrianController : MonoBehaviour {
 			bool canFly = !backgroundCarnage && !SpecialAbilityManager.instance.SpecialAbilityEnabled(SpecialAbility.specialAbilityBirdsEyeView);
 			Explode (canFly);
 			AddBloodSplatter (other);
+			GetComponent<Collider>().enabled = false;
 			if (OnPedestrianDied != null) {
 				OnPedestrianDied(pedestrian, this);
 			}

@@ -13,6 +13,7 @@ public class MiniUFOController : MonoBehaviour {
 	}
 	
 	public void SetAttackModeEnabled(bool attackMode) {
+		StopAllCoroutines();
 		attackModeEnabled = attackMode;
 		if (attackModeEnabled) {
 			StartCoroutine(AttackMode());

@@ -89,6 +89,7 @@ public class TrafficController : MonoBehaviour
     public void StopTrafficForGameplay ()
     {
         trafficActive = false;
+        StopAllCoroutines();
     }
 
     public void trafficSpeedUpdate(float tempSpeed)

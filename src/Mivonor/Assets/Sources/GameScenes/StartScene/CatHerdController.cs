@@ -120,6 +120,7 @@ public class CatHerdController : MonoBehaviour
                 var cat = Instantiate(catFab).GetComponent<CatController>();
 
                 cat.transform.SetParent(transform);
+                spawnedCats.Add(cat);
 
                 var left = Random.value > 0.8f;
                 if (left)
