@@ -166,11 +166,24 @@ public class GameOverTests
 [Collection ("Game")]
 public class GameOverSceneTests
 {
-	[Fact]
-	public void ACitizenSavedTwiceInAGameIsOneNewStory ()
+	static void StartGame ()
 	{
 		PersistenceController.SetHasCompletedIntroTutorial (true);
 		GameFixture.Run ("tap playButton", "wait 3");
+	}
+
+	/// <summary>From the summary: on to a new game, with no bazooka popup in the way, then home from its pause screen.</summary>
+	static void KeepPlayingAndGoHome ()
+	{
+		PersistenceController.SetSessionsSinceShownBazookaPopup (0);
+		UnityEngine.Object.FindObjectOfType<SceneController> ().DidFinishGameSession (true, false);
+		GameFixture.Run ("wait 5", "tap pauseButton", "wait 1", "tap homeButton", "wait 3");
+	}
+
+	[Fact]
+	public void ACitizenSavedTwiceInAGameIsOneNewStory ()
+	{
+		StartGame ();
 		GameController game = UnityEngine.Object.FindObjectOfType<GameController> ();
 		Dictionary<string, PedestrianSave> met = PersistenceController.GameSave ().HistoryPedestrianSaves ();
 		Pedestrian citizen = Pedestrian.AllPedos ().Find (p => !met.ContainsKey (p.tag) && p.tag != "Satan");
@@ -179,9 +192,7 @@ public class GameOverSceneTests
 		game.FinishGameOver ();
 		GameFixture.Run ("wait 3");
 		string summary = GameFixture.Screen ();
-		PersistenceController.SetSessionsSinceShownBazookaPopup (0);
-		UnityEngine.Object.FindObjectOfType<SceneController> ().DidFinishGameSession (true, false);
-		GameFixture.Run ("wait 5", "tap pauseButton", "wait 1", "tap homeButton", "wait 3");
+		KeepPlayingAndGoHome ();
 		Assert.Contains ("pedoNumberSavedText: 2 citizens saved!\npedoUniquesText: Unlocked 1 new story!", summary);
 		Assert.Contains ("[playButton]", GameFixture.Screen ());
 	}
@@ -189,16 +200,13 @@ public class GameOverSceneTests
 	[Fact]
 	public void TheSummarysNextButtonTakesOneTapPerView ()
 	{
-		PersistenceController.SetHasCompletedIntroTutorial (true);
-		GameFixture.Run ("tap playButton", "wait 3");
+		StartGame ();
 		UnityEngine.Object.FindObjectOfType<GameController> ().FinishGameOver ();
 		GameFixture.Run ("wait 5");
 		string second = Program.Run ("tap nextButton") + Program.Run ("tap nextButton");
 		GameFixture.Run ("wait 4");
 		string score = GameFixture.Screen ();
-		PersistenceController.SetSessionsSinceShownBazookaPopup (0);
-		UnityEngine.Object.FindObjectOfType<SceneController> ().DidFinishGameSession (true, false);
-		GameFixture.Run ("wait 5", "tap pauseButton", "wait 1", "tap homeButton", "wait 3");
+		KeepPlayingAndGoHome ();
 		Assert.Contains ("! no button nextButton on screen", second);
 		Assert.Contains ("scoreText: ", score);
 		Assert.Contains ("[nextButton]", score);
