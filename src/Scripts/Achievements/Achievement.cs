@@ -48,7 +48,7 @@ public class Achievement {
         Score50000()
     };
 
-    public static List<Achievement> RemianingAchievements() {
+    public static List<Achievement> RemainingAchievements() {
         List<Achievement> allAchievements = new List<Achievement>() {
             SaveNobody(),
             Save30PeopleOnRun(),
@@ -92,7 +92,7 @@ public class Achievement {
 
     public static Achievement NextAchievement() {
         Achievement achievement = null;
-        List<Achievement> remaining = RemianingAchievements();
+        List<Achievement> remaining = RemainingAchievements();
 
         if (remaining != null && remaining.Count > 0) {
             achievement = remaining[0];
