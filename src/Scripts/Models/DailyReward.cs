@@ -80,15 +80,15 @@ public class DailyReward
             rewardsUsed.Add (reward.specialAbilityTag);
         }
 
-        int notUsedCount = 0;
+        int usedCount = 0;
         List<String> potentialRewards = PotentialRewardAbilities ();
         foreach (string rewardTag in potentialRewards) {
             if (rewardsUsed.Contains (rewardTag)) {
-                notUsedCount++;
+                usedCount++;
             }
         }
 
-        bool noMorePotentialRewards = notUsedCount == potentialRewards.Count;
+        bool noMorePotentialRewards = usedCount == potentialRewards.Count;
 
         string chosenReward = null;
         if (noMorePotentialRewards) {
