@@ -157,16 +157,14 @@ public class PersistenceController : MonoBehaviour
         bool value = defaultValue;
         if (PlayerPrefs.HasKey(key))
         {
-            int intValue = PlayerPrefs.GetInt(key);
-            value = intValue == 1;
+            value = PlayerPrefs.GetInt(key) == 1;
         }
         return value;
     }
 
     public static void SafePlayerPrefsSetBool(string key, bool value)
     {
-        int intValue = value ? 1 : 0;
-        PlayerPrefs.SetInt(key, intValue);
+        PlayerPrefs.SetInt(key, value ? 1 : 0);
         PlayerPrefs.Save();
     }
 
@@ -468,8 +466,7 @@ public class PersistenceController : MonoBehaviour
 
     public static void SaveAdditionalShownHint(ShownHint shownHint)
     {
-        List<ShownHint> shownHints = new List<ShownHint> { shownHint };
-        SaveAdditionalShownHints(shownHints);
+        SaveAdditionalShownHints(new List<ShownHint> { shownHint });
     }
 
     private static void SaveShownHints(List<ShownHint> shownHints)
@@ -480,8 +477,7 @@ public class PersistenceController : MonoBehaviour
 
     public static void SaveAdditionalDailyReward(DailyReward dailyReward)
     {
-        List<DailyReward> dailyRewards = new List<DailyReward> { dailyReward };
-        SaveAdditionalDailyRewards(dailyRewards);
+        SaveAdditionalDailyRewards(new List<DailyReward> { dailyReward });
     }
 
     private static void SaveAdditionalDailyRewards(List<DailyReward> dailyRewards)
@@ -592,8 +588,7 @@ public class PersistenceController : MonoBehaviour
 
     public static int GamesPlayed()
     {
-        GameSave gameSave = GameSave();
-        return gameSave.gameSessions.Count;
+        return GameSave().gameSessions.Count;
     }
 
     public static Inventory Inventory()
@@ -708,8 +703,7 @@ public class PersistenceController : MonoBehaviour
         List<RankUp> ranks = RankUps();
         if (ranks != null && ranks.Count > 0)
         {
-            RankUp rankUp = ranks.Last();
-            rank = rankUp.rank;
+            rank = ranks.Last().rank;
         }
 
         return rank;
@@ -732,8 +726,7 @@ public class PersistenceController : MonoBehaviour
         inventory = new Inventory() { unlocks = new List<ItemUnlock>() };
         SaveInventory();
 		SaveAchievementsEarned(new List<AchievementEarn>());
-        CensusViewHistory censusViewHistory = new CensusViewHistory();
-		SaveCensusViewHistory(censusViewHistory);
+		SaveCensusViewHistory(new CensusViewHistory());
 		ResetRankUps();
 		SaveShownHints(new List<ShownHint>());
         SaveDailyRewards(new List<DailyReward>());
