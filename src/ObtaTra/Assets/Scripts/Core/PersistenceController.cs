@@ -454,12 +454,12 @@ public class PersistenceController : MonoBehaviour
         }
     }
 
-    public static void SaveAdditionalShownHints(List<ShownHint> showHints)
+    public static void SaveAdditionalShownHints(List<ShownHint> shownHints)
     {
         List<ShownHint> shownHintsCopy = ShownHints();
-        if (showHints != null)
+        if (shownHints != null)
         {
-            shownHintsCopy.AddRange(showHints);
+            shownHintsCopy.AddRange(shownHints);
         }
         SaveShownHints(shownHintsCopy);
     }
@@ -556,12 +556,12 @@ public class PersistenceController : MonoBehaviour
 
     private static GameSave LoadGame()
     {
-        GameSave GameSave = (GameSave)LoadAndDeserialize(GameSaveDataPath());
-        if (GameSave == null)
+        GameSave gameSave = (GameSave)LoadAndDeserialize(GameSaveDataPath());
+        if (gameSave == null)
         {
-            GameSave = new GameSave();
+            gameSave = new GameSave();
         }
-        return GameSave;
+        return gameSave;
     }
 
     public static StatueSettingsSave StatueSettingsSave()
