@@ -31,8 +31,7 @@ public class CensusViewHistory
 
     void ViewItemWithTag (string tag)
     {
-        DateTime now = DateTime.Now;
-        GetViewHistory () [tag] = now.FormattedString ();
+        GetViewHistory () [tag] = DateTime.Now.FormattedString ();
     }
 
     public bool HasViewedPedestrian (string pedoTag)

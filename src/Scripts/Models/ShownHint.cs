@@ -19,8 +19,7 @@ public class ShownHint
         this.tag = hint.tag;
         this.context = context;
 
-        DateTime theDate = DateTime.Now;
-        this.shownDate = theDate.FormattedString ();
+        this.shownDate = DateTime.Now.FormattedString ();
     }
     public static List<ShownHint> ShownHintsWithTag (List<ShownHint> hints, string tag, string context)
     {
