@@ -5,9 +5,7 @@ public class EmailHelper {
     public static string betaFeedBack = "hello@studio.example";
 	
 	public static void OpenEmail(string toAddress, string subject = "", string body = "") {
-		string email = toAddress;
-
-        Application.OpenURL("mailto:" + email + "?subject=" + subject.EscapeURL() + "&body=" + body.EscapeURL());
+        Application.OpenURL("mailto:" + toAddress + "?subject=" + subject.EscapeURL() + "&body=" + body.EscapeURL());
 	}
 
     public static void OpenBetaFeedback() {
