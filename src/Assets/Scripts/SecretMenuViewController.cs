@@ -56,8 +56,7 @@ public class SecretMenuViewController : UIViewController {
             {
                 rankup.cumulativeScoreBeforeEarned = PrizePackManager.RequiredScoreForRank(i - 1);
             }
-            float cumulativeScore = PrizePackManager.RequiredScoreForRank(i);
-            rankup.cumulativeScoreWhenEarned   = cumulativeScore;
+            rankup.cumulativeScoreWhenEarned = PrizePackManager.RequiredScoreForRank(i);
             PersistenceController.SaveRankUp(rankup);
         }
     }
