@@ -49,9 +49,7 @@ public class MenuController : MonoBehaviour
 	}
 	
 	string GameSessionString(GameSession gameSession) {
-		var numberSaved = gameSession.numberSaved.ToString()+" saved";
-		
-		return numberSaved;
+		return gameSession.numberSaved.ToString()+" saved";
 	}
 
 	void Update () 
