@@ -13,10 +13,8 @@ public class StatsCalculator  {
 		int itemsUnlocked = PersistenceController.Inventory().unlocks.Count;
 		int totalItems = StatueItem.AllItems().Count;
 		float percentItemsUnlocks = (100f * itemsUnlocked) / totalItems;
-		float percentItems = percentItemsUnlocks;
 
-		float totalWork = (percentPedoWeight * percentPedosSaved) + (percentStuffWeight * percentItems);
-		return totalWork;
+		return (percentPedoWeight * percentPedosSaved) + (percentStuffWeight * percentItemsUnlocks);
 	}
 
 }
