@@ -155,7 +155,7 @@ public class GameController : MonoBehaviour {
 		PowerUpController.OnPowerUpEnded += OnPowerUpEnded;
 		PowerUpController.OnScorePickUpCollected += OnScorePickupCollected;
 
-		PlayerController.PlayerDidUserTrafficCones += OnPlayerUsedTrafficCones;
+		PlayerController.PlayerDidUseTrafficCones += OnPlayerUsedTrafficCones;
 
 		InGameTutorialViewController.OnInGameTutorialStarted += OnInGameTutorialStarted;
 		InGameTutorialViewController.OnInGameTutorialFinished += OnInGameTutorialEnded;
@@ -169,7 +169,7 @@ public class GameController : MonoBehaviour {
 		PowerUpController.OnPowerUpEnded -= OnPowerUpEnded;
 		PowerUpController.OnScorePickUpCollected -= OnScorePickupCollected;
 
-		PlayerController.PlayerDidUserTrafficCones -= OnPlayerUsedTrafficCones;
+		PlayerController.PlayerDidUseTrafficCones -= OnPlayerUsedTrafficCones;
 
 		InGameTutorialViewController.OnInGameTutorialStarted -= OnInGameTutorialStarted;
 		InGameTutorialViewController.OnInGameTutorialFinished -= OnInGameTutorialEnded;

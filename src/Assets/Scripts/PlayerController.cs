@@ -10,7 +10,7 @@ public class PlayerController : MonoBehaviour {
     private TrafficBarrierController trafficBarrierController;
     public delegate void PlayerMovement();
     public static event PlayerMovement PlayerWillMove;
-    public static event PlayerMovement PlayerDidUserTrafficCones;
+    public static event PlayerMovement PlayerDidUseTrafficCones;
     public static event PlayerMovement PlayerDidPickUpPowerUp;
     public static event PlayerMovement PlayerDidPickUpCoinsPickUp;
 
@@ -233,8 +233,8 @@ public class PlayerController : MonoBehaviour {
             animator.SetTrigger (blowWhistleHash);
 
             trafficBarrierController.ActivateTrafficBarrier ();
-            if (PlayerDidUserTrafficCones != null) {
-                PlayerDidUserTrafficCones ();
+            if (PlayerDidUseTrafficCones != null) {
+                PlayerDidUseTrafficCones ();
             }
         }
     }

@@ -62,14 +62,14 @@ public class TutorialController : MonoBehaviour
     private void OnEnable()
     {
         PlayerController.PlayerWillMove += PlayerWillMove;
-        PlayerController.PlayerDidUserTrafficCones += PlayerDidUseTrafficCones;
+        PlayerController.PlayerDidUseTrafficCones += PlayerDidUseTrafficCones;
         CarController.CarDidPassPlayer += CarDidPassPlayer;
         PedestrianController.OnPedestrianSaved += PedestrianSaved;
     }
     private void OnDisable()
     {
         PlayerController.PlayerWillMove -= PlayerWillMove;
-        PlayerController.PlayerDidUserTrafficCones -= PlayerDidUseTrafficCones;
+        PlayerController.PlayerDidUseTrafficCones -= PlayerDidUseTrafficCones;
         CarController.CarDidPassPlayer -= CarDidPassPlayer;
         PedestrianController.OnPedestrianSaved -= PedestrianSaved;
     }

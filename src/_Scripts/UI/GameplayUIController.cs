@@ -75,14 +75,14 @@ public class GameplayUIController : UIViewController {
         PowerUpController.OnPowerUpStarted += OnPowerUpStarted;
         InGameTutorialViewController.OnInGameTutorialStarted += OnInGameTutorialStarted;
         InGameTutorialViewController.OnInGameTutorialFinished += OnInGameTutorialEnded;
-        PlayerController.PlayerDidUserTrafficCones += PlayerDidUserTrafficCones;
+        PlayerController.PlayerDidUseTrafficCones += PlayerDidUseTrafficCones;
     }
 
     void OnDisable() {
         PowerUpController.OnPowerUpStarted -= OnPowerUpStarted;
         InGameTutorialViewController.OnInGameTutorialStarted -= OnInGameTutorialStarted;
         InGameTutorialViewController.OnInGameTutorialFinished -= OnInGameTutorialEnded;
-        PlayerController.PlayerDidUserTrafficCones -= PlayerDidUserTrafficCones;
+        PlayerController.PlayerDidUseTrafficCones -= PlayerDidUseTrafficCones;
     }
 
     private void ShowLastChance(bool show, bool animated) {
@@ -283,7 +283,7 @@ public class GameplayUIController : UIViewController {
         OnHideAnimationCompleted();
     }
 
-    private void PlayerDidUserTrafficCones() {
+    private void PlayerDidUseTrafficCones() {
         if (showingTrafficConesReminder) {
             showingTrafficConesReminder = false;
             gameController.Unpause();

@@ -58,13 +58,13 @@ public class PowerUpController : MonoBehaviour {
     }
 
     void OnEnable() {
-        PlayerController.PlayerDidUserTrafficCones += PlayerDidUserTrafficCones;
+        PlayerController.PlayerDidUseTrafficCones += PlayerDidUseTrafficCones;
         PlayerController.PlayerDidPickUpPowerUp += PlayerDidPickUpPowerUp;
         PlayerController.PlayerDidPickUpCoinsPickUp += PlayerDidPickUpCoinsPickUp;
     }
 
     void OnDisable() {
-        PlayerController.PlayerDidUserTrafficCones -= PlayerDidUserTrafficCones;
+        PlayerController.PlayerDidUseTrafficCones -= PlayerDidUseTrafficCones;
         PlayerController.PlayerDidPickUpPowerUp -= PlayerDidPickUpPowerUp;
         PlayerController.PlayerDidPickUpCoinsPickUp -= PlayerDidPickUpCoinsPickUp;
     }
@@ -387,7 +387,7 @@ public class PowerUpController : MonoBehaviour {
         }
     }
 
-    void PlayerDidUserTrafficCones() {
+    void PlayerDidUseTrafficCones() {
         if (activePowerUp == PowerUp.trafficBombs) {
             PowerUpFinished();
         }
