@@ -341,8 +341,7 @@ public class GameController : MonoBehaviour {
 			if (!gameActive || IsPaused ()) {
 				continue;
 			}
-			bool showTrafficConeHint = ShouldShowTrafficConeHint ();
-			if (showTrafficConeHint) {
+			if (ShouldShowTrafficConeHint ()) {
 				ShowTrafficConesHint ();
 			}
 		}
@@ -382,11 +381,11 @@ public class GameController : MonoBehaviour {
 	}
 
 	public void ShowTrafficConesHint() {
-		Hint audioHint = Hint.MidGameTrafficConesHint();
-		ShownHint shownAudioHint = new ShownHint (audioHint, ShownHint.HintContextMidGame);
-		currentGameShownHints.Add (shownAudioHint);
+		Hint conesHint = Hint.MidGameTrafficConesHint();
+		ShownHint shownConesHint = new ShownHint (conesHint, ShownHint.HintContextMidGame);
+		currentGameShownHints.Add (shownConesHint);
 
-		gameplayUIController.AttemptShowInGameHint(shownAudioHint);
+		gameplayUIController.AttemptShowInGameHint(shownConesHint);
 	}
 
 	IEnumerator levelTimer() {
@@ -405,11 +404,11 @@ public class GameController : MonoBehaviour {
 		if (!warningModeAllowed) {
 			warning = false;
 		}
-		bool clearedWarningMode = warningMode;
+		bool previousWarningMode = warningMode;
 
 		warningMode = warning;
 
-		if (clearedWarningMode == warning) {
+		if (previousWarningMode == warning) {
 			return;
 		}
 
@@ -439,10 +438,10 @@ public class GameController : MonoBehaviour {
 	}
 
 	public void SetAlienAbduction() {
-		StartCoroutine (PerformAbducationAfterDelay (1f, 2f));
+		StartCoroutine (PerformAbductionAfterDelay (1f, 2f));
 	}
 
-	IEnumerator PerformAbducationAfterDelay(float delay, float abductionAnimationDelay) {
+	IEnumerator PerformAbductionAfterDelay(float delay, float abductionAnimationDelay) {
 		SoundEffectsController.instance.PlaySpaceShipAppear();
 		yield return new WaitForSeconds(delay);
 		UFOController UFOController = Instantiate (PrefabFetcher.instance.UFO).GetComponent<UFOController> ();
@@ -575,9 +574,9 @@ public class GameController : MonoBehaviour {
 		
 		yield return new WaitForSeconds(1f);
 		
-		float rushProbility = 0.025f;
+		float rushProbability = 0.025f;
 		while (pedestriansActive) {
-			bool inRush = UnityEngine.Random.value < rushProbility && !hellMode;
+			bool inRush = UnityEngine.Random.value < rushProbability && !hellMode;
 			int direction = 1;
 			if (lastPedoDirection == 0) {
 				direction = -1 + 2 * UnityEngine.Random.Range(0, 2);
@@ -640,23 +639,23 @@ public class GameController : MonoBehaviour {
 	IEnumerator StartAirstrike( float delay) {
 		SoundEffectsController.instance.PlayAirstrikeFlyover();
 		yield return new WaitForSeconds(delay);
-		GameObject nukePlane = Instantiate (PrefabFetcher.instance.nukePlane);
+		Instantiate (PrefabFetcher.instance.nukePlane);
 	}
 	
 	private void addPedestrianInDirection(int direction, bool inRush) {
 		float yOffset;
-		float xStartPositon;
+		float xStartPosition;
 		float yOffsetMin = 4.0f;
 		float yOffsetMax = 2.0f;
 		float yOffsetRush = 5.0f;
 		if (direction == -1) {
-			xStartPositon = worldGen.getLeftBound() + 5;
+			xStartPosition = worldGen.getLeftBound() + 5;
 			yOffset = inRush ? yOffsetRush : yOffsetMin;
 		} else {
-			xStartPositon = worldGen.getRightBound() - 5;
+			xStartPosition = worldGen.getRightBound() - 5;
 			yOffset = inRush ? yOffsetRush : yOffsetMax;
 		}
-		Vector3 startPosition = new Vector3 (xStartPositon, 0, yOffset);
+		Vector3 startPosition = new Vector3 (xStartPosition, 0, yOffset);
 
 		pedestrianSpeed = Mathf.Lerp (2.0f, 4.0f, savedCount / 30.0f);
 		float pedoSpeed = inRush ? pedestrianSpeed * 1.5f : pedestrianSpeed;
@@ -681,8 +680,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	private bool hasSavedPedestrian(Pedestrian pedo) {
-		bool hasExisted = sessionPedestrianSaveDictionary.ContainsKey(pedo.tag) || historyPedestrianSaveDictionary.ContainsKey(pedo.tag);
-		return hasExisted;
+		return sessionPedestrianSaveDictionary.ContainsKey(pedo.tag) || historyPedestrianSaveDictionary.ContainsKey(pedo.tag);
 	}
 	
 	public void PedestrianDied(Pedestrian pedestrian, PedestrianController pedoController) {
