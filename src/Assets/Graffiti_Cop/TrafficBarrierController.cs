@@ -206,7 +206,7 @@ public class TrafficBarrierController : MonoBehaviour
     }
 
 
-    IEnumerator BombSpawnDelay(Vector3 cone)
+    IEnumerator BombSpawnDelay(Vector3 conePosition)
     {
 
         var BombDelay = Random.Range(0.0f, 0.15f);
@@ -214,7 +214,7 @@ public class TrafficBarrierController : MonoBehaviour
         yield return new WaitForSeconds(BombDelay);
 
         GameObject explosion = Instantiate(PrefabFetcher.instance.trafficBombExplosion);
-        explosion.transform.position = cone;
+        explosion.transform.position = conePosition;
     }
 
     IEnumerator DestroyBombCollider(float delay)

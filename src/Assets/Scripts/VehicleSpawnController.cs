@@ -67,8 +67,7 @@ public class VehicleSpawnController : MonoBehaviour
         }
 
         //return a vehicle
-        Vehicle v = allVehiclesDictionary[winner];
-        return v;
+        return allVehiclesDictionary[winner];
     }
 
     private float ProbabilityOfVehicle(string vehicleType, float time, List<string> collectionHistory, List<string> sessionHistory, bool nightTime)

@@ -47,7 +47,7 @@ public class WorldGenerator : MonoBehaviour
             float position = totalWidth - i * laneWidth;
             Vector3 pos = new Vector3(position, 0.0f,0.0f);
             Quaternion rot = Quaternion.Euler(new Vector3(90.0f, 0.0f, 0.0f));
-            GameObject lane = (GameObject)Instantiate(laneFab, pos, rot);
+            GameObject lane = Instantiate(laneFab, pos, rot);
             lane.transform.localScale = new Vector3(laneWidth, laneLength, 0.1f);
             lanes.Add(lane);
         }
@@ -126,8 +126,7 @@ public class WorldGenerator : MonoBehaviour
 
         float totalDz = endPos.z - beginPos.z;
         float dz = zPosition - beginPos.z;
-        float angle = Mathf.Lerp(hillStartAngle, 0.0f, dz/totalDz);
-        return angle;
+        return Mathf.Lerp(hillStartAngle, 0.0f, dz/totalDz);
     }
 
     public float HillYPosition(float zPosition)
@@ -135,8 +134,7 @@ public class WorldGenerator : MonoBehaviour
         float height = hillEnd.position.y - hillBegin.position.y;
         float beginHeight = hillBegin.position.y;
         float hillAngle = HillAngleForPosition(zPosition);
-        float yPosition = height * Mathf.Sin(4 * Mathf.PI * (hillAngle - hillStartAngle) / 180) + beginHeight;
-        return yPosition;
+        return height * Mathf.Sin(4 * Mathf.PI * (hillAngle - hillStartAngle) / 180) + beginHeight;
     }
 
 }

@@ -195,7 +195,7 @@ public class TrafficController : MonoBehaviour
         // (tried to store prefab refs in enum but can't due to Unity bug)
         GameObject presetPrefab = PrefabFetcher.instance.PrefabForTag(vehicle.tag);
 
-        GameObject carObject = (GameObject)Instantiate (presetPrefab, position, rotation);
+        GameObject carObject = Instantiate (presetPrefab, position, rotation);
         carObject.transform.SetParent(carsContainer.transform);
 
         CarController carController = carObject.GetComponent<CarController> ();
