@@ -114,8 +114,7 @@ public class PedoSpawnController : MonoBehaviour {
         }
 
         string pedoTag = (string)defaultGamePedoWeightedRandomizer.PickElement ();
-        Pedestrian pedo = allPedestriansDictionary[pedoTag];
-        return pedo;
+        return allPedestriansDictionary[pedoTag];
     }
 }
 public class ProbabilityBucket{

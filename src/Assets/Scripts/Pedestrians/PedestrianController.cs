@@ -12,7 +12,7 @@ public class PedestrianController : MonoBehaviour {
 	private Pedestrian pedestrian;
 	private WorldGenerator worldGen;
 	private bool celebrating;
-	private GameObject playerMesh;
+	private GameObject meshObject;
 
 	public static event PedestrianEvent OnPedestrianSaved;
 	public static event PedestrianEvent OnPedestrianDied;
@@ -21,17 +21,16 @@ public class PedestrianController : MonoBehaviour {
 	private int celebratingHash = Animator.StringToHash("celebrating");
 	// Use this for initialization
 	void Awake () { 
-		playerMesh = gameObject.transform.FindChild("Mesh").gameObject;
+		meshObject = gameObject.transform.FindChild("Mesh").gameObject;
 
 
-		animator = playerMesh.GetComponent<Animator>();
+		animator = meshObject.GetComponent<Animator>();
 
 		if(SpecialAbilityManager.instance.SpecialAbilityEnabled(SpecialAbility.specialAbilityRedditTheme)){
-			playerMesh.SetActive(false);
+			meshObject.SetActive(false);
 			GameObject upVote = Instantiate(PrefabFetcher.instance.upvoteFab);
 			upVote.transform.SetParent(gameObject.transform);
-			Vector3 p = new Vector3(0f,0f,0f);
-			upVote.transform.localPosition = p;
+			upVote.transform.localPosition = new Vector3(0f,0f,0f);
 		}
 	}
 
@@ -138,8 +137,7 @@ public class PedestrianController : MonoBehaviour {
 		pos += velocity * Time.deltaTime;
 		transform.position = pos;
 
-		bool hasCrossed = this.hasCrossed ();
-		if (hasCrossed) {
+		if (hasCrossed ()) {
 			if (OnPedestrianSaved != null) {
 				OnPedestrianSaved(this.pedestrian, this);
 			}
