@@ -30,8 +30,7 @@ public class BazookaController : MonoBehaviour {
 	
 	public bool CanShoot()
 	{
-		bool val = !duringRefractoryPeriod;
-		return val;
+		return !duringRefractoryPeriod;
 	}
 
 	public GameObject GetBazooka()
@@ -46,7 +45,7 @@ public class BazookaController : MonoBehaviour {
 		SoundEffectsController.instance.PlayMissileEngine();
 
 		var bazookaFab = PrefabFetcher.instance.bazookaRocketFab;
-		var rocket = (GameObject) Instantiate(bazookaFab);
+		var rocket = Instantiate(bazookaFab);
 		var rocketType = RocketType.bazookaRocket;
 
 		if (SpecialAbilityManager.instance.SpecialAbilityEnabled(SpecialAbility.specialAbilityFireElectricRockets))

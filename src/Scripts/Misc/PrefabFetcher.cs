@@ -302,7 +302,7 @@ public class PrefabFetcher : MonoBehaviour {
 
 		if (!instance.statueItemPrefabDictionary.ContainsKey (tag)) {
 
-			prefabInstance = GameObject.Instantiate (instance.soloStatueFab) as GameObject;
+			prefabInstance = GameObject.Instantiate (instance.soloStatueFab);
 
 			StatueSettings settings = StatueSettings.DefaultStatueSettings ();
 
@@ -324,7 +324,7 @@ public class PrefabFetcher : MonoBehaviour {
 
 		} else {
 
-			prefabInstance = GameObject.Instantiate(instance.statueItemPrefabDictionary[tag] as GameObject);
+			prefabInstance = GameObject.Instantiate(instance.statueItemPrefabDictionary[tag]);
 		}
 
 		return prefabInstance;

@@ -170,7 +170,7 @@ public class RocketController : MonoBehaviour
 										carController.Explode ();
 								}
 
-								GameObject explosion = GameObject.Instantiate (this.explosionColliderFab) as GameObject;
+								GameObject explosion = GameObject.Instantiate (this.explosionColliderFab);
 
 								Vector3 newPosition = this.transform.position;
 								newPosition.z -= explosion.GetComponent<Collider> ().bounds.size.z / 2.0f;
@@ -185,7 +185,7 @@ public class RocketController : MonoBehaviour
 
 						Destroy (other.gameObject);	
 	
-						GameObject explosion = GameObject.Instantiate (PrefabFetcher.instance.carExplosionFab) as GameObject;
+						GameObject explosion = GameObject.Instantiate (PrefabFetcher.instance.carExplosionFab);
 					
 						Bounds carBounds = other.bounds;
 					

@@ -7,7 +7,7 @@ public class MiniUFOProjectileController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		StartCoroutine(DestorySelfAfterTime());
+		StartCoroutine(DestroySelfAfterTime());
 	}
 	
 	// Update is called once per frame
@@ -17,7 +17,7 @@ public class MiniUFOProjectileController : MonoBehaviour {
 		transform.position = pos;
 	}
 	
-	public IEnumerator DestorySelfAfterTime() {
+	public IEnumerator DestroySelfAfterTime() {
 		yield return new WaitForSeconds(2.0f);
 		destroySelf();
 	}
