@@ -108,7 +108,7 @@ public class PowerUpController : MonoBehaviour {
 
         availablePowerUp = powerUp;
 
-        GameObject powerUpObject = (GameObject)Instantiate(ObjectForPowerUp(powerUp));
+        GameObject powerUpObject = Instantiate(ObjectForPowerUp(powerUp));
         powerUpObject.tag = "PowerUp";
 
         powerUpObject.RotateWithSpeed(new Vector3(0, 45, 0));
@@ -214,7 +214,7 @@ public class PowerUpController : MonoBehaviour {
 
         GameObject fabToUse = pickUpFabs.PickRandom();
 
-        GameObject pickUpObject = (GameObject)Instantiate(fabToUse);
+        GameObject pickUpObject = Instantiate(fabToUse);
         pickUpObject.tag = "CoinPickUp";
 
         pickUpObject.RotateWithSpeed(new Vector3(0, 45, 0));
