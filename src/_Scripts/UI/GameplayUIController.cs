@@ -342,7 +342,7 @@ public class GameplayUIController : UIViewController {
     }
 
     void OnScoreMultiplierChanged(GameController controller, float multiplier) {
-        GameObject levelUpGameObject = Instantiate(levelUpTextFab) as GameObject;
+        GameObject levelUpGameObject = Instantiate(levelUpTextFab);
         levelUpGameObject.transform.SetParent(transform, false);
         levelUpGameObject.AddComponent<GameplayPopupAnimationController>();
         GameplayPopupAnimationController popup = levelUpGameObject.GetComponent<GameplayPopupAnimationController>();
@@ -387,7 +387,7 @@ public class GameplayUIController : UIViewController {
     }
 
     void ShowBonus(Bonus bonus) {
-        GameObject bonusGameObject = Instantiate(bonusTextFab) as GameObject;
+        GameObject bonusGameObject = Instantiate(bonusTextFab);
         BonusTextController text = bonusGameObject.GetComponent<BonusTextController>();
         text.SetBonus(bonus);
         text.gameObject.transform.SetParent(transform, false);

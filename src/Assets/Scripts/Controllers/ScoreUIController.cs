@@ -31,32 +31,32 @@ public class ScoreUIController : MonoBehaviour {
 
 	public void AddIncrementAnimation(int increment, Vector3 position) 
 	{
-		Text incremenentText = Instantiate (ScoreUpdateTextFab);
+		Text scoreUpdateText = Instantiate (ScoreUpdateTextFab);
 
 		string incrementText = string.Empty;
 		if (increment > 0) {
 			incrementText = "+ " + increment.ToString ("n0");
-			incremenentText.color = new Color (0, 1, 0);
+			scoreUpdateText.color = new Color (0, 1, 0);
 		}
 		else if (increment < 0) {
 			incrementText = increment.ToString ("n0");
-			incremenentText.color = new Color(1,0,0);
+			scoreUpdateText.color = new Color(1,0,0);
 		}
 
-		incremenentText.text = incrementText;
-		incremenentText.transform.SetParent (this.transform, false);
+		scoreUpdateText.text = incrementText;
+		scoreUpdateText.transform.SetParent (this.transform, false);
 		Vector3 screenPosition = Camera.main.WorldToScreenPoint (position);
 		screenPosition.z = Time.timeSinceLevelLoad;
-		incremenentText.transform.position = screenPosition;
-		incremenentText.DOFade (0, 0.5f).SetDelay (0.25f).OnComplete (delegate() {
-			Destroy (incremenentText.gameObject);
+		scoreUpdateText.transform.position = screenPosition;
+		scoreUpdateText.DOFade (0, 0.5f).SetDelay (0.25f).OnComplete (delegate() {
+			Destroy (scoreUpdateText.gameObject);
 		});
-		RectTransform rt = incremenentText.GetComponent<RectTransform>();
+		RectTransform rt = scoreUpdateText.GetComponent<RectTransform>();
 		rt.DOAnchorPosY (
-			rt.anchoredPosition.y + incremenentText.GetComponent<RectTransform> ().rect.height,
+			rt.anchoredPosition.y + scoreUpdateText.GetComponent<RectTransform> ().rect.height,
 			0.5f
 		);
-		incremenentText.transform.DOScale (0.8f, 0.5f);
+		scoreUpdateText.transform.DOScale (0.8f, 0.5f);
 	}
 
 	private void UpdateScoreTextWithScore(int score) 

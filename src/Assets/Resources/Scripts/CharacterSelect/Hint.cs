@@ -96,8 +96,7 @@ public class Hint {
 	}
 
 	public static string ProgressString(int progress, int total ) {
-		string progressString = " (" + progress.ToString("N0") + "/" + total.ToString("N0") + ")";
-		return progressString;
+		return " (" + progress.ToString("N0") + "/" + total.ToString("N0") + ")";
 	}
 
 	public static string NextAchievementHint() {
