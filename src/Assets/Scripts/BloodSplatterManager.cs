@@ -64,7 +64,7 @@ public class BloodSplatterManager : MonoBehaviour
 	
 	public void AddSplatAtPedoKillPosition(Bounds pedoBounds, Bounds carBounds, float rotation)
 	{
-		var splatter = (GameObject) Instantiate(splatterPrefab);
+		var splatter = Instantiate(splatterPrefab);
 		splatter.transform.SetParent(splatterContainer.transform);
 
 		bloodSplatters.Add(splatter);
@@ -88,7 +88,7 @@ public class BloodSplatterManager : MonoBehaviour
 		bool hasTracks = Random.value > 0.4f;
 		if (hasTracks)
 		{
-			var trackSplatter = (GameObject) Instantiate(bloodTracksPrefab);
+			var trackSplatter = Instantiate(bloodTracksPrefab);
 			trackSplatter.transform.SetParent(splatterContainer.transform);
 
 			bloodTracks.Add(trackSplatter);

@@ -38,7 +38,7 @@ public class DemonManager : MonoBehaviour {
 		var changingDemons = new List<GameObject>() {playerDemon, statueDemon};
 		foreach (GameObject demon in changingDemons) {
 			if (animated && previouslyEnabled != active) {
-				GameObject explosion = GameObject.Instantiate(PrefabFetcher.instance.demonExplosion) as GameObject;
+				GameObject explosion = GameObject.Instantiate(PrefabFetcher.instance.demonExplosion);
 				explosion.transform.position = demon.transform.position;
 			}
 			demon.SetActive(active);
