@@ -38,9 +38,7 @@ public class QualitySettingsManager : MonoBehaviour {
 	}
 
 	string GetDefaultQuality() {
-		string quality = null;
-		quality = QualitySettingMedium;
-		return quality;
+		return QualitySettingMedium;
 	}
 
 	public static void CycleQuality() {
