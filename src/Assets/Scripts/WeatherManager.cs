@@ -115,20 +115,20 @@ public class WeatherManager : MonoBehaviour {
 
         //the skybox
         directionalLight.SetActive(weather.timeOfDay.Equals(Weather.TimeOfDay.day));
-        Material skypbox = skyboxMaterialDay;
+        Material skybox = skyboxMaterialDay;
         if (this.weather.timeOfDay == Weather.TimeOfDay.day)
         {
-            skypbox = skyboxMaterialDay;
+            skybox = skyboxMaterialDay;
         }
         else if (this.weather.timeOfDay == Weather.TimeOfDay.sunset)
         {
-            skypbox = skyboxMaterialSunset;
+            skybox = skyboxMaterialSunset;
         }
         else if (this.weather.timeOfDay == Weather.TimeOfDay.night)
         {
-            skypbox = skyboxMaterialNight;
+            skybox = skyboxMaterialNight;
         }
-        RenderSettings.skybox = skypbox;
+        RenderSettings.skybox = skybox;
 
         // Events
         if (OnWeatherChanged != null) OnWeatherChanged(this.weather);
