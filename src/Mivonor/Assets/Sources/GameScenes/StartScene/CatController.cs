@@ -150,9 +150,9 @@ public class CatController : MonoBehaviour
 
         Vector3 from = new Vector3(0, 0, 1);
 
-        float angleBetweenForThisWorldToSphere = VectorHelper.SignedAngle(velocity, from, new Vector3(0, 1, 0));
+        float angle = VectorHelper.SignedAngle(velocity, from, new Vector3(0, 1, 0));
 
-        transform.rotation = Quaternion.Euler(0, -angleBetweenForThisWorldToSphere, 0);
+        transform.rotation = Quaternion.Euler(0, -angle, 0);
     }
 
     void SetWalking(bool walking)
