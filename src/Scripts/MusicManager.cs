@@ -120,7 +120,7 @@ public class MusicManager : MonoBehaviour {
         menuMusicAudioSource.volume = 0;
         PlaySoundWithCallback(endGameMusicAudioSource, endGameMusic, () => {
             menuMusicAudioSource.Play();
-            StartCoroutine(Fade(menuMusicAudioSource, 1, 0.5f));
+            StartCoroutine(Fade(menuMusicAudioSource, musicVolume, musicFadeDuration));
         });
     }
 
