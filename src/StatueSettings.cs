@@ -23,7 +23,7 @@ public class StatueSettings {
 
 	// Handwear
 	public static string handwearBeer = "handwearBeer";
-	public static string handerwearDefaultStopSign = "handwearDefaultStopSign";
+	public static string handwearDefaultStopSign = "handwearDefaultStopSign";
 	public static string handwearLazerSword = "handwearLazerSword";
 	public static string handwearHammer = "handwearHammer";
 	public static string handwearSkullAndSpine = "handwearSkullAndSpine";
@@ -33,19 +33,19 @@ public class StatueSettings {
 	public static string handwearTorch = "handwearTorch";
 	public static string handwearHotdog = "handwearHotdog";
 
-	// Headware
+	// Headwear
 	public static string headwearPlain = "headwarePlain";
 	public static string headwearCrown = "headwareCrown";
-	public static string headwareJasonMask = "headwareJasonMask";
-	public static string headwarePonytail = "headwarePonyTail";
-	public static string headwareMadTopHat = "headwareMadTopHat";
-	public static string headwareZanyArrowHat = "headwareZanyArrowHat";
-	public static string headwareLibertyCrown = "headwareLibertyCrown";
-	public static string headwareSombrero = "headwareSombrero";
-	public static string headwareVikingHelmet = "headwareVikingHelmet";
-	public static string headwareCatEars = "headwareCatEars";
-	public static string headwareFedora = "headwareFedora";
-	public static string headwareBird = "headwareBird";
+	public static string headwearJasonMask = "headwareJasonMask";
+	public static string headwearPonytail = "headwarePonyTail";
+	public static string headwearMadTopHat = "headwareMadTopHat";
+	public static string headwearZanyArrowHat = "headwareZanyArrowHat";
+	public static string headwearLibertyCrown = "headwareLibertyCrown";
+	public static string headwearSombrero = "headwareSombrero";
+	public static string headwearVikingHelmet = "headwareVikingHelmet";
+	public static string headwearCatEars = "headwareCatEars";
+	public static string headwearFedora = "headwareFedora";
+	public static string headwearBird = "headwareBird";
 
 	// Material
 	public static string materialBubblegum = "materialBubblegum";
@@ -111,16 +111,16 @@ public class StatueSettings {
 		{ handwearSkullAndSpine, Achievement.achievement250PedosSquished },
 		{ handwearHammer, Achievement.achievementSave30PeopleOneRun },
 		{ headwearCrown, Achievement.achievementSaveWholeTown },
-		{ headwareJasonMask, Achievement.achievementDestroy1000Cars },
+		{ headwearJasonMask, Achievement.achievementDestroy1000Cars },
 		{ jojoPose, Achievement.achievementDestroy100Cars },
-		{ headwareVikingHelmet, Achievement.achievement30DemonsSquishedOneRun },
+		{ headwearVikingHelmet, Achievement.achievement30DemonsSquishedOneRun },
 		{ handwearTorch, Achievement.achievementSaveNobody },
 		{ handwearMaraca, Achievement.achievementDrunkTwice },
 		{ handwearPersonalMassager, Achievement.achievement5Recoveries },
 		{ sexy2Pose, Achievement.achievementSave500LifetimePeople },
-		{ headwareCatEars , Achievement.achievementSave60PeopleOneRun},
-		{ headwareFedora , Achievement.achievementScore50000},
-		{ headwareBird , Achievement.achievementSave250LifetimePeople}, 
+		{ headwearCatEars , Achievement.achievementSave60PeopleOneRun},
+		{ headwearFedora , Achievement.achievementScore50000},
+		{ headwearBird , Achievement.achievementSave250LifetimePeople}, 
 		{ handwearHotdog , Achievement.achievementSaveHalfTown},
 		{ waynesawPose , Achievement.achievementMultiplier64},
 		{ godSlugPose , Achievement.achievement500PedosSquished}

@@ -149,7 +149,7 @@ public class MenuTests
 	[Fact]
 	public void StatueTutorialShowsAtLaunchOnceAnItemIsWonAndLeadsToTheStatue ()
 	{
-		string data = Prepared (("inventory14.dat", new Inventory { unlocks = new List<ItemUnlock> { new ItemUnlock { tag = StatueSettings.headwareMadTopHat } } }));
+		string data = Prepared (("inventory14.dat", new Inventory { unlocks = new List<ItemUnlock> { new ItemUnlock { tag = StatueSettings.headwearMadTopHat } } }));
 		File.Delete (Path.Combine (data, "PlayerPrefs.json"));
 		string[] screens = Play.Run (data, Lines (Launch, new[] { "screen", "tap bottomLabel1", "wait 1", "tap bottomLabel2", "wait 1", "tap bottomLabel3",
 			"wait 3", "tap playButton", "wait 2", "screen", "tap statueButton", "wait 1", "screen" })).Split ("> screen");

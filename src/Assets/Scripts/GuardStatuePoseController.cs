@@ -307,7 +307,7 @@ public class GuardStatuePoseController : MonoBehaviour
             handwearObjects.Add(beerBottle);
         } else if (handwear == StatueSettings.handwearHammer) { 
             handwearObjects.Add(hammerBody);
-        } else if (handwear == StatueSettings.handerwearDefaultStopSign) { 
+        } else if (handwear == StatueSettings.handwearDefaultStopSign) { 
             handwearObjects.Add(defaultStopSign);
         } else if (handwear == StatueSettings.handwearLazerSword) { 
             handwearObjects.Add(lazerSwordBody);
@@ -329,31 +329,31 @@ public class GuardStatuePoseController : MonoBehaviour
         List<GameObject> headwearObjects = new List<GameObject>();
         string headwear = settings.headwear.tag;
         bool showHair = true;
-        if (headwear == StatueSettings.headwareJasonMask) { 
+        if (headwear == StatueSettings.headwearJasonMask) { 
             headwearObjects.Add(jasonMask);
-        } else if (headwear == StatueSettings.headwareMadTopHat) { 
+        } else if (headwear == StatueSettings.headwearMadTopHat) { 
             headwearObjects.Add(madTopHatBody);
-        } else if (headwear == StatueSettings.headwarePonytail) { 
+        } else if (headwear == StatueSettings.headwearPonytail) { 
             headwearObjects.Add(ponyTail);
-        } else if (headwear == StatueSettings.headwareZanyArrowHat) { 
+        } else if (headwear == StatueSettings.headwearZanyArrowHat) { 
             headwearObjects.Add(zanyArrowHatBody);
         } else if (headwear == StatueSettings.headwearCrown) { 
             headwearObjects.Add(crown);
-        } else if (headwear == StatueSettings.headwareLibertyCrown) { 
+        } else if (headwear == StatueSettings.headwearLibertyCrown) { 
             headwearObjects.Add(libertyCrown);
-        } else if (headwear == StatueSettings.headwareSombrero) { 
+        } else if (headwear == StatueSettings.headwearSombrero) { 
             headwearObjects.Add(sombrero);
             showHair = false;
-        } else if (headwear == StatueSettings.headwareVikingHelmet) { 
+        } else if (headwear == StatueSettings.headwearVikingHelmet) { 
             headwearObjects.Add(vikingHelmet);
             showHair = false;
-        } else if (headwear == StatueSettings.headwareCatEars) { 
+        } else if (headwear == StatueSettings.headwearCatEars) { 
             headwearObjects.Add(catEars);
             headwearObjects.Add(catWhiskers);
-        } else if (headwear == StatueSettings.headwareFedora) { 
+        } else if (headwear == StatueSettings.headwearFedora) { 
             headwearObjects.Add(redditHat);
             headwearObjects.Add(redditNeckBeard);
-        } else if (headwear == StatueSettings.headwareBird) { 
+        } else if (headwear == StatueSettings.headwearBird) { 
             headwearObjects.Add(twitterBirdEyes); 
             headwearObjects.Add(twitterBirdNose); 
         }

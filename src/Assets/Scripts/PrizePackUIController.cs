@@ -375,24 +375,24 @@ public class PrizePackUIController : UIViewController {
 			StatueSettings.headwearCrown,
 			StatueSettings.heavyMetalPose,
 			StatueSettings.napoleanPose,
-			StatueSettings.headwareJasonMask,
+			StatueSettings.headwearJasonMask,
 			StatueSettings.handwearLazerSword,
-			StatueSettings.headwareLibertyCrown,
-			StatueSettings.headwareMadTopHat,
+			StatueSettings.headwearLibertyCrown,
+			StatueSettings.headwearMadTopHat,
 			StatueSettings.handwearMaraca,
 			StatueSettings.handwearHammer,
 			StatueSettings.handwearPersonalMassager,
-			StatueSettings.headwarePonytail,
+			StatueSettings.headwearPonytail,
 			StatueSettings.kickflipPose,
 			StatueSettings.handwearSkullAndSpine,
-			StatueSettings.headwareSombrero,
-			StatueSettings.handerwearDefaultStopSign,
+			StatueSettings.headwearSombrero,
+			StatueSettings.handwearDefaultStopSign,
 			StatueSettings.handwearSword,
 			StatueSettings.thronePose,
 			StatueSettings.handwearTorch,
-			StatueSettings.headwareVikingHelmet,
+			StatueSettings.headwearVikingHelmet,
 			StatueSettings.waynesawPose,
-			StatueSettings.headwareZanyArrowHat
+			StatueSettings.headwearZanyArrowHat
 		};
 
 		if (smallObjects.Contains(currentDisplayedObjectTag)) {

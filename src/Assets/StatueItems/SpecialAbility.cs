@@ -134,11 +134,11 @@ public class SpecialAbility
 
     public static readonly Dictionary<string,string> SpecialAbilityStatueItems = new Dictionary<string, string>()
     {
-        { specialAbilityMariachiMusic, StatueSettings.headwareSombrero },
+        { specialAbilityMariachiMusic, StatueSettings.headwearSombrero },
         { specialAbilityCoinPickupDouble, StatueSettings.headwearCrown },
-        { specialAbilityPeopleConfettiDeath, StatueSettings.headwareZanyArrowHat },
-        { specialAbilityExtraGore, StatueSettings.headwareJasonMask },
-        { specialAbilityRainbowRoad, StatueSettings.headwarePonytail },
+        { specialAbilityPeopleConfettiDeath, StatueSettings.headwearZanyArrowHat },
+        { specialAbilityExtraGore, StatueSettings.headwearJasonMask },
+        { specialAbilityRainbowRoad, StatueSettings.headwearPonytail },
         { specialAbilityBoozeIsPoints, StatueSettings.handwearMaraca },
         { specialAbilityBoozeCommon, StatueSettings.handwearBeer },
         { specialAbilityAirStrikeCommon, StatueSettings.handwearSword },
@@ -149,8 +149,8 @@ public class SpecialAbility
         { specialAbilityDoFlip, StatueSettings.kickflipPose },
         { specialAbilityCarsExplodeIntoBlood, StatueSettings.thronePose },
         { specialAbilityCarConfettiExplosion, StatueSettings.sexy2Pose },
-        { specialAbilityPedosMoonwalk, StatueSettings.headwareMadTopHat },
-        { specialAbilityFoodCars, StatueSettings.headwareLibertyCrown },
+        { specialAbilityPedosMoonwalk, StatueSettings.headwearMadTopHat },
+        { specialAbilityFoodCars, StatueSettings.headwearLibertyCrown },
         { specialAbilityVibrate, StatueSettings.handwearPersonalMassager },
         { specialAbilityWhiteExplosions, StatueSettings.sexy1Pose },
         { specialAbilityBirdsEyeView, StatueSettings.napoleanPose },
@@ -169,10 +169,10 @@ public class SpecialAbility
         { specialAbilityMrMonopolyCostume, StatueSettings.materialDiamond },
         { specialAbilityDaveyCrockettCostume, StatueSettings.materialFur },
         { specialAbilityShorterBazookaCooldown, StatueSettings.handwearHammer },
-        { specialAbilityCats, StatueSettings.headwareCatEars },
-        { specialAbilityTrafficConesSkullSpikes, StatueSettings.headwareVikingHelmet },
-        { specialAbilityRedditTheme, StatueSettings.headwareFedora },
-        { specialAbilityMoreBirds, StatueSettings.headwareBird }
+        { specialAbilityCats, StatueSettings.headwearCatEars },
+        { specialAbilityTrafficConesSkullSpikes, StatueSettings.headwearVikingHelmet },
+        { specialAbilityRedditTheme, StatueSettings.headwearFedora },
+        { specialAbilityMoreBirds, StatueSettings.headwearBird }
     };
 
     public static Dictionary<string, string> StatueItemSpecialAbility;

@@ -275,23 +275,23 @@ public class PrefabFetcher : MonoBehaviour {
 			{StatueSettings.headwearCrown, crownFab },
 			{StatueSettings.heavyMetalPose, guitarFab },
 			{StatueSettings.napoleanPose, horseFab },
-			{StatueSettings.headwareJasonMask, jasonMaskFab },
+			{StatueSettings.headwearJasonMask, jasonMaskFab },
 			{StatueSettings.handwearLazerSword, lazerSwordFab },
-			{StatueSettings.headwareLibertyCrown, liberyCrownFab },
-			{StatueSettings.headwareMadTopHat, madTopHatFab },
+			{StatueSettings.headwearLibertyCrown, liberyCrownFab },
+			{StatueSettings.headwearMadTopHat, madTopHatFab },
 			{StatueSettings.handwearHammer, mjolnirHammerFab },
 			{StatueSettings.handwearMaraca, maracaFab },
 			{StatueSettings.handwearPersonalMassager, personalMassagerFab },
 			{StatueSettings.kickflipPose, skaterboardFab },
 			{StatueSettings.handwearSkullAndSpine, skullAndSpineFab },
-			{StatueSettings.headwareSombrero, sombreroFab },
-			{StatueSettings.handerwearDefaultStopSign, stopSignFab },
+			{StatueSettings.headwearSombrero, sombreroFab },
+			{StatueSettings.handwearDefaultStopSign, stopSignFab },
 			{StatueSettings.handwearSword, swordFab },
 			{StatueSettings.thronePose, throneFab },
 			{StatueSettings.handwearTorch, torchFab },
-			{StatueSettings.headwareVikingHelmet, vikingHelmetFab },
+			{StatueSettings.headwearVikingHelmet, vikingHelmetFab },
 			{StatueSettings.waynesawPose, wayneSawFab },
-			{StatueSettings.headwareZanyArrowHat, zanyArrowHat}
+			{StatueSettings.headwearZanyArrowHat, zanyArrowHat}
 		};
 
 	}

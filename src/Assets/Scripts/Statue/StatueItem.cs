@@ -132,7 +132,7 @@ public class StatueItem
 	{
 		return new StatueItem {
 			displayName = "Stop Sign",
-			tag = StatueSettings.handerwearDefaultStopSign,
+			tag = StatueSettings.handwearDefaultStopSign,
 			type = StatueSettings.statueItemTypeHandwear,
 			probability = 0,
 			isDefaultItem = true
@@ -261,10 +261,10 @@ public class StatueItem
 	{
 		return new StatueItem {
 			displayName= "Jason Mask",
-			tag = StatueSettings.headwareJasonMask,
+			tag = StatueSettings.headwearJasonMask,
 			type = StatueSettings.statueItemTypeHeadwear,
 			probability=0,
-			achievementTag = StatueSettings.AchievementForItem(StatueSettings.headwareJasonMask)
+			achievementTag = StatueSettings.AchievementForItem(StatueSettings.headwearJasonMask)
 		};
 	}
 	
@@ -272,7 +272,7 @@ public class StatueItem
 	{
 		return new StatueItem {
 			displayName= "Pony Tail",
-			tag = StatueSettings.headwarePonytail,
+			tag = StatueSettings.headwearPonytail,
 			type = StatueSettings.statueItemTypeHeadwear,
 			probability=100
 		};
@@ -282,7 +282,7 @@ public class StatueItem
 	{
 		return new StatueItem {
 			displayName= "Mad Hatter Top Hat",
-			tag = StatueSettings.headwareMadTopHat,
+			tag = StatueSettings.headwearMadTopHat,
 			type = StatueSettings.statueItemTypeHeadwear,
 			probability=80
 		};
@@ -292,7 +292,7 @@ public class StatueItem
 	{
 		return new StatueItem {
 			displayName= "Arrow Hat",
-			tag = StatueSettings.headwareZanyArrowHat,
+			tag = StatueSettings.headwearZanyArrowHat,
 			type = StatueSettings.statueItemTypeHeadwear,
 			probability=40
 		};
@@ -302,7 +302,7 @@ public class StatueItem
 	{
 		return new StatueItem {
 			displayName= "Liberty Crown",
-			tag = StatueSettings.headwareLibertyCrown,
+			tag = StatueSettings.headwearLibertyCrown,
 			type = StatueSettings.statueItemTypeHeadwear,
 			probability=40
 		};
@@ -312,7 +312,7 @@ public class StatueItem
 	{
 		return new StatueItem {
 			displayName= "Sombrero",
-			tag = StatueSettings.headwareSombrero,
+			tag = StatueSettings.headwearSombrero,
 			type = StatueSettings.statueItemTypeHeadwear,
 			probability=40
 		};
@@ -322,10 +322,10 @@ public class StatueItem
 	{
 		return new StatueItem {
 			displayName= "Viking Helmet",
-			tag = StatueSettings.headwareVikingHelmet,
+			tag = StatueSettings.headwearVikingHelmet,
 			type = StatueSettings.statueItemTypeHeadwear,
 			probability=0,
-			achievementTag = StatueSettings.AchievementForItem(StatueSettings.headwareVikingHelmet)
+			achievementTag = StatueSettings.AchievementForItem(StatueSettings.headwearVikingHelmet)
 		};
 	}
 	
@@ -333,10 +333,10 @@ public class StatueItem
 	{
 		return new StatueItem {
 			displayName= "Cat Ears",
-			tag = StatueSettings.headwareCatEars,
+			tag = StatueSettings.headwearCatEars,
 			type = StatueSettings.statueItemTypeHeadwear,
 			probability=0,
-			achievementTag = StatueSettings.AchievementForItem(StatueSettings.headwareCatEars)
+			achievementTag = StatueSettings.AchievementForItem(StatueSettings.headwearCatEars)
 		};
 	}
 	
@@ -345,9 +345,9 @@ public class StatueItem
 		return new StatueItem {
 			displayName= "Fedora + Neckbeard",
 			type = StatueSettings.statueItemTypeHeadwear,
-			tag = StatueSettings.headwareFedora,
+			tag = StatueSettings.headwearFedora,
 			probability=0,
-			achievementTag = StatueSettings.AchievementForItem(StatueSettings.headwareFedora)
+			achievementTag = StatueSettings.AchievementForItem(StatueSettings.headwearFedora)
 		};
 	}
 	
@@ -355,10 +355,10 @@ public class StatueItem
 	{
 		return new StatueItem {
 			displayName= "Bird Beak",
-			tag = StatueSettings.headwareBird,
+			tag = StatueSettings.headwearBird,
 			type = StatueSettings.statueItemTypeHeadwear,
 			probability=0,
-			achievementTag = StatueSettings.AchievementForItem(StatueSettings.headwareBird)
+			achievementTag = StatueSettings.AchievementForItem(StatueSettings.headwearBird)
 		};
 	}
 	
