@@ -266,7 +266,7 @@ public class StatueItemPickerViewController : UIViewController {
 			ScrollViewItem scrollItem = new ScrollViewItem();
 			scrollItem.width = 200; // Fixing the width of the scroll view items to make things easier
 
-			GameObject itemImage = Instantiate(itemImageFab) as GameObject;
+			GameObject itemImage = Instantiate(itemImageFab);
 			Sprite first = SpriteForItem(statueItem.tag);
 			StatueItemAssetController assetController = itemImage.GetComponent<StatueItemAssetController>();
 			assetController.itemImage.sprite = first;
@@ -284,7 +284,7 @@ public class StatueItemPickerViewController : UIViewController {
 	void LoadStatueItem (StatueItem statueItem) {
 		int idx = statueItems.IndexOf(statueItem);
 		ScrollViewItem item = GetComponent<HorizontalScrollView>().ItemAtIndex(idx);
-		GameObject imageCover = item.itemView as GameObject;
+		GameObject imageCover = item.itemView;
 
 		LoadStatueItem(statueItem, imageCover);
 	}

@@ -152,7 +152,7 @@ public class RenderTextureController : MonoBehaviour {
 	public void LoadForCoins()
 	{
 		var largeCoins = PrefabFetcher.instance.largeCoinsFab;
-		var renderCoins = (GameObject)Instantiate(largeCoins);
+		var renderCoins = Instantiate(largeCoins);
 
 		renderCoins.RotateWithSpeed(new Vector3(0, 60, 0));
 
@@ -162,7 +162,7 @@ public class RenderTextureController : MonoBehaviour {
 
 		var pedoCam = PrefabFetcher.instance.coinsCam;
 
-		var cam = (Camera)Instantiate(pedoCam);
+		var cam = Instantiate(pedoCam);
 
 		SetCamera(cam.GetComponent<Camera>());
 
@@ -173,7 +173,7 @@ public class RenderTextureController : MonoBehaviour {
 	{
 		var pedoModel = PrefabFetcher.instance.PrefabForTag(pedoTag);
 
-		var renderPedo = (GameObject)Instantiate(pedoModel);
+		var renderPedo = Instantiate(pedoModel);
 
 		renderPedo.transform.position = new Vector3(0, 0, 0);
 
@@ -181,7 +181,7 @@ public class RenderTextureController : MonoBehaviour {
 
 		var pedoCam = PrefabFetcher.instance.pedoSoloCam;
 
-		var cam = (Camera)Instantiate(pedoCam);
+		var cam = Instantiate(pedoCam);
 
 		SetCamera(cam.GetComponent<Camera>());
 	}
@@ -198,7 +198,7 @@ public class RenderTextureController : MonoBehaviour {
 
 		var prizePackCam = PrefabFetcher.instance.prizePackCam;
 
-		var cam = (Camera)Instantiate(prizePackCam);
+		var cam = Instantiate(prizePackCam);
 
 		SetCamera(cam.GetComponent<Camera>());
 	}
