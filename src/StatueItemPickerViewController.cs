@@ -267,9 +267,8 @@ public class StatueItemPickerViewController : UIViewController {
 			scrollItem.width = 200; // Fixing the width of the scroll view items to make things easier
 
 			GameObject itemImage = Instantiate(itemImageFab);
-			Sprite first = SpriteForItem(statueItem.tag);
 			StatueItemAssetController assetController = itemImage.GetComponent<StatueItemAssetController>();
-			assetController.itemImage.sprite = first;
+			assetController.itemImage.sprite = SpriteForItem(statueItem.tag);
 
 			scrollItem.itemView = itemImage;
 
@@ -284,9 +283,7 @@ public class StatueItemPickerViewController : UIViewController {
 	void LoadStatueItem (StatueItem statueItem) {
 		int idx = statueItems.IndexOf(statueItem);
 		ScrollViewItem item = GetComponent<HorizontalScrollView>().ItemAtIndex(idx);
-		GameObject imageCover = item.itemView;
-
-		LoadStatueItem(statueItem, imageCover);
+		LoadStatueItem(statueItem, item.itemView);
 	}
 
 	void LoadStatueItem (StatueItem statueItem, GameObject itemView) {

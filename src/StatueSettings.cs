@@ -71,14 +71,12 @@ public class StatueSettings {
 	public StatueItem material;
 
 	public static StatueSettings DefaultStatueSettings () {
-		StatueSettings settings = new StatueSettings() {
+		return new StatueSettings() {
 			pose = StatueItem.BazookaPose(),
 			headwear = StatueItem.PlainHead(),
 			handwear = StatueItem.DefaultStopSign(),
 			material = StatueItem.ConcreteMaterial()
 		};
-
-		return settings;
 	}
 
 	// Achievement Map
@@ -91,8 +89,7 @@ public class StatueSettings {
 		if (ItemForAchievementMap == null) {
 			ItemForAchievementMap = new Dictionary<string, string>();
 			foreach (string item in AchievementForItemMap.Keys) {
-				string itemAchivement = AchievementForItemMap[item];
-				ItemForAchievementMap[itemAchivement] = item;
+				ItemForAchievementMap[AchievementForItemMap[item]] = item;
 			}
 		}
 

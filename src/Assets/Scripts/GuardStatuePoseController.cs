@@ -378,8 +378,7 @@ public class GuardStatuePoseController : MonoBehaviour
         SetPose(poseFrame);
 
         // material        
-        Material settingsMaterial = MaterialForStatueSettings(settings);
-        SetMaterial(settingsMaterial);
+        SetMaterial(MaterialForStatueSettings(settings));
     }
 
     public void ConfigureForStatueSettings(StatueSettings settings) { 
