@@ -160,9 +160,9 @@ public class RenderTextureController : MonoBehaviour {
 
 		AddRenderObject(renderCoins);
 
-		var pedoCam = PrefabFetcher.instance.coinsCam;
+		var coinsCam = PrefabFetcher.instance.coinsCam;
 
-		var cam = Instantiate(pedoCam);
+		var cam = Instantiate(coinsCam);
 
 		SetCamera(cam.GetComponent<Camera>());
 
