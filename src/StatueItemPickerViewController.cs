@@ -266,10 +266,9 @@ public class StatueItemPickerViewController : UIViewController {
 			ScrollViewItem scrollItem = new ScrollViewItem();
 			scrollItem.width = 200; // Fixing the width of the scroll view items to make things easier
 
-			GameObject itemImage = Instantiate(itemImageFab) as GameObject;
-			Sprite first = SpriteForItem(statueItem.tag);
+			GameObject itemImage = Instantiate(itemImageFab);
 			StatueItemAssetController assetController = itemImage.GetComponent<StatueItemAssetController>();
-			assetController.itemImage.sprite = first;
+			assetController.itemImage.sprite = SpriteForItem(statueItem.tag);
 
 			scrollItem.itemView = itemImage;
 
@@ -284,9 +283,7 @@ public class StatueItemPickerViewController : UIViewController {
 	void LoadStatueItem (StatueItem statueItem) {
 		int idx = statueItems.IndexOf(statueItem);
 		ScrollViewItem item = GetComponent<HorizontalScrollView>().ItemAtIndex(idx);
-		GameObject imageCover = item.itemView as GameObject;
-
-		LoadStatueItem(statueItem, imageCover);
+		LoadStatueItem(statueItem, item.itemView);
 	}
 
 	void LoadStatueItem (StatueItem statueItem, GameObject itemView) {
@@ -307,22 +304,22 @@ public class StatueItemPickerViewController : UIViewController {
 	Sprite SpriteForItem (string itemTag) {
 		if (spritesForItems == null) {
 			spritesForItems = new Dictionary<string, Sprite>() {
-				{ StatueSettings.headwareZanyArrowHat, arrowHat },
+				{ StatueSettings.headwearZanyArrowHat, arrowHat },
 				{ StatueSettings.headwearCrown, goldCrown },
 				{ StatueSettings.bazookaPose, bazooka },
 				{ StatueSettings.handwearBeer, bottle },
 				{ StatueSettings.meditationPose, lotus },
-				{ StatueSettings.headwareJasonMask, mask },
+				{ StatueSettings.headwearJasonMask, mask },
 				{ StatueSettings.heavyMetalPose, guitar },
 				{ StatueSettings.jojoPose, lightening },
 				{ StatueSettings.handwearHammer, hammer },
 				{ StatueSettings.napoleanPose, horse },
 				{ StatueSettings.handwearLazerSword, laserSword },
-				{ StatueSettings.headwareMadTopHat, hat },
-				{ StatueSettings.headwarePonytail, ponytail },
+				{ StatueSettings.headwearMadTopHat, hat },
+				{ StatueSettings.headwearPonytail, ponytail },
 				{ StatueSettings.kickflipPose, skateboard },
 				{ StatueSettings.handwearSkullAndSpine, skull },
-				{ StatueSettings.handerwearDefaultStopSign, stopSign },
+				{ StatueSettings.handwearDefaultStopSign, stopSign },
 				{ StatueSettings.handwearSword, sword },
 				{ StatueSettings.thronePose, flame },
 				{ StatueSettings.godSlugPose, slug },
@@ -330,11 +327,11 @@ public class StatueItemPickerViewController : UIViewController {
 				{ StatueSettings.sexy1Pose, sexy1 },
 				{ StatueSettings.sexy2Pose, sexy2 },
 				{ StatueSettings.handwearMaraca, maracca },
-				{ StatueSettings.headwareSombrero, sombrero },
+				{ StatueSettings.headwearSombrero, sombrero },
 				{ StatueSettings.handwearTorch, torch },
 				{ StatueSettings.handwearPersonalMassager, massager },
-				{ StatueSettings.headwareVikingHelmet, viking },
-				{ StatueSettings.headwareLibertyCrown, liberty },
+				{ StatueSettings.headwearVikingHelmet, viking },
+				{ StatueSettings.headwearLibertyCrown, liberty },
 				{ StatueSettings.headwearPlain, plainHead },
 				{ StatueSettings.materialConcrete, concrete },
 				{ StatueSettings.materialWood, wood },
@@ -346,9 +343,9 @@ public class StatueItemPickerViewController : UIViewController {
 				{ StatueSettings.materialSnakeskin, snakeskin },
 				{ StatueSettings.materialDiamond, diamond },
 				{ StatueSettings.materialGold, gold },
-				{ StatueSettings.headwareBird, twitter },
-				{ StatueSettings.headwareCatEars , catears},
-				{ StatueSettings.headwareFedora , fedora},
+				{ StatueSettings.headwearBird, twitter },
+				{ StatueSettings.headwearCatEars , catears},
+				{ StatueSettings.headwearFedora , fedora},
 				{ StatueSettings.handwearHotdog , hotDogKing}
 			};
 		}
