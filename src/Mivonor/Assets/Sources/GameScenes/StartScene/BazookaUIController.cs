@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Match3Puzzle;
 using UnityEngine.Advertisements;
 
 public class BazookaUIController : UIViewController {
