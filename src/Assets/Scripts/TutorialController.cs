@@ -269,7 +269,7 @@ public class TutorialController : MonoBehaviour
         Pedestrian pedestrian = Pedestrian.NewYorkEddy();
 
         GameObject model = PrefabFetcher.instance.PrefabForTag(pedestrian.tag);
-        GameObject pedoObj = GameObject.Instantiate(model) as GameObject;
+        GameObject pedoObj = GameObject.Instantiate(model);
         pedoObj.transform.position = pedestrianPos;
         pedoObj.tag = "Pedestrian";
 
