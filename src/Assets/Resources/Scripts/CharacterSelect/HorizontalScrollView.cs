@@ -215,8 +215,7 @@ public class HorizontalScrollView : MonoBehaviour {
 		minX -= bucket.item.width; //give some wiggle room
 		maxX += bucket.item.width;
 		
-		bool shown = (bucket.maxX > minX && bucket.minX < maxX);
-		return shown;
+		return bucket.maxX > minX && bucket.minX < maxX;
 	}
 	
 }
