@@ -23,6 +23,6 @@ public class LoadIfName : MonoBehaviour {
 	}
 	
 	void LoadGame() { 
-		Application.LoadLevel(1);
+		Application.LoadLevel((int)Constants.Scenes.game);
 	}
 }

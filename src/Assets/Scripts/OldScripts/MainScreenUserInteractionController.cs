@@ -3,11 +3,11 @@ using UnityEngine;
 public class MainScreenUserInteractionController : MonoBehaviour {
 
 	public void PlayButtonTouched(){
-		Application.LoadLevel(1);
+		Application.LoadLevel((int)Constants.Scenes.game);
 	}
 
 	public void CensusButtonTouched(){
-		Application.LoadLevel(2);
+		Application.LoadLevel((int)Constants.Scenes.census);
 	}
 
 }
