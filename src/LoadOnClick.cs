@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class LoadOnClick : MonoBehaviour
 {
-	public LoadOnClick(){}
-
 	public void LoadScene(int level)
 	{
 		Application.LoadLevel(level);
