@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Stores;
 using DG.Tweening;
 
 public class RankUpMeterController : MonoBehaviour
