@@ -39,16 +39,13 @@ public class RankUpMeterController : MonoBehaviour
 
 	float XOffsetForPercentFull(float percentFull)
 	{
-		RectTransform rectTransform = progressBar;
-		float progressBarWidth = rectTransform.rect.width;
+		float progressBarWidth = progressBar.rect.width;
 
 		// Center of the progress bar rect is at anchored position
 		// Bar start position is aligned left
 		// Offset bar to to the left by difference between fullBarWidth
 		// and the current fill amount.
-		float xOffset = barStartPosition.x - (100 - percentFull) / 100 * progressBarWidth;
-
-		return xOffset;
+		return barStartPosition.x - (100 - percentFull) / 100 * progressBarWidth;
 	}
 
 	public void SetPercentFull(float percentFull)
@@ -57,9 +54,7 @@ public class RankUpMeterController : MonoBehaviour
 
 		float xOffset = XOffsetForPercentFull(percentFull);
 
-		Vector3 newPos = new Vector3(xOffset, barStartPosition.y, barStartPosition.z);
-
-		progressBar.anchoredPosition = newPos;
+		progressBar.anchoredPosition = new Vector3(xOffset, barStartPosition.y, barStartPosition.z);
 	}
 
 	public void AnimateBar(float startPercentFull, float endPercentFull, float animationDuration, float delay, RankUpMeterAnimationCompletion completion)
@@ -129,8 +124,7 @@ public class RankUpMeterController : MonoBehaviour
 
 		for (var i = 0; i < bulbPopAnimationImages.Count; i++)
 		{
-			var image = bulbPopAnimationImages[i];
-			animationImage.sprite = image;
+			animationImage.sprite = bulbPopAnimationImages[i];
 			yield return new WaitForSeconds(1f / 60);
 		}
 
