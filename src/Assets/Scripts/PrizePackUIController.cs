@@ -111,7 +111,7 @@ public class PrizePackUIController : UIViewController {
 		keepPlayingButton.onClick.AddListener(delegate { KeepPlayingButtonTouched(); });
 		editLoadOutButton.onClick.AddListener(delegate { EditLoadoutButtonTouched(); });
 		ShowNextItem();
-		light = (Instantiate(lightFab) as GameObject).GetComponent<Light>();
+		light = Instantiate(lightFab).GetComponent<Light>();
 	}
 
 	public override void Show(bool animated, ViewControllerAnimationCompletion completion) {
@@ -165,7 +165,7 @@ public class PrizePackUIController : UIViewController {
 			PrefabFetcher.instance.prizePurseFab,
 			PrefabFetcher.instance.walletFab
 		};
-		prizePack = GameObject.Instantiate(prizePackOptions.PickRandom()) as GameObject;
+		prizePack = GameObject.Instantiate(prizePackOptions.PickRandom());
 		prizePack.AddComponent<PrizePackShake>();
 		prizePackNormalScale = prizePack.transform.localScale;
 		AddRenderTextureObject(prizePack);
