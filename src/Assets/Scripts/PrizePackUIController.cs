@@ -132,8 +132,7 @@ public class PrizePackUIController : UIViewController {
 	public PrizePackUIDelegate OnKeepPlayingSelected;
 
 	private bool IsLastItem() {
-		bool isLast = (currentlyShownItemIdx == (itemsToShow.Count - 1));
-		return isLast;
+		return (currentlyShownItemIdx == (itemsToShow.Count - 1));
 	}
 
 	// Show the next item
@@ -417,19 +416,16 @@ public class PrizePackUIController : UIViewController {
 	}
 
 	GameObject ObjectForStatueItem(string statueItemTag) {
-		GameObject goFab = PrefabFetcher.instance.StatueItemInstanceForTag(statueItemTag);
-		return goFab;
+		return PrefabFetcher.instance.StatueItemInstanceForTag(statueItemTag);
 	}
 
 	string TextForStatueItem(StatueItem item) {
-		string identifierText = item.displayName;
-		return identifierText;
+		return item.displayName;
 	}
 
 	string AbilityTextForStatueItem(StatueItem item) {
 		string abilityIdentifier = SpecialAbility.SpecialAbilityForStatueItem(item.tag);
-		string abilityIdentifierText = SpecialAbility.DisplayNameForSpecialAbility(abilityIdentifier);
-		return abilityIdentifierText;
+		return SpecialAbility.DisplayNameForSpecialAbility(abilityIdentifier);
 	}
 
 	// Handle done events
