@@ -43,8 +43,7 @@ public class PrizePackManager {
 				}
 			}
 		}
-		int result = 10 * (5 * (unlockedItems + 1) + 20 * unlockedItems);
-		return result;
+		return 10 * (5 * (unlockedItems + 1) + 20 * unlockedItems);
 	}
 
 	// Ranking system
@@ -159,8 +158,7 @@ public class PrizePackManager {
 		if (identifier == null) {
 			return null;
 		}
-		StatueItem statueItem = GetAllItemsDictionary()[identifier];
-		return statueItem;
+		return GetAllItemsDictionary()[identifier];
 	}
 
 	static public RankUp GetRankUp(float cumulativeScore, float cumulativeScoreBeforeEarned, float cumulativeScoreWhenEarned, int currentRank) {
