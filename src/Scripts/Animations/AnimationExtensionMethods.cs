@@ -14,9 +14,7 @@ public static class AnimationExtensionMethods {
 
         transform.anchoredPosition = newPos;
 
-        var go = transform.DOAnchorPosX(endX, time).SetDelay(delay);
-
-        return go;
+        return transform.DOAnchorPosX(endX, time).SetDelay(delay);
     }
 
     public static Tweener ShowFromLeft(this RectTransform transform, float distance) {
@@ -36,24 +34,19 @@ public static class AnimationExtensionMethods {
 
         transform.anchoredPosition = newPos;
 
-        var go = transform.DOAnchorPosX(endX, time).SetDelay(delay);
-
-        return go;
+        return transform.DOAnchorPosX(endX, time).SetDelay(delay);
     }
 
     public static Tweener HideToLeft(this RectTransform transform, float time, float delay) {
-        var go = transform.DOAnchorPosX(-transform.rect.width, time).SetDelay(delay);
-        return go;
+        return transform.DOAnchorPosX(-transform.rect.width, time).SetDelay(delay);
     }
 
     public static Tweener HideToRight(this RectTransform transform, float time, float delay) {
-        var go = transform.DOAnchorPosX(transform.rect.width, time).SetDelay(delay);
-        return go;
+        return transform.DOAnchorPosX(transform.rect.width, time).SetDelay(delay);
     }
 
     public static Tweener HideToBottom(this RectTransform transform, float time, float delay) {
-        var go = transform.DOAnchorPosY(-transform.rect.height, time).SetDelay(delay);
-        return go;
+        return transform.DOAnchorPosY(-transform.rect.height, time).SetDelay(delay);
     }
 
 
