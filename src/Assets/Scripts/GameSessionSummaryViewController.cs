@@ -391,9 +391,7 @@ public class GameSessionSummaryViewController : UIViewController {
 		for (int i = 0; i < steps; i++) {
 			float stepScore = ((float)i / (float)steps) * score;
 
-			string text = TextForScore(stepScore);
-
-			scoreText.text = text;
+			scoreText.text = TextForScore(stepScore);
 
 			yield return new WaitForSeconds (stepDuration);
 		}
