@@ -38,8 +38,7 @@ public class PrizePackShake : MonoBehaviour {
 		} else if (Shaking) {
 			Shaking = false;
 			transform.rotation = OriginalRot;
-			Vector3 restorePos = new Vector3(OriginalPos.x, OriginalPos.y, OriginalPos.z);
-			transform.position = restorePos;
+			transform.position = OriginalPos;
 		}
 	}
 
