@@ -119,9 +119,9 @@ public class ReviveCanvasViewController : UIViewController
 		localRotation.z = -40;
 		var rotateTween = pole.transform.DOLocalRotate(localRotation, 0.5f).SetEase(Ease.OutBack).From();
 
-		var poleTween = cancelButton.GetComponent<RectTransform>().ShowFromLeft(300f);
+		var cancelButtonTween = cancelButton.GetComponent<RectTransform>().ShowFromLeft(300f);
 
-		List<Tweener> tweensToIgnoreTimescale = new List<Tweener> {rotateTween, poleTween};
+		List<Tweener> tweensToIgnoreTimescale = new List<Tweener> {rotateTween, cancelButtonTween};
 		foreach (var tween in tweensToIgnoreTimescale)
 		{
 			tween.SetUpdate(UpdateType.Normal, true);
