@@ -4,16 +4,6 @@ namespace TouchScript
 	internal static class Placeholder { }
 }
 
-namespace Match3Puzzle
-{
-	internal static class Placeholder { }
-}
-
-namespace Stores
-{
-	internal static class Placeholder { }
-}
-
 namespace UnityEditor
 {
 	internal static class Placeholder { }
